@@ -1,0 +1,229 @@
+// Stand-in for the SAP Business One client UI API (SAPbouiCOM): a form's data sources (DBDataSources read the company
+// database through the DI stand-in's Recordset; UserDataSources hold values) and the client's query conditions.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+
+namespace SAPbouiCOM
+{
+	public partial class DataSources
+	{
+		internal DataSources(Form f) { DBDataSources = new DBDataSources(f); UserDataSources = new UserDataSources(); }
+		public DBDataSources DBDataSources { get; private set; }
+		public UserDataSources UserDataSources { get; private set; }
+	}
+
+	public partial class DBDataSources : System.Collections.IEnumerable
+	{
+		readonly Form form; internal readonly List<DBDataSource> list = new List<DBDataSource>();
+		internal DBDataSources(Form f) { form = f; }
+		public int Count { get { return list.Count; } }
+		public DBDataSource Add(string TableName)
+		{
+			DBDataSource d = Find(TableName);
+			if (d != null) return d;
+			d = new DBDataSource(TableName); list.Add(d); return d;
+		}
+		internal DBDataSource Find(string table) { return list.Find(x => string.Equals(x.TableName, table, StringComparison.OrdinalIgnoreCase)); }
+		public DBDataSource Item(object Index)
+		{
+			DBDataSource d = Index is string ? Find((string)Index) : list[Convert.ToInt32(Index)];
+			if (d == null) throw new Exception("Data source not found: " + Index);
+			return d;
+		}
+		public System.Collections.IEnumerator GetEnumerator() { return list.GetEnumerator(); }
+	}
+
+	/// <summary>A table's records as the client holds them: every value as the client's text.</summary>
+	public partial class DBDataSource
+	{
+		internal readonly List<string> cols = new List<string>();
+		internal readonly List<string[]> rows = new List<string[]>();
+		int offset;
+		internal DBDataSource(string table) { TableName = table; }
+		public string TableName { get; private set; }
+		public int Size { get { return rows.Count; } }
+		public int Offset { get { return offset; } set { if (value < 0 || (value >= rows.Count && rows.Count > 0)) throw new Exception("Offset out of range: " + value); offset = value; } }
+		public Fields Fields { get { Schema(); return new Fields(this); } }
+
+		/// <summary>Reads the table's records matching the conditions (all records when null).</summary>
+		public void Query(Conditions Conditions = null)
+		{
+			string sql = "SELECT * FROM [" + TableName + "]";
+			string where = Conditions == null ? "" : Conditions.ToSql();
+			if (where.Length > 0) sql += " WHERE " + where;
+			List<string> c; List<string[]> r;
+			Run(sql, out c, out r);
+			cols.Clear(); cols.AddRange(c); rows.Clear(); rows.AddRange(r); offset = 0;
+		}
+
+		internal static void Run(string sql, out List<string> c, out List<string[]> r)
+		{
+			SAPbobsCOM.Recordset rs = (SAPbobsCOM.Recordset)Application.DICompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
+			rs.DoQuery(sql);
+			c = new List<string>(); r = new List<string[]>();
+			int n = rs.Fields.Count;
+			for (int i = 0; i < n; i++) c.Add(rs.Fields.Item(i).Name);
+			while (!rs.EoF)
+			{
+				string[] row = new string[n];
+				for (int i = 0; i < n; i++) row[i] = Text(rs.Fields.Item(i).Value);
+				r.Add(row); rs.MoveNext();
+			}
+		}
+
+		/// <summary>A database value as the client shows it: dates yyyyMMdd, decimals with six places, invariant.</summary>
+		internal static string Text(object v)
+		{
+			if (v == null || v is DBNull) return "";
+			if (v is DateTime) { DateTime d = (DateTime)v; return d.Year < 1901 ? "" : d.ToString("yyyyMMdd", CultureInfo.InvariantCulture); }
+			if (v is double || v is decimal || v is float) return Convert.ToDecimal(v, CultureInfo.InvariantCulture).ToString("0.000000", CultureInfo.InvariantCulture);
+			return Convert.ToString(v, CultureInfo.InvariantCulture);
+		}
+
+		void Schema()
+		{
+			if (cols.Count > 0 || Application.DICompany == null) return;
+			List<string> c; List<string[]> r;
+			try { Run("SELECT * FROM [" + TableName + "] WHERE 1=0", out c, out r); cols.AddRange(c); } catch { }
+		}
+
+		internal int Col(object index)
+		{
+			Schema();
+			if (!(index is string)) { int i = Convert.ToInt32(index); if (i < 0 || i >= cols.Count) throw new Exception("Field index out of range: " + index); return i; }
+			int k = cols.FindIndex(x => string.Equals(x, (string)index, StringComparison.OrdinalIgnoreCase));
+			if (k < 0) throw new Exception("Field '" + index + "' not found in " + TableName);
+			return k;
+		}
+
+		public string GetValue(object Index, int RecordNumber)
+		{
+			int c = Col(Index);
+			if (RecordNumber < 0 || RecordNumber >= rows.Count) throw new Exception("Record " + RecordNumber + " out of range in " + TableName);
+			return rows[RecordNumber][c] ?? "";
+		}
+		public void SetValue(object Index, int RecordNumber, string NewVal)
+		{
+			int c = Col(Index);
+			if (RecordNumber < 0 || RecordNumber >= rows.Count) throw new Exception("Record " + RecordNumber + " out of range in " + TableName);
+			rows[RecordNumber][c] = NewVal ?? "";
+		}
+		public void Clear() { rows.Clear(); offset = 0; }
+		public void InsertRecord(int RecordNumber)
+		{
+			Schema();
+			string[] r = new string[cols.Count];
+			for (int i = 0; i < r.Length; i++) r[i] = "";
+			rows.Insert(Math.Max(0, Math.Min(RecordNumber, rows.Count)), r);
+		}
+		public void RemoveRecord(int RecordNumber) { rows.RemoveAt(RecordNumber); if (offset >= rows.Count) offset = Math.Max(0, rows.Count - 1); }
+		/// <summary>Value at the current offset, empty when the source holds no record.</summary>
+		internal string Current(string alias) { return rows.Count == 0 ? "" : GetValue(alias, Math.Min(offset, rows.Count - 1)); }
+		internal void SetCurrent(string alias, string v) { if (rows.Count == 0) InsertRecord(0); SetValue(alias, Math.Min(offset, rows.Count - 1), v); }
+		/// <summary>The client's empty record (add and find mode).</summary>
+		internal void Blank() { Clear(); InsertRecord(0); }
+	}
+
+	public partial class Fields
+	{
+		readonly DBDataSource ds; internal Fields(DBDataSource d) { ds = d; }
+		public int Count { get { return ds.cols.Count; } }
+		public Field Item(object Index) { return new Field(ds, ds.Col(Index)); }
+	}
+
+	public partial class Field
+	{
+		readonly DBDataSource ds; readonly int c;
+		internal Field(DBDataSource d, int col) { ds = d; c = col; }
+		public string Name { get { return ds.cols[c]; } }
+		public string GetValue(int Record) { return ds.GetValue(c, Record); }
+	}
+
+	public partial class UserDataSources : System.Collections.IEnumerable
+	{
+		internal readonly List<UserDataSource> list = new List<UserDataSource>();
+		public int Count { get { return list.Count; } }
+		public UserDataSource Add(string UID, BoDataType DataType, int Length = 10)
+		{
+			if (Find(UID) != null) throw new Exception("User data source already exists: " + UID);
+			UserDataSource u = new UserDataSource { UID = UID, DataType = DataType, Length = Length };
+			list.Add(u); return u;
+		}
+		internal UserDataSource Find(string uid) { return list.Find(x => x.UID == uid); }
+		public UserDataSource Item(object Index)
+		{
+			UserDataSource u = Index is string ? Find((string)Index) : list[Convert.ToInt32(Index)];
+			if (u == null) throw new Exception("User data source not found: " + Index);
+			return u;
+		}
+		public System.Collections.IEnumerator GetEnumerator() { return list.GetEnumerator(); }
+	}
+
+	public partial class UserDataSource
+	{
+		string val = "";
+		public string UID { get; internal set; }
+		public BoDataType DataType { get; internal set; }
+		public int Length { get; internal set; }
+		public string Value { get { return val; } set { val = value ?? ""; } }
+		public string ValueEx { get { return val; } set { val = value ?? ""; } }
+	}
+
+	/// <summary>The client's query conditions for DBDataSource.Query.</summary>
+	public partial class Conditions
+	{
+		readonly List<Condition> list = new List<Condition>();
+		public Conditions() { }
+		public int Count { get { return list.Count; } }
+		public Condition Add() { Condition c = new Condition(); list.Add(c); return c; }
+		public Condition Item(object Index) { return list[Convert.ToInt32(Index)]; }
+
+		static string Lit(string v) { return "'" + (v ?? "").Replace("'", "''") + "'"; }
+
+		internal string ToSql()
+		{
+			StringBuilder sb = new StringBuilder();
+			for (int i = 0; i < list.Count; i++)
+			{
+				Condition c = list[i];
+				string a = "[" + c.Alias + "]", v = c.CondVal ?? "";
+				string e;
+				switch (c.Operation)
+				{
+					case BoConditionOperation.co_NONE: e = "1=1"; break;
+					case BoConditionOperation.co_GRATER_THAN: e = a + " > " + Lit(v); break;
+					case BoConditionOperation.co_LESS_THAN: e = a + " < " + Lit(v); break;
+					case BoConditionOperation.co_GRATER_EQUAL: e = a + " >= " + Lit(v); break;
+					case BoConditionOperation.co_LESS_EQUAL: e = a + " <= " + Lit(v); break;
+					case BoConditionOperation.co_NOT_EQUAL: e = a + " <> " + Lit(v); break;
+					case BoConditionOperation.co_CONTAIN: e = a + " LIKE " + Lit("%" + v + "%"); break;
+					case BoConditionOperation.co_NOT_CONTAIN: e = a + " NOT LIKE " + Lit("%" + v + "%"); break;
+					case BoConditionOperation.co_START: e = a + " LIKE " + Lit(v + "%"); break;
+					case BoConditionOperation.co_END: e = a + " LIKE " + Lit("%" + v); break;
+					case BoConditionOperation.co_BETWEEN: e = a + " BETWEEN " + Lit(v) + " AND " + Lit(c.CondEndVal); break;
+					case BoConditionOperation.co_NOT_BETWEEN: e = a + " NOT BETWEEN " + Lit(v) + " AND " + Lit(c.CondEndVal); break;
+					case BoConditionOperation.co_IS_NULL: e = a + " IS NULL"; break;
+					case BoConditionOperation.co_NOT_NULL: e = a + " IS NOT NULL"; break;
+					default: e = a + " = " + Lit(v); break;
+				}
+				sb.Append(new string('(', Math.Max(0, c.BracketOpenNum))).Append(e).Append(new string(')', Math.Max(0, c.BracketCloseNum)));
+				if (i < list.Count - 1) sb.Append(c.Relationship == BoConditionRelationship.cr_OR ? " OR " : " AND ");
+			}
+			return sb.ToString();
+		}
+	}
+
+	public partial class Condition
+	{
+		public Condition() { Operation = BoConditionOperation.co_EQUAL; CondVal = ""; CondEndVal = ""; }
+		public string Alias { get; set; }
+		public BoConditionOperation Operation { get; set; }
+		public string CondVal { get; set; }
+		public string CondEndVal { get; set; }
+		public BoConditionRelationship Relationship { get; set; }
+		public int BracketOpenNum { get; set; }
+		public int BracketCloseNum { get; set; }
+	}
+}
