@@ -11,7 +11,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 	/// </summary>
 	public sealed class AddOnRun
 	{
-		public static readonly string ExeDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "src", "bin",
+		public static readonly string ExeDir = Environment.GetEnvironmentVariable("CALLAZA_EXE_DIR") ?? Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "src", "bin",
 			new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48"));
 		private static readonly object callaza_i_Lock = new object();
 		private static string callaza_i_sReadyDir;
