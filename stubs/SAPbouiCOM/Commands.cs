@@ -135,6 +135,11 @@ namespace SAPbouiCOM
 			{
 				case BoFormItemTypes.it_EDIT: case BoFormItemTypes.it_EXTEDIT: case BoFormItemTypes.it_LINKED_BUTTON:
 				{
+					DataBind b = s.col == null ? i.DataBind : null;
+					DateTime d;
+					if (b != null && b.DataBound && b.TableName != "" && f.DataSources.DBDataSources.Find(b.TableName).IsDate(b.Alias)
+						&& DateTime.TryParseExact(text, new[] { "dd.MM.yyyy", "d.M.yyyy", "dd.MM.yy", "yyyyMMdd", "yyyy-MM-dd" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out d))
+						text = d.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture); // the client keeps a typed date as yyyyMMdd
 					bool changed = s.Get() != text;
 					s.Set(text);
 					if (changed) Typed(f, affects);
@@ -197,7 +202,7 @@ namespace SAPbouiCOM
 					{
 						if (f.Mode == BoFormMode.fm_OK_MODE) close = true;
 						else if (f.client && f.Mode == BoFormMode.fm_FIND_MODE) Find(f);
-						else if (f.client && f.Mode == BoFormMode.fm_UPDATE_MODE) f.Mode = BoFormMode.fm_OK_MODE;
+						else if (f.Mode == BoFormMode.fm_UPDATE_MODE) f.Mode = BoFormMode.fm_OK_MODE; // the client's own update step, any form
 					}
 					break;
 			}

@@ -89,6 +89,14 @@ namespace SAPbouiCOM
 			try { Run("SELECT * FROM [" + TableName + "] WHERE 1=0", out c, out r); cols.AddRange(c); } catch { }
 		}
 
+		/// <summary>Whether the table's field is a date field (a date typed into it is kept as yyyyMMdd).</summary>
+		internal bool IsDate(string alias)
+		{
+			SAPbobsCOM.Recordset rs = (SAPbobsCOM.Recordset)Application.DICompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
+			rs.DoQuery("SELECT [" + alias.Replace("]", "]]") + "] FROM [" + TableName + "] WHERE 1=0");
+			return rs.Fields.Item(0).Type == SAPbobsCOM.BoFieldTypes.db_Date;
+		}
+
 		internal int Col(object index)
 		{
 			Schema();

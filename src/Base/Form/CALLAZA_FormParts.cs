@@ -106,6 +106,13 @@ namespace CALLAZA.Base.Adapter
 			if( callaza_l_Info.CALLAZA_m_IsBoundTo( callaza_a_sTable))
 				return callaza_l_Info.CALLAZA_p_Alias.StartsWith( "U_", StringComparison.OrdinalIgnoreCase) ? callaza_l_Info.CALLAZA_p_Alias : string.Empty;
 			if( callaza_l_Info.CALLAZA_p_DataBound && callaza_l_Info.CALLAZA_p_TableName != string.Empty) return string.Empty;
+			// Labels, buttons, folders and the like hold no value of the record (CALLAZA_LUJ, CALLAZA_BUJ are not U_CALLAZA_UJ).
+			switch( callaza_l_Info.CALLAZA_p_Type)
+			{
+				case SAPbouiCOM.BoFormItemTypes.it_EDIT: case SAPbouiCOM.BoFormItemTypes.it_EXTEDIT: case SAPbouiCOM.BoFormItemTypes.it_COMBO_BOX:
+				case SAPbouiCOM.BoFormItemTypes.it_CHECK_BOX: case SAPbouiCOM.BoFormItemTypes.it_OPTION_BUTTON: break;
+				default: return string.Empty;
+			}
 			string callaza_l_sUID = callaza_a_Item.CALLAZA_p_ItemUID;
 			const string callaza_c_sPrefix = "CALLAZA_";
 			if( !callaza_l_sUID.StartsWith( callaza_c_sPrefix) || callaza_l_sUID.Length < callaza_c_sPrefix.Length + 2) return string.Empty;

@@ -145,7 +145,7 @@ namespace CALLAZA.Base.Component
 			return string.Empty;
 		}
 
-		/// <summary>Writes a value; items that hold none (buttons, folders, matrices…) are left as they are.</summary>
+		/// <summary>Writes a value; items that hold none (labels, buttons, folders, matrices…) are left as they are.</summary>
 		public static void CALLAZA_m_SetValue( SAPbouiCOM.Form callaza_a_SboForm, CALLAZA_ItemInfo callaza_a_Info, string callaza_a_sValue)
 		{
 			string callaza_l_sValue = callaza_a_sValue ?? string.Empty;
@@ -179,7 +179,6 @@ namespace CALLAZA.Base.Component
 			{
 				if( callaza_l_sValue == ((SAPbouiCOM.OptionBtn)callaza_l_Specific).ValOn) ((SAPbouiCOM.OptionBtn)callaza_l_Specific).Select();
 			}
-			else if( callaza_l_Specific is SAPbouiCOM.StaticText) ((SAPbouiCOM.StaticText)callaza_l_Specific).Caption = callaza_l_sValue;
 		}
 	}
 }

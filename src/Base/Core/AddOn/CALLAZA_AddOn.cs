@@ -73,6 +73,7 @@ namespace CALLAZA.Base.AddOn
 
 			callaza_i_SboApplication = CALLAZA.Base.Connection.CALLAZA_Connection.CALLAZA_m_ConnectUI( callaza_a_sConnectMode);
 			callaza_i_SboCompany = CALLAZA.Base.Connection.CALLAZA_Connection.CALLAZA_m_ConnectDI( callaza_i_SboApplication);
+			AppDomain.CurrentDomain.UnhandledException += CALLAZA_m_UnhandledException;
 			this.CALLAZA_m_HandleVseobecneNastavenia();
 		}
 
@@ -225,6 +226,13 @@ namespace CALLAZA.Base.AddOn
 			try{ callaza_i_SboApplication.SetStatusBarMessage( callaza_i_sAddOnName + ": " + callaza_a_sWhat + ": " + callaza_a_ex.Message, SAPbouiCOM.BoMessageTime.bmt_Short, true);}
 			catch( Exception) {}
 		}
+
+		/// <summary>A failure that ended one of the add-on's threads is shown in the status bar.</summary>
+		private void CALLAZA_m_UnhandledException( object sender, UnhandledExceptionEventArgs e)
+		{
+			Exception callaza_l_ex = e.ExceptionObject as Exception;
+			if( callaza_l_ex != null) CALLAZA_m_ReportError( "failed", callaza_l_ex);
+		}
 		#endregion
 
 		#region Menu
@@ -283,6 +291,21 @@ namespace CALLAZA.Base.AddOn
 			CALLAZA_p_LoadingFormUID = callaza_l_sUID;
 			CALLAZA_Form callaza_l_clsForm = CALLAZA_m_LoaderCallazaForms( callaza_a_sFormName, callaza_a_ParentObject);
 			if( callaza_l_clsForm == null || CALLAZA_m_FindForm( callaza_l_sUID) != callaza_l_clsForm) return callaza_l_clsForm;
+			// An item marked callaza_mandatory="1" is mandatory; its text is the caption of the label linked to it, and a colon.
+			// A combo whose definition names a select of the form's SQL file (callaza_validvalues="n") gets its values from it.
+			foreach( XmlElement callaza_l_Item in callaza_l_Doc.GetElementsByTagName( "item"))
+			{
+				if( callaza_l_Item.GetAttribute( "callaza_mandatory") == "1")
+				{
+					CALLAZA_Item callaza_l_clsItem = callaza_l_clsForm.CALLAZA_p_Items[callaza_l_Item.GetAttribute( "uid")];
+					XmlElement callaza_l_Label = (XmlElement)callaza_l_Doc.SelectSingleNode( "//item[@type='8' and @linkto='" + callaza_l_Item.GetAttribute( "uid") + "']");
+					callaza_l_clsItem.CALLAZA_p_Mandatory = true;
+					if( callaza_l_Label != null) callaza_l_clsItem.CALLAZA_p_MandatoryErrMsg = callaza_l_clsForm.CALLAZA_p_Items[callaza_l_Label.GetAttribute( "uid")].CALLAZA_p_SboStaticText.Caption + ":";
+				}
+				if( callaza_l_Item.GetAttribute( "callaza_validvalues") == string.Empty) continue;
+				callaza_l_clsForm.CALLAZA_m_SetItemValidValuesDB( (SAPbouiCOM.ComboBox)callaza_l_clsForm.CALLAZA_p_SboForm.Items.Item( callaza_l_Item.GetAttribute( "uid")).Specific,
+					CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml( callaza_l_clsForm.CALLAZA_p_SqlSourceFileName, int.Parse( callaza_l_Item.GetAttribute( "callaza_validvalues"))), false);
+			}
 
 			if( callaza_a_ParentObject == (object)this) lock( callaza_i_dUserFormHandlers) callaza_i_dUserFormHandlers[callaza_l_clsForm] = callaza_a_sFormName;
 			CALLAZA_Form callaza_l_clsParent = callaza_a_ParentObject as CALLAZA_Form;

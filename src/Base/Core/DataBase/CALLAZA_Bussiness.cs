@@ -185,6 +185,10 @@ namespace CALLAZA.Base.DataBase
 		public void CALLAZA_m_SetItemValue( SAPbouiCOM.Form callaza_a_Form, string callaza_a_sItemUID, string callaza_a_sValue)
 		{
 			object callaza_l_Specific = callaza_a_Form.Items.Item( callaza_a_sItemUID).Specific;
+			// A value set through the client counts as changed on the add-on form (the client validates it as typed).
+			CALLAZA.Base.Form.CALLAZA_Form callaza_l_clsForm = callaza_i_clsAddOn.CALLAZA_m_FindForm( callaza_a_Form.UniqueID);
+			CALLAZA.Base.Form.CALLAZA_Item callaza_l_clsItem = callaza_l_clsForm == null ? null : callaza_l_clsForm.CALLAZA_p_Items[callaza_a_sItemUID];
+			if( callaza_l_clsItem != null && callaza_l_clsItem.CALLAZA_p_Value != (callaza_a_sValue ?? string.Empty)) callaza_l_clsItem.CALLAZA_p_ValueChanged = true;
 			if( callaza_l_Specific is SAPbouiCOM.EditText) ((SAPbouiCOM.EditText)callaza_l_Specific).Value = callaza_a_sValue ?? string.Empty;
 			else if( callaza_l_Specific is SAPbouiCOM.ComboBox) ((SAPbouiCOM.ComboBox)callaza_l_Specific).Select( callaza_a_sValue ?? string.Empty, SAPbouiCOM.BoSearchKey.psk_ByValue);
 			else if( callaza_l_Specific is SAPbouiCOM.CheckBox) ((SAPbouiCOM.CheckBox)callaza_l_Specific).Checked = callaza_a_sValue == "Y" || string.Equals( callaza_a_sValue, "true", StringComparison.OrdinalIgnoreCase);

@@ -35,7 +35,8 @@ namespace CALLAZA.Base.DataSupply
 		public static string CALLAZA_m_ToText( object callaza_a_Value)
 		{
 			if( callaza_a_Value == null || callaza_a_Value is DBNull) return string.Empty;
-			if( callaza_a_Value is DateTime) return ((DateTime)callaza_a_Value).ToString( "yyyyMMdd", CultureInfo.InvariantCulture);
+			// The DI API gives an empty date as 1899-12-30.
+			if( callaza_a_Value is DateTime) return (DateTime)callaza_a_Value == new DateTime( 1899, 12, 30) ? string.Empty : ((DateTime)callaza_a_Value).ToString( "yyyyMMdd", CultureInfo.InvariantCulture);
 			IFormattable callaza_l_Formattable = callaza_a_Value as IFormattable;
 			return callaza_l_Formattable != null ? callaza_l_Formattable.ToString( null, CultureInfo.InvariantCulture) : callaza_a_Value.ToString();
 		}
