@@ -39,7 +39,8 @@ namespace CALLAZA.AUTOMOBILY.Tests
 					AddOnRun template = Fresh();
 					template.Type("answer 1", "menu CALLAZA_AU_Info", "click 1", "wait 20000");
 					template.Type("menu CALLAZA_AU_ImportCL", "set CALLAZA_EC " + Path.Combine(ExeDir, "CodeList", "CALLAZA_CodeList.xml"), "click 3", "wait 10000");
-					template.Type("menu CALLAZA_AU_Nastavenia", "click 2");
+					template.Type("menu CALLAZA_AU_Nastavenia", "set CALLAZA_CVODZ C", "set CALLAZA_CKSPV 1", "set CALLAZA_CKSL Y", "set CALLAZA_EDOD 01.01.2020",
+						"set CALLAZA_EDDO 31.12.2030", "set CALLAZA_ESK1 PHM-", "click 1", "click 2");
 					callaza_i_sReadyDir = template.DataDir;
 				}
 				AddOnRun copy = Fresh();
@@ -75,7 +76,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 					process.Kill();
 					throw new TimeoutException("the add-on did not end: " + output.Result);
 				}
-				Output = output.Result + error.Result;
+				Output = output.Result + error.Result; if (Environment.GetEnvironmentVariable("FIXC_DUMP") != null) File.AppendAllText(Environment.GetEnvironmentVariable("FIXC_DUMP"), "=====\n" + Output);
 				return Output;
 			}
 		}

@@ -186,13 +186,17 @@ namespace SAPbouiCOM
 				case BoFormItemTypes.it_FOLDER: case BoFormItemTypes.it_CHECK_BOX: case BoFormItemTypes.it_OPTION_BUTTON: break;
 				default: return;
 			}
-			if (!FireItem(f, BoEventTypes.et_ITEM_PRESSED, true, i.UniqueID)) return;
+			BoFormMode pressed = f.Mode; // the client acts on the mode the form had when the button was pressed
+			// A check box shows its new state already to the before-event of the press (the add-on's handlers read it there).
+			CheckBox box = i.Type == BoFormItemTypes.it_CHECK_BOX ? (CheckBox)i.Specific : null;
+			if (box != null) box.Checked = !box.Checked;
+			if (!FireItem(f, BoEventTypes.et_ITEM_PRESSED, true, i.UniqueID)) { if (box != null) box.Checked = !box.Checked; return; }
 			bool changed = false, close = false;
 			switch (i.Type)
 			{
 				case BoFormItemTypes.it_FOLDER: ((Folder)i.Specific).Select(); break;
 				case BoFormItemTypes.it_OPTION_BUTTON: changed = i.Value != i.valOn; ((OptionBtn)i.Specific).Select(); break;
-				case BoFormItemTypes.it_CHECK_BOX: { CheckBox c = (CheckBox)i.Specific; c.Checked = !c.Checked; changed = true; break; }
+				case BoFormItemTypes.it_CHECK_BOX: changed = true; break;
 				case BoFormItemTypes.it_LINKED_BUTTON:
 					if (i.linked != BoLinkedObject.lf_None) { Item to = f.Items.Find(i.LinkTo); OpenLinked(i.linked, to == null ? "" : to.Value); }
 					break;
@@ -200,7 +204,7 @@ namespace SAPbouiCOM
 					if (i.UniqueID == "2") close = true;
 					else if (i.UniqueID == "1")
 					{
-						if (f.Mode == BoFormMode.fm_OK_MODE) close = true;
+						if (pressed == BoFormMode.fm_OK_MODE && f.Mode == BoFormMode.fm_OK_MODE) close = true;
 						else if (f.client && f.Mode == BoFormMode.fm_FIND_MODE) Find(f);
 						else if (f.Mode == BoFormMode.fm_UPDATE_MODE) f.Mode = BoFormMode.fm_OK_MODE; // the client's own update step, any form
 					}
@@ -310,7 +314,7 @@ namespace SAPbouiCOM
 			System.Windows.Forms.FormCollection l = System.Windows.Forms.Application.OpenForms;
 			if (!close)
 			{
-				for (int k = 0; k < l.Count; k++) Print("[window] " + k + ": \"" + l[k].Text + "\" " + l[k].GetType().Name + (l[k].Modal ? " (modal)" : ""));
+				for (int k = 0; k < l.Count; k++) { Print("[window] " + k + ": \"" + l[k].Text + "\" " + l[k].GetType().Name + (l[k].Modal ? " (modal)" : "")); PrintTexts(l[k]); }
 				if (l.Count == 0) Print("[window] none");
 				return;
 			}
@@ -320,6 +324,15 @@ namespace SAPbouiCOM
 			for (int k = l.Count - 1; k >= 0; k--) if (l[k].Modal) { w = l[k]; break; }
 			Print("[window] closing \"" + w.Text + "\"");
 			w.Close();
+		}
+		/// <summary>The text a window shows in its text boxes, line by line.</summary>
+		void PrintTexts(System.Windows.Forms.Control c)
+		{
+			foreach (System.Windows.Forms.Control x in c.Controls)
+			{
+				if (x is System.Windows.Forms.TextBoxBase) foreach (string line in x.Text.Split('\n')) if (line.Trim() != "") Print("  " + line.TrimEnd('\r'));
+				PrintTexts(x);
+			}
 		}
 		static bool ContainsForm(System.Windows.Forms.FormCollection l, System.Windows.Forms.Form w) { foreach (System.Windows.Forms.Form x in l) if (x == w) return true; return false; }
 

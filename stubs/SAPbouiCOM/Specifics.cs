@@ -29,8 +29,15 @@ namespace SAPbouiCOM
 	public partial class EditText
 	{
 		internal readonly Slot s; internal EditText(Slot slot) { s = slot; }
-		public string Value { get { return s.Get(); } set { s.Set(value); } }
-		public string String { get { return s.Get(); } set { s.Set(value); } }
+		public string Value { get { return s.Get(); } set { Put(value); } }
+		public string String { get { return s.Get(); } set { Put(value); } }
+		/// <summary>A value set through the API counts as typed: a form in OK mode goes to update mode.</summary>
+		void Put(string v)
+		{
+			bool changed = s.col == null && s.Get() != (v ?? "");
+			s.Set(v);
+			if (changed && s.item.AffectsFormMode && s.item.form.Mode == BoFormMode.fm_OK_MODE) s.item.form.Mode = BoFormMode.fm_UPDATE_MODE;
+		}
 		public DataBind DataBind { get { return s.Bind; } }
 		public bool Active { get { return s.item.form.ActiveItem == s.item.UniqueID; } set { if (value) s.item.form.ActiveItem = s.item.UniqueID; } }
 	}

@@ -25,6 +25,7 @@ namespace CALLAZA.Base.Form
 		private CALLAZA.Base.Document.CALLAZA_FormDefinition callaza_i_clsDefinition;
 		private CALLAZA_FormDataSupply callaza_i_clsFormDataSupply;
 		private CALLAZA_FormDataProcess callaza_i_clsFormDataProcess;
+		private bool callaza_i_bModeOkSet;
 
 		public CALLAZA_Form( CALLAZA.Base.AddOn.CALLAZA_AddOn callaza_a_clsAddOn, string callaza_a_sFormName, object callaza_a_ParentObject)
 		{
@@ -75,7 +76,7 @@ namespace CALLAZA.Base.Form
 		#endregion
 
 		#region Modes, toolbar, items
-		public void CALLAZA_m_ModeOk() { callaza_i_SboForm.Mode = BoFormMode.fm_OK_MODE;}
+		public void CALLAZA_m_ModeOk() { callaza_i_SboForm.Mode = BoFormMode.fm_OK_MODE; callaza_i_bModeOkSet = true;}
 		public void CALLAZA_m_ModeAdd() { callaza_i_SboForm.Mode = BoFormMode.fm_ADD_MODE;}
 		public void CALLAZA_m_ModeUpdate() { callaza_i_SboForm.Mode = BoFormMode.fm_UPDATE_MODE;}
 		public void CALLAZA_m_ModeFind() { callaza_i_SboForm.Mode = BoFormMode.fm_FIND_MODE;}
@@ -204,7 +205,10 @@ namespace CALLAZA.Base.Form
 					if( BubbleEvent) { CALLAZA_m_ModeFind(); CALLAZA_m_RecordFind_BeforeActionFALSE( ref pVal, out BubbleEvent);}
 					break;
 				case "1282":
+					callaza_i_bModeOkSet = false;
 					CALLAZA_m_RecordAdd_BeforeActionTRUE( ref pVal, out BubbleEvent);
+					// A hook that put the form back in OK mode without establishing a record refused the add (the demo limit).
+					if( callaza_i_bModeOkSet && !callaza_i_clsFormDataProcess.CALLAZA_p_RecordOnlyEstablished) BubbleEvent = false;
 					if( BubbleEvent) { CALLAZA_m_ModeAdd(); CALLAZA_m_RecordAdd_BeforeActionFALSE( ref pVal, out BubbleEvent);}
 					break;
 				case "1288":

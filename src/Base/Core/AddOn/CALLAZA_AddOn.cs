@@ -219,7 +219,7 @@ namespace CALLAZA.Base.AddOn
 		}
 
 		/// <summary>Status-bar notice of a failure in the add-on.</summary>
-		private void CALLAZA_m_ReportError( string callaza_a_sWhat, Exception callaza_a_ex)
+		internal void CALLAZA_m_ReportError( string callaza_a_sWhat, Exception callaza_a_ex)
 		{
 			// An unreadable menu description (it is encrypted) is said plainly.
 			if( callaza_a_ex.Message.StartsWith( "Menu File or Schema not found")) callaza_a_sWhat = "the menu description cannot be read here (encrypted resource), the menu is not built";

@@ -237,8 +237,9 @@ namespace CALLAZA.Base.AddOn
 		}
 
 		/// <summary>
-		/// Reads a licence file (encrypted; through the global crypting): its version, the licence values and the module
-		/// rows (code, subcode, reg). False, with a message, when it cannot be read or is not for this add-on.
+		/// Reads a licence file (XML: a licence element with version, from, to, acod, ico; modul elements with code,
+		/// subcode, reg): its version, the licence values and the module rows. False, with a message, when it cannot be
+		/// read or is not for this add-on.
 		/// </summary>
 		public bool CALLAZA_m_ParseLicenceDFL( string callaza_a_sPath, SAPbouiCOM.Form callaza_a_Form, out string callaza_a_sVersion, out DataRow[] callaza_a_adrModuls)
 		{
@@ -246,9 +247,8 @@ namespace CALLAZA.Base.AddOn
 			callaza_a_adrModuls = new DataRow[0];
 			try
 			{
-				string callaza_l_sXml = CALLAZA_p_Bussiness.CALLAZA_p_GlobalCrypting.CALLAZA_m_DecryptDataG( "A", File.ReadAllText( callaza_a_sPath));
 				DataSet callaza_l_ds = new DataSet();
-				callaza_l_ds.ReadXml( new StringReader( callaza_l_sXml), XmlReadMode.Auto);
+				callaza_l_ds.ReadXml( callaza_a_sPath, XmlReadMode.Auto);
 				DataRow callaza_l_dr = callaza_l_ds.Tables["licence"].Rows[0];
 				callaza_a_sVersion = callaza_l_dr["version"].ToString();
 				CALLAZA_p_DFLicenceFrom = callaza_l_dr["from"].ToString();

@@ -55,6 +55,8 @@ namespace CALLAZA.Base.StoredProcs
 				callaza_l_Result.CALLAZA_p_IsError = true;
 				callaza_l_Result.CALLAZA_p_ErrorDescription = callaza_a_sName + ": " + ex.Message;
 				callaza_l_Result.CALLAZA_p_ResultTable = callaza_a_bTableOnError ? new DataTable( callaza_a_sName) : null;
+				// The database's refusal is shown to the user whatever the caller (or its thread) does with the result.
+				callaza_i_clsAddOn.CALLAZA_m_ReportError( "stored procedure " + callaza_a_sName, ex);
 			}
 			return callaza_l_Result;
 		}
