@@ -76,7 +76,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 					process.Kill();
 					throw new TimeoutException("the add-on did not end: " + output.Result);
 				}
-				Output = output.Result + error.Result; if (Environment.GetEnvironmentVariable("FIXC_DUMP") != null) File.AppendAllText(Environment.GetEnvironmentVariable("FIXC_DUMP"), "=====\n" + Output);
+				Output = output.Result + error.Result;
 				return Output;
 			}
 		}

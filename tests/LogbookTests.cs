@@ -213,10 +213,11 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			Assert.Contains( "CALLAZA_ECDO edit = \"09:45\"", shows[1]);
 			Assert.Contains( "CALLAZA_EKM edit disabled = \"80\"", shows[1]);
 			Assert.Contains( "CALLAZA_CKS combo_box = \"M\"", shows[1]);
-			// Reach: (25 l before + 0 bought - 50/2) / 0.075 l/km (the city norm per km of the stored trip "I" 7.5) = 0 km
-			Assert.Contains( "By the norm the vehicle can drive up to odometer", output);
-			Assert.Contains( "Use the norm?", output);
-			Assert.Contains( "CALLAZA_ELT2 edit disabled = \"19", shows[2]);
+			// Reach: EKM1 + (25 l before + 0 bought - tank 50 / 2) / 0.055 l per km (city norm 5.5 per 100 km) = 10450 + 0.
+			Assert.Contains( "By the norm the vehicle can drive up to odometer 10450 km.", output);
+			// Fuel end by the norm: 25 l before + 0 bought - 80 km * 0.055 = 20.6 l.
+			Assert.Contains( "Fuel end 20.00 l, by the norm 20.60 l.", output);
+			Assert.Contains( "CALLAZA_ELT2 edit disabled = \"20.600\"", shows[2]);
 			Assert.Contains( "Was the odometer replaced on this trip?", output);
 			Assert.Contains( "CALLAZA_ETACH edit disabled = \"Y\"", shows[3]);
 			Assert.Contains( "CALLAZA_EKM edit = ", shows[3]);
