@@ -14,9 +14,9 @@ namespace CALLAZA.AUTOMOBILY.Tests
 
 		private static readonly string[] Logbook = { "menu CALLAZA_AU_UdajeVozidla", "click CALLAZA_BKJ" };
 
-		/// <summary>A Ready() company with the settings (km by odometer end, fuel end used, period December 2026) and a
-		/// vehicle of category O typed into the vehicle card: plate BA123AB, tank 50 l, norms 5.5/7.5/6.5, fuel item
-		/// PHM-NAFTA and its accounts.</summary>
+		/// <summary>A Ready() company (km by odometer end, fuel end used) with the period December 2026 and a vehicle of
+		/// category O typed into the vehicle card: plate NAFTA (so its item is the prefix "PHM-" + plate, PHM-NAFTA), tank
+		/// 50 l, norms 5.5/7.5/6.5 per 100 km, its accounts picked from the client's account form.</summary>
 		private static AddOnRun Vehicle()
 		{
 			lock( callaza_i_Lock)
@@ -24,14 +24,12 @@ namespace CALLAZA.AUTOMOBILY.Tests
 				if( callaza_i_sVehicleDir == null)
 				{
 					AddOnRun run = AddOnRun.Ready();
-					if( System.Environment.GetEnvironmentVariable( "FIXC_SQLVEH") == "1") { run.Type( "menu CALLAZA_AU_Nastavenia", "set CALLAZA_CKSPV 1", "set CALLAZA_CKSL Y", "set CALLAZA_EDOD 20261201", "set CALLAZA_EDDO 20261231", "set CALLAZA_CNSN N", "click 1");
-						run.Scalar( "insert into [@CALLAZA_AZUV](Code,Name,U_CALLAZA_ZUV,U_CALLAZA_ECV,U_CALLAZA_ECVZ,U_CALLAZA_TZN,U_CALLAZA_KNS,U_CALLAZA_KS,U_CALLAZA_XDV,U_CALLAZA_XPAL,U_CALLAZA_XVOD,U_CALLAZA_SK,U_CALLAZA_UM,U_CALLAZA_UD,U_CALLAZA_UMN,U_CALLAZA_UM3,U_CALLAZA_ON,U_CALLAZA_PHM,U_CALLAZA_PHI,U_CALLAZA_PHK) values('00000001','00000001',1,'BA123AB','BA123AB','Skoda Octavia','O','N','PC','DSL','DRV1','PHM-NAFTA','501100','112000','501200','501300',50,5.5,7.5,6.5)"); } else
-					run.Type( "menu CALLAZA_AU_Nastavenia", "set CALLAZA_CKSPV 1", "set CALLAZA_CKSL Y", "set CALLAZA_EDOD 20261201", "set CALLAZA_EDDO 20261231", "set CALLAZA_CNSN N", "click 1",
-						"menu CALLAZA_AU_UdajeVozidla", "menu 1282", "set CALLAZA_EECV BA123AB", "set CALLAZA_ETZN Skoda Octavia", "set CALLAZA_CXDV PC", "set CALLAZA_CXPAL DSL", "set CALLAZA_CXVOD DRV1",
+					run.Type( "menu CALLAZA_AU_Nastavenia", "set CALLAZA_EDOD 20261201", "set CALLAZA_EDDO 20261231", "set CALLAZA_CNSN N", "click 1",
+						"menu CALLAZA_AU_UdajeVozidla", "menu 1282", "set CALLAZA_EECV NAFTA", "set CALLAZA_ETZN Skoda Octavia", "click 1",
 						"set CALLAZA_EON 50", "set CALLAZA_CKS N", "set CALLAZA_EPHM 5.5", "set CALLAZA_EPHI 7.5", "set CALLAZA_EPHK 6.5", "click 1",
-						"click CALLAZA_FLE", "click CALLAZA_BSK", "set 5 PHM-NAFTA", "click 1", "click 1",
-						"click CALLAZA_FUC", "click CALLAZA_BUM", "set 12 501100", "click 1", "click CALLAZA_BUD", "set 12 112000", "click 1",
-						"click CALLAZA_BUMN", "set 12 501200", "click 1", "click CALLAZA_BUM3", "set 12 501300", "click 1", "click 1");
+						"click CALLAZA_FLE", "click CALLAZA_BSK", "click 1", "click CALLAZA_FUC",
+						"click CALLAZA_BUM", "menu 1281", "set 12 501100", "click 1", "click 1", "click CALLAZA_BUD", "menu 1281", "set 12 112000", "click 1", "click 1",
+						"click CALLAZA_BUMN", "menu 1281", "set 12 501200", "click 1", "click 1", "click CALLAZA_BUM3", "menu 1281", "set 12 501300", "click 1", "click 1", "click 1");
 					callaza_i_sVehicleDir = run.DataDir;
 				}
 				return Copy( callaza_i_sVehicleDir);
@@ -207,7 +205,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			string output = run.Type( Cmds( Logbook, "click CALLAZA_FN", "menu 1291",
 				"set CALLAZA_ECOD 830", "set CALLAZA_ECDO 9:45", "set CALLAZA_EKM2 10530", "set CALLAZA_CMOD BA", "set CALLAZA_CMDO BA", "show",
 				"click CALLAZA_BKM", "answer 1", "click CALLAZA_BLT2", "show",
-				"answer 1", "click CALLAZA_BTACH", "show"));
+				"answer 1", "click CALLAZA_BTACH", "show", "set CALLAZA_EKM 120", "click 1"));
 			string[] shows = output.Split( new[] { "[show]" }, System.StringSplitOptions.None);
 			Assert.Contains( "CALLAZA_ECOD edit = \"08:30\"", shows[1]);
 			Assert.Contains( "CALLAZA_ECDO edit = \"09:45\"", shows[1]);
@@ -221,6 +219,8 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			Assert.Contains( "Was the odometer replaced on this trip?", output);
 			Assert.Contains( "CALLAZA_ETACH edit disabled = \"Y\"", shows[3]);
 			Assert.Contains( "CALLAZA_EKM edit = ", shows[3]);
+			// With the odometer replaced the km are typed, not derived; the save keeps every helper's value.
+			Assert.Equal( "Y|120|10530|20.6|08:30|09:45|M|0.055", run.Scalar( "SELECT U_CALLAZA_TACH || '|' || U_CALLAZA_KM || '|' || U_CALLAZA_KM2 || '|' || U_CALLAZA_LT2 || '|' || U_CALLAZA_COD || '|' || U_CALLAZA_CDO || '|' || U_CALLAZA_KS || '|' || U_CALLAZA_HS FROM [@CALLAZA_AKJ] WHERE U_CALLAZA_KJ = 3"));
 		}
 	}
 }
