@@ -2525,6 +2525,7 @@ namespace CALLAZA.AUTOMOBILY
                 (this.callaza_i_sUct == "N" ?
                  "1=1" : "U_CALLAZA_DDO>='" + CALLAZA_m_SqlText(this.CALLAZA_p_Items["CALLAZA_ED1"].CALLAZA_p_ValueConverted) + "' AND U_CALLAZA_DDO<='" + CALLAZA_m_SqlText(this.CALLAZA_p_Items["CALLAZA_ED2"].CALLAZA_p_ValueConverted) + "'"));
 
+            this.callaza_i_clsMatrixHKJ.CALLAZA_m_Clear();
             this.callaza_i_clsMatrixHKJ.CALLAZA_m_SetMatrixFromDataSupply(sSel);
 
             if (this.callaza_i_clsMatrixHKJ.CALLAZA_p_SboMatrix.RowCount > 0 &&

@@ -176,6 +176,20 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		}
 
 		[Fact]
+		public void BookingNeedsUnbookedTripsInThePeriodAndTheExcessVariantOpensTheDialog()
+		{
+			AddOnRun run = Trips();
+			run.Scalar( "INSERT INTO [@CALLAZA_AUKJ] (Code, Name, U_CALLAZA_UKJ, U_CALLAZA_ZUV, U_CALLAZA_DOD, U_CALLAZA_DDO, U_CALLAZA_KOD, U_CALLAZA_NS)"
+				+ " VALUES ('00000001', '00000001', 1, 1, '20261101', '20261130', 'Y', 'N')");
+			string output = run.Type( Cmds( new[] { "menu CALLAZA_AU_Nastavenia", "set CALLAZA_EDOD 20261101", "set CALLAZA_EDDO 20261130", "set CALLAZA_CNSN Y",
+				"set CALLAZA_EDODN 20261101", "set CALLAZA_EDDON 20261130", "click 1" }, Cmds( Logbook, "click CALLAZA_FN", "click CALLAZA_BUCT", "forms", "click CALLAZA_BUCTN", "forms")));
+			Assert.Contains( "There are no unbooked trips in the booking period.", output);
+			Assert.Contains( "Could not find stored procedure 'sp_CALLAZA_AU_PrepocetNadspotreba'", output);
+			Assert.Contains( "type=CALLAZA_FDUCS", output.Substring( output.LastIndexOf( "> forms")));
+			Assert.DoesNotContain( "type=CALLAZA_FDUCS", output.Substring( 0, output.LastIndexOf( "> forms")));
+		}
+
+		[Fact]
 		public void EditRulesOfOlderLastAndBookedTrips()
 		{
 			AddOnRun run = Trips();

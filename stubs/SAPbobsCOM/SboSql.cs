@@ -2,8 +2,8 @@
 // sends T-SQL; this translates to SQLite only what the project's SQL uses: [@TABLE] names (SQLite reads them
 // as they are), TOP n -> LIMIT n, N'..' -> '..', '+' next to a text operand -> '||', dbo. prefixes,
 // WITH (NOLOCK), ISNULL -> IFNULL, LEN, LEFT, RIGHT, CHARINDEX, YEAR/MONTH/DAY, GETDATE(), CONVERT and CAST to
-// dates/text (dates are yyyyMMdd text), dbo.sysobjects with object_id() and OBJECTPROPERTY(). EXEC of a stored
-// procedure fails as on the server: no procedure exists in the company.
+// dates/text (dates are yyyyMMdd text; a date literal as .NET writes it is converted), dbo.sysobjects with object_id()
+// and OBJECTPROPERTY(). EXEC of a stored procedure fails as on the server: no procedure exists in the company.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -72,6 +72,15 @@ namespace SAPbobsCOM
 			return l;
 		}
 
+		/// <summary>A date as .NET writes it ('12/01/2026 00:00:00'), which the server converts where it meets a date
+		/// column, becomes the stored yyyyMMdd text.</summary>
+		private static string DateLiteral(string lit)
+		{
+			DateTime d;
+			return lit.Length == 21 && DateTime.TryParseExact(lit.Substring(1, 19), "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out d)
+				? "'" + d.ToString("yyyyMMdd", CultureInfo.InvariantCulture) + "'" : lit;
+		}
+
 		private static bool IsWordChar(char c) { return char.IsLetterOrDigit(c) || c == '_' || c == '@' || c == '#' || c == '$'; }
 		private static bool Is(Tok t, string word) { return t.Kind != K.Str && string.Equals(t.Text, word, StringComparison.OrdinalIgnoreCase); }
 		private static string Bare(string name) { return name.Trim('[', ']', '"'); }
@@ -115,7 +124,7 @@ namespace SAPbobsCOM
 					throw new SqlError(2812, "Could not find stored procedure '" + Bare(name) + "'.");
 				}
 				if (stmtStart && Is(k, "SET")) { while (i < t.Count && t[i].Text != ";") i++; continue; }
-				var piece = new Piece { Text = k.Text, IsWs = k.Kind == K.Ws, IsText = k.Kind == K.Str };
+				var piece = new Piece { Text = k.Kind == K.Str ? DateLiteral(k.Text) : k.Text, IsWs = k.Kind == K.Ws, IsText = k.Kind == K.Str };
 				i++;
 				if (k.Kind == K.Op && k.Text == "(")
 				{

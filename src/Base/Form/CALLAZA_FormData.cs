@@ -142,6 +142,10 @@ namespace CALLAZA.Base.Form
 				using( CALLAZA_Record callaza_l_Record = CALLAZA_m_NewRecord( callaza_a_sTable, callaza_l_sKey))
 				{
 					if( callaza_l_sKeyField != string.Empty) callaza_l_Record.CALLAZA_m_SetUserFieldAndValue( callaza_l_sKeyField, callaza_l_sKey);
+					// A new row is tied to its parent records: the form's foreign keys go with it, changed or not.
+					CALLAZA_Items callaza_l_Keys = new CALLAZA_Items();
+					foreach( CALLAZA_Item callaza_l_Item in callaza_i_clsForm.CALLAZA_p_ForeignKeysItems) callaza_l_Keys.CALLAZA_m_Add( callaza_l_Item);
+					CALLAZA.Base.Adapter.CALLAZA_RecordAdapter.CALLAZA_m_Fill( CALLAZA_p_SboCompany, callaza_l_Record, callaza_a_sTable, callaza_l_sKeyField, callaza_l_Keys, null);
 					CALLAZA.Base.Adapter.CALLAZA_RecordAdapter.CALLAZA_m_Fill( CALLAZA_p_SboCompany, callaza_l_Record, callaza_a_sTable, callaza_l_sKeyField, callaza_a_Items, callaza_a_Additive);
 					CALLAZA_RecordResult callaza_l_Result = callaza_l_Record.CALLAZA_m_Add();
 					if( !callaza_l_Result.CALLAZA_p_IsError) callaza_a_sNewKey = callaza_l_sKey;
