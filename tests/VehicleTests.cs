@@ -41,11 +41,14 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		public void VehicleNAddFindAndDelete()
 		{
 			AddOnRun run = AddOnRun.Ready();
-			string output = run.Type(Cmds("menu CALLAZA_AU_UdajeVozidlaN", Add("NR-100 AA", "Tatra"), Add("NR-200 BB", "Avia"),
+			string output = run.Type(Cmds("menu CALLAZA_AU_UdajeVozidlaN", "menu 1282", "set CALLAZA_EECV NR-100 AA", "set CALLAZA_ETZN Tatra",
+				"set CALLAZA_CXDV TRK", "set CALLAZA_CXPAL DSL", "set CALLAZA_CXVOD DRV2", "click 1", Add("NR-200 BB", "Avia"),
 				"menu 1290", "menu 1289", "menu 1281", "set CALLAZA_EFIND nr-2", "key CALLAZA_EFIND enter", "click CALLAZA_BFIND",
 				"set CALLAZA_ETZN Avia D120", "click 1", "show", "answer 1", "click 5"));
 			Assert.Equal(2L, run.Scalar("SELECT COUNT(*) FROM [@CALLAZA_AZUV] WHERE U_CALLAZA_KNS = 'N' AND U_CALLAZA_KS = 'N'"));
 			Assert.Equal("Avia D120", run.Scalar("SELECT U_CALLAZA_TZN FROM [@CALLAZA_AZUV] WHERE U_CALLAZA_ZUV = 2"));
+			// the code-list combos offer the code lists' rows
+			Assert.Equal("TRK|DSL|DRV2", run.Scalar("SELECT U_CALLAZA_XDV || '|' || U_CALLAZA_XPAL || '|' || U_CALLAZA_XVOD FROM [@CALLAZA_AZUV] WHERE U_CALLAZA_ZUV = 1"));
 			Assert.Contains("First record reached", output);
 			Assert.Contains("CALLAZA_CKNS combo_box = \"N\"", output);
 			Assert.Contains("Could not find stored procedure 'sp_CALLAZA_AU_DeleteUdajeVozidla'", output);
