@@ -50,6 +50,10 @@ namespace SAPbouiCOM
 		public string UserName { get { return Application.DICompany.UserName; } }
 		/// <summary>The DI company the client is connected to.</summary>
 		public SAPbobsCOM.Company GetDICompany() { return Application.DICompany; }
+		/// <summary>Installation number from the client's licence data; the stand-in client runs without licence data.</summary>
+		public string InstallationId { get { return string.Empty; } }
+		/// <summary>System number (hardware key) from the client's licence data; none in the stand-in client.</summary>
+		public string SystemId { get { return string.Empty; } }
 	}
 
 	public partial class StatusBar
@@ -89,7 +93,6 @@ namespace SAPbouiCOM
 		public event _IApplicationEvents_AppEventEventHandler AppEvent;
 		public event _IApplicationEvents_FormDataEventEventHandler FormDataEvent;
 		public event _IApplicationEvents_StatusBarEventEventHandler StatusBarEvent;
-		public event _IApplicationEvents_RightClickEventEventHandler RightClickEvent;
 
 		internal static void Print(string s)
 		{
@@ -209,23 +212,6 @@ namespace SAPbouiCOM
 			_IApplicationEvents_AppEventEventHandler h = AppEvent;
 			if (h != null) foreach (_IApplicationEvents_AppEventEventHandler d in h.GetInvocationList())
 				try { d(t); } catch (Exception ex) { Error(ex); }
-		}
-
-		internal void FireRightClick(Form f, string item, string col, int row)
-		{
-			_IApplicationEvents_RightClickEventEventHandler h = RightClickEvent;
-			foreach (bool before in new[] { true, false })
-			{
-				ContextMenuInfo e = new ContextMenuInfo { FormUID = f.UniqueID, ItemUID = item, ColUID = col, Row = row, EventType = BoEventTypes.et_RIGHT_CLICK, BeforeAction = before };
-				bool ok = true;
-				if (h != null) foreach (_IApplicationEvents_RightClickEventEventHandler d in h.GetInvocationList())
-				{
-					bool b = true;
-					try { d(ref e, out b); } catch (Exception ex) { Error(ex); }
-					ok &= b;
-				}
-				if (!ok) return;
-			}
 		}
 
 		/// <summary>Makes a form the active one: FORM_DEACTIVATE on the one before, FORM_ACTIVATE on this (later when deferred).</summary>

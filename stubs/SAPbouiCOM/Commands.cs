@@ -80,7 +80,6 @@ namespace SAPbouiCOM
 				case "cell": { Form f = Active(); Item m = UserItem(f, Word(ref rest)); string c = Word(ref rest); int r = Num(Word(ref rest)); Set(m, c, r, rest); break; }
 				case "click": { Item i = UserItem(Active(), Word(ref rest)); string c = Word(ref rest); Click(i, c, c == "" ? -1 : Num(Word(ref rest)), true); break; }
 				case "dblclick": { Item i = UserItem(Active(), Word(ref rest)); string c = Word(ref rest); DoubleClick(i, c, c == "" ? -1 : Num(Word(ref rest))); break; }
-				case "rclick": { Form f = Active(); string i = Word(ref rest); string c = Word(ref rest); FireRightClick(f, i, c, c == "" ? -1 : Num(Word(ref rest))); break; }
 				case "key": { Item i = UserItem(Active(), Word(ref rest)); Key(i, rest); break; }
 				case "wait": holdUntil = DateTime.Now.AddMilliseconds(Num(Word(ref rest))); break;
 				case "answer": answer = Num(Word(ref rest)); break;
@@ -90,7 +89,7 @@ namespace SAPbouiCOM
 				case "company": SwitchCompany(Word(ref rest)); break;
 				case "language": Language = (BoLanguages)Num(Word(ref rest)); Print("[client] language " + Language); FireApp(BoAppEventTypes.aet_LanguageChanged); break;
 				case "quit": Quit(); break;
-				default: Print("[error] unknown command: " + cmd + " (menu, forms, activate, set, cell, click, dblclick, rclick, key, answer, show, windows, close-window, company, language, quit)"); break;
+				default: Print("[error] unknown command: " + cmd + " (menu, forms, activate, set, cell, click, dblclick, key, answer, show, windows, close-window, wait, company, language, quit)"); break;
 			}
 		}
 

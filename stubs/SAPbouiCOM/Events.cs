@@ -41,20 +41,9 @@ namespace SAPbouiCOM
 		public string ObjectKey { get; internal set; }
 	}
 
-	public partial class ContextMenuInfo
-	{
-		public string FormUID { get; internal set; }
-		public string ItemUID { get; internal set; }
-		public string ColUID { get; internal set; }
-		public int Row { get; internal set; }
-		public BoEventTypes EventType { get; internal set; }
-		public bool BeforeAction { get; internal set; }
-	}
-
 	public delegate void _IApplicationEvents_ItemEventEventHandler(string FormUID, ref ItemEvent pVal, out bool BubbleEvent);
 	public delegate void _IApplicationEvents_MenuEventEventHandler(ref MenuEvent pVal, out bool BubbleEvent);
 	public delegate void _IApplicationEvents_AppEventEventHandler(BoAppEventTypes EventType);
 	public delegate void _IApplicationEvents_FormDataEventEventHandler(ref BusinessObjectInfo BusinessObjectInfo, out bool BubbleEvent);
 	public delegate void _IApplicationEvents_StatusBarEventEventHandler(string Text, BoStatusBarMessageType messageType);
-	public delegate void _IApplicationEvents_RightClickEventEventHandler(ref ContextMenuInfo eventInfo, out bool BubbleEvent);
 }
