@@ -219,6 +219,7 @@ namespace CALLAZA.AUTOMOBILY
                     smtp.Port = callaza_i_iPort;
                 }
 
+                smtp.EnableSsl = callaza_i_bEnableSsl;
                 smtp.UseDefaultCredentials = callaza_i_bUseDefaultCredentials;
 
                 // Explicit credentials are built only when default credentials are off. The domain
