@@ -65,7 +65,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			AddOnRun run = OrderWithDrives();
 			Assert.Equal( "1|1|ZP-1|20261205|20261206|10000|40|N|N", run.Scalar( "SELECT GROUP_CONCAT(U_CALLAZA_ZUV || '|' || U_CALLAZA_POR || '|' || U_CALLAZA_ZPV || '|' || U_CALLAZA_DOD || '|' || U_CALLAZA_DDO"
 				+ " || '|' || U_CALLAZA_KM1 || '|' || U_CALLAZA_LT1 || '|' || U_CALLAZA_KON || '|' || U_CALLAZA_UCT) FROM [@CALLAZA_AHKJ]"));
-			string output = run.Type( Cmds( Orders, "menu 1282", "set CALLAZA_EZPV ZP-1", "set CALLAZA_EDOD 20261204", "set CALLAZA_EDDO 20261204", "set CALLAZA_CVOD DRV1", "click 1",
+			string output = run.Type( Cmds( Orders, "menu 1282", "set CALLAZA_EZPV ZP-1", "set CALLAZA_EDOD 20261204", "set CALLAZA_EDDO 20261204", "set CALLAZA_CVOD DRV1", "set CALLAZA_CVO2 DRV1", "click 1",
 				"set CALLAZA_EZPV ZP-2", "set CALLAZA_EDOD 20261207", "set CALLAZA_EDDO 20261208", "set CALLAZA_CVO2 DRV2", "click 1",
 				"menu 1288", "set CALLAZA_CMDO VIE", "answer 2", "menu 1290", "menu 1290", "show",
 				"menu 1281", "set CALLAZA_CFIND 1", "set CALLAZA_EFIND ZP-2", "key CALLAZA_EFIND enter", "click CALLAZA_BFIND", "show",
