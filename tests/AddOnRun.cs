@@ -14,7 +14,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		public static readonly string ExeDir = Environment.GetEnvironmentVariable("CALLAZA_EXE_DIR") ?? Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "src", "bin",
 			new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48"));
 		private static readonly object callaza_i_Lock = new object();
-		private static string callaza_i_sReadyDir;
+		private static AddOnRun callaza_i_Ready;
 
 		public string DataDir { get; private set; }
 		public string Output { get; private set; }
@@ -34,20 +34,35 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		{
 			lock (callaza_i_Lock)
 			{
-				if (callaza_i_sReadyDir == null)
+				if (callaza_i_Ready == null)
 				{
 					AddOnRun template = Fresh();
 					template.Type("answer 1", "menu CALLAZA_AU_Info", "click 1", "wait 20000");
 					template.Type("menu CALLAZA_AU_ImportCL", "set CALLAZA_EC " + Path.Combine(ExeDir, "CodeList", "CALLAZA_CodeList.xml"), "click 3", "wait 10000");
 					template.Type("menu CALLAZA_AU_Nastavenia", "set CALLAZA_CVODZ C", "set CALLAZA_CKSPV 1", "set CALLAZA_CKSL Y", "set CALLAZA_EDOD 01.01.2020",
 						"set CALLAZA_EDDO 31.12.2030", "set CALLAZA_ESK1 PHM-", "click 1", "click 2");
-					callaza_i_sReadyDir = template.DataDir;
+					callaza_i_Ready = template;
 				}
-				AddOnRun copy = Fresh();
-				foreach (string file in Directory.GetFiles(callaza_i_sReadyDir))
-					File.Copy(file, Path.Combine(copy.DataDir, Path.GetFileName(file)));
-				return copy;
+				return callaza_i_Ready.Copy();
 			}
+		}
+
+		/// <summary>A new run on a copy of this run's company.</summary>
+		public AddOnRun Copy()
+		{
+			AddOnRun copy = Fresh();
+			foreach (string file in Directory.GetFiles(DataDir))
+				File.Copy(file, Path.Combine(copy.DataDir, Path.GetFileName(file)));
+			return copy;
+		}
+
+		/// <summary>Commands and lists of commands as one list of commands.</summary>
+		public static string[] Cmds(params object[] parts)
+		{
+			System.Collections.Generic.List<string> commands = new System.Collections.Generic.List<string>();
+			foreach (object part in parts)
+				if (part is string[]) commands.AddRange((string[])part); else commands.Add((string)part);
+			return commands.ToArray();
 		}
 
 		/// <summary>Starts the program, types the commands, then "quit", and returns everything it printed.</summary>

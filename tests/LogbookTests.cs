@@ -1,5 +1,5 @@
-using System.IO;
 using Xunit;
+using static CALLAZA.AUTOMOBILY.Tests.AddOnRun;
 
 namespace CALLAZA.AUTOMOBILY.Tests
 {
@@ -10,7 +10,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 	public class LogbookTests
 	{
 		private static readonly object callaza_i_Lock = new object();
-		private static string callaza_i_sVehicleDir, callaza_i_sTripsDir;
+		private static AddOnRun callaza_i_Vehicle, callaza_i_Trips;
 
 		private static readonly string[] Logbook = { "menu CALLAZA_AU_UdajeVozidla", "click CALLAZA_BKJ" };
 
@@ -21,7 +21,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		{
 			lock( callaza_i_Lock)
 			{
-				if( callaza_i_sVehicleDir == null)
+				if( callaza_i_Vehicle == null)
 				{
 					AddOnRun run = AddOnRun.Ready();
 					run.Type( "menu CALLAZA_AU_Nastavenia", "set CALLAZA_EDOD 20261201", "set CALLAZA_EDDO 20261231", "set CALLAZA_CNSN N", "click 1",
@@ -30,9 +30,9 @@ namespace CALLAZA.AUTOMOBILY.Tests
 						"click CALLAZA_FLE", "click CALLAZA_BSK", "click 1", "click CALLAZA_FUC",
 						"click CALLAZA_BUM", "menu 1281", "set 12 501100", "click 1", "click 1", "click CALLAZA_BUD", "menu 1281", "set 12 112000", "click 1", "click 1",
 						"click CALLAZA_BUMN", "menu 1281", "set 12 501200", "click 1", "click 1", "click CALLAZA_BUM3", "menu 1281", "set 12 501300", "click 1", "click 1", "click 1");
-					callaza_i_sVehicleDir = run.DataDir;
+					callaza_i_Vehicle = run;
 				}
-				return Copy( callaza_i_sVehicleDir);
+				return callaza_i_Vehicle.Copy();
 			}
 		}
 
@@ -42,32 +42,17 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		{
 			lock( callaza_i_Lock)
 			{
-				if( callaza_i_sTripsDir == null)
+				if( callaza_i_Trips == null)
 				{
 					AddOnRun run = Vehicle();
 					run.Type( Cmds( Logbook, "click CALLAZA_BVS", "set CALLAZA_EKM1 10000", "set CALLAZA_EPL 40", "set CALLAZA_EPSK 60", "click 1", "click 2",
 						"click CALLAZA_BNJ", "set CALLAZA_EDJ 20261205", "set CALLAZA_CUJ BUS", "set CALLAZA_ECOD 800", "set CALLAZA_ECDO 1745", "set CALLAZA_CMOD BA", "set CALLAZA_CMDO KE",
 						"set CALLAZA_EKM2 10450", "click CALLAZA_BKS", "set CALLAZA_ELT2 25", "click 1",
 						"click CALLAZA_BNJ", "set CALLAZA_EDJ 20261206", "set CALLAZA_ECOD 09:30", "set CALLAZA_ECDO 10:00", "set CALLAZA_EKM2 10500", "click CALLAZA_BKS", "set CALLAZA_ELT2 20", "click 1"));
-					callaza_i_sTripsDir = run.DataDir;
+					callaza_i_Trips = run;
 				}
-				return Copy( callaza_i_sTripsDir);
+				return callaza_i_Trips.Copy();
 			}
-		}
-
-		private static AddOnRun Copy( string dir)
-		{
-			AddOnRun copy = AddOnRun.Fresh();
-			foreach( string file in Directory.GetFiles( dir)) File.Copy( file, Path.Combine( copy.DataDir, Path.GetFileName( file)));
-			return copy;
-		}
-
-		private static string[] Cmds( string[] first, params string[] rest)
-		{
-			string[] all = new string[first.Length + rest.Length];
-			first.CopyTo( all, 0);
-			rest.CopyTo( all, first.Length);
-			return all;
 		}
 
 		private static object Trip( AddOnRun run, int trip, string column)

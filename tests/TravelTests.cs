@@ -1,5 +1,5 @@
-using System.IO;
 using Xunit;
+using static CALLAZA.AUTOMOBILY.Tests.AddOnRun;
 
 namespace CALLAZA.AUTOMOBILY.Tests
 {
@@ -10,7 +10,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 	public class TravelTests
 	{
 		private static readonly object callaza_i_Lock = new object();
-		private static string callaza_i_sDrivesDir;
+		private static AddOnRun callaza_i_Drives;
 
 		private static readonly string[] Orders = { "menu CALLAZA_AU_UdajeVozidlaN", "click CALLAZA_BKJ" };
 		private static readonly string[] Drives = { "menu CALLAZA_AU_UdajeVozidlaN", "click CALLAZA_BKJ", "click CALLAZA_BKJ" };
@@ -23,7 +23,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		{
 			lock( callaza_i_Lock)
 			{
-				if( callaza_i_sDrivesDir == null)
+				if( callaza_i_Drives == null)
 				{
 					AddOnRun run = AddOnRun.Ready();
 					run.Type( "menu CALLAZA_AU_Nastavenia", "set CALLAZA_EDOD 20261201", "set CALLAZA_EDDO 20261231", "set CALLAZA_CNSN N", "click 1",
@@ -38,20 +38,10 @@ namespace CALLAZA.AUTOMOBILY.Tests
 						"set CALLAZA_CKS P", "set CALLAZA_EKM2 10450", "set CALLAZA_ELT2 25", "click 1",
 						"click CALLAZA_BNJ", "set CALLAZA_EDJ 20261206", "set CALLAZA_ECOD 0930", "set CALLAZA_ECDO 1000", "set CALLAZA_CMDO BA", "set CALLAZA_CKS R",
 						"set CALLAZA_EKM2 10500", "set CALLAZA_ELT2 20", "click 1"));
-					callaza_i_sDrivesDir = run.DataDir;
+					callaza_i_Drives = run;
 				}
-				AddOnRun copy = AddOnRun.Fresh();
-				foreach( string file in Directory.GetFiles( callaza_i_sDrivesDir)) File.Copy( file, Path.Combine( copy.DataDir, Path.GetFileName( file)));
-				return copy;
+				return callaza_i_Drives.Copy();
 			}
-		}
-
-		private static string[] Cmds( string[] first, params string[] rest)
-		{
-			string[] all = new string[first.Length + rest.Length];
-			first.CopyTo( all, 0);
-			rest.CopyTo( all, first.Length);
-			return all;
 		}
 
 		private static string Drive( AddOnRun run, int drive, string columns)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Xunit;
+using static CALLAZA.AUTOMOBILY.Tests.AddOnRun;
 
 namespace CALLAZA.AUTOMOBILY.Tests
 {
@@ -8,13 +9,6 @@ namespace CALLAZA.AUTOMOBILY.Tests
 	{
 		/// <summary>The commands that add a vehicle in two steps (add menu, then "1") on the open vehicle card.</summary>
 		static string[] Add(string plate, string make) { return new[] { "menu 1282", "set CALLAZA_EECV " + plate, "set CALLAZA_ETZN " + make, "click 1" }; }
-
-		static string[] Cmds(params object[] parts)
-		{
-			List<string> l = new List<string>();
-			foreach (object p in parts) if (p is string[]) l.AddRange((string[])p); else l.Add((string)p);
-			return l.ToArray();
-		}
 
 		[Fact]
 		public void VehicleOAddEditBrowseFindAndDelete()
