@@ -90,15 +90,34 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		}
 
 		[Fact]
-		public void LicenceRequestIsWrittenAndMailedToTheSmtpServer()
+		public void LicenceRequestIsWrittenAndMailedToTheSmtpServerWhichMayRefuseIt()
 		{
+			StringBuilder mail = new StringBuilder();
 			AddOnRun run = AddOnRun.Ready();
+			string output = RequestMailedTo(run, mail, false);
+			Assert.Contains("ObjednavkaSK.txt cannot be read", output);
+			Assert.Contains("The licence request was sent to", output);
+			string request = File.ReadAllText(Directory.GetFiles(Path.Combine(run.DataDir, "req"), "*.dflr")[0]);
+			Assert.Contains("<PartnerN>Partner</PartnerN>", request);
+			Assert.Contains("<LStop>20301231</LStop>", request);
+			Assert.Contains("RCPT TO:<support@example.test>", mail.ToString());
+			Assert.Contains("filename=\"CALLAZA AUTOMOBILY_", mail.ToString());
+
+			// the server refuses the recipient: the sender's error text is shown, then how to send the file yourself
+			output = RequestMailedTo(AddOnRun.Ready(), new StringBuilder(), true);
+			Assert.Contains("[msgbox] failed recipients", output);
+			Assert.Contains("Send the licence request file to", output);
+			Assert.DoesNotContain("The licence request was sent to", output);
+		}
+
+		/// <summary>Fills the licence request, ticks own SMTP pointed at a listener on loopback and sends it.</summary>
+		private static string RequestMailedTo(AddOnRun run, StringBuilder mail, bool refuse)
+		{
 			string folder = Path.Combine(run.DataDir, "req") + "/";
 			Directory.CreateDirectory(folder);
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
-			StringBuilder mail = new StringBuilder();
-			Thread server = new Thread(() => Serve(listener, mail));
+			Thread server = new Thread(() => Serve(listener, mail, refuse));
 			server.Start();
 			string output = run.Type("menu CALLAZA_AU_Licencia", "click CALLAZA_BLR", "click CALLAZA_BMOD", "set CALLAZA_EPARN Partner", "set CALLAZA_EOD 20260101",
 				"set CALLAZA_EDO 20301231", "set CALLAZA_EEMP support@example.test", "set CALLAZA_EODIR " + folder, "click CALLAZA_BOBJ", "click 2",
@@ -106,13 +125,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 				"click CALLAZA_HSMDC", "set CALLAZA_ESMUS user", "key CALLAZA_ESMPA p", "click CALLAZA_BDFLR", "wait 5000");
 			server.Join(10000);
 			listener.Stop();
-			Assert.Contains("ObjednavkaSK.txt cannot be read", output);
-			Assert.Contains("The licence request was sent to", output);
-			string request = File.ReadAllText(Directory.GetFiles(folder, "*.dflr")[0]);
-			Assert.Contains("<PartnerN>Partner</PartnerN>", request);
-			Assert.Contains("<LStop>20301231</LStop>", request);
-			Assert.Contains("RCPT TO:<support@example.test>", mail.ToString());
-			Assert.Contains("filename=\"CALLAZA AUTOMOBILY_", mail.ToString());
+			return output;
 		}
 
 		[Fact]
@@ -144,7 +157,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		}
 
 		/// <summary>A minimal SMTP server for one message: answers every command and keeps what it received.</summary>
-		private static void Serve(TcpListener listener, StringBuilder mail)
+		private static void Serve(TcpListener listener, StringBuilder mail, bool refuse)
 		{
 			try
 			{
@@ -162,6 +175,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 						if (data) { if (line == ".") { data = false; writer.WriteLine("250 ok"); } continue; }
 						if (line.StartsWith("DATA", StringComparison.OrdinalIgnoreCase)) { data = true; writer.WriteLine("354 go"); }
 						else if (line.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase)) { writer.WriteLine("221 bye"); break; }
+						else if (refuse && line.StartsWith("RCPT", StringComparison.OrdinalIgnoreCase)) writer.WriteLine("550 mailbox refused");
 						else writer.WriteLine("250 ok");
 					}
 				}
