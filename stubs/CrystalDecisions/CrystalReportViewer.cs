@@ -10,7 +10,6 @@ namespace CrystalDecisions.Windows.Forms
 {
 	public class ExceptionEventArgs : EventArgs
 	{
-		public ExceptionEventArgs(Exception exception) { Exception = exception; }
 		public Exception Exception { get; private set; }
 		public bool Handled { get; set; }
 	}
@@ -41,9 +40,6 @@ namespace CrystalDecisions.Windows.Forms
 			get { return callaza_i_ReportSource; }
 			set { callaza_i_ReportSource = value; callaza_i_Text.Text = Describe(value as ReportDocument); }
 		}
-
-		/// <summary>What the viewer shows: one line per fact the report was given.</summary>
-		public string ReportText { get { return callaza_i_Text.Text; } }
 
 		private string Describe(ReportDocument report)
 		{

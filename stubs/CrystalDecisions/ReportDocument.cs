@@ -23,7 +23,6 @@ namespace CrystalDecisions.CrystalReports.Engine
 	public class Tables : IEnumerable
 	{
 		internal readonly List<Table> Items = new List<Table>();
-		public int Count { get { return Items.Count; } }
 		public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
 	}
 
@@ -35,7 +34,6 @@ namespace CrystalDecisions.CrystalReports.Engine
 	public class ReportObject
 	{
 		public ReportObjectKind Kind { get; protected set; }
-		public string Name { get; set; }
 	}
 
 	public class SubreportObject : ReportObject
@@ -60,13 +58,12 @@ namespace CrystalDecisions.CrystalReports.Engine
 		public Sections Sections { get; } = new Sections();
 	}
 
-	public class ReportDocument : IDisposable
+	public class ReportDocument
 	{
 		public string FileName { get; private set; }
 		public Database Database { get; } = new Database();
 		public ReportDefinition ReportDefinition { get; } = new ReportDefinition();
 		public ParameterFields ParameterFields { get; } = new ParameterFields();
-		public System.Data.DataSet DataSource { get; private set; }
 
 		/// <summary>Loads a report file; the file must exist, as for the real runtime.</summary>
 		public void Load(string filename)
@@ -78,7 +75,6 @@ namespace CrystalDecisions.CrystalReports.Engine
 
 		public void SetDataSource(System.Data.DataSet dataSet)
 		{
-			DataSource = dataSet;
 			foreach (System.Data.DataTable table in dataSet.Tables)
 			{
 				Table crTable = Database.Tables.Items.Find(t => t.Name == table.TableName);
@@ -87,8 +83,6 @@ namespace CrystalDecisions.CrystalReports.Engine
 			}
 		}
 
-		public void Close() { }
-		public void Dispose() { }
 	}
 
 	public class LoadSaveReportException : Exception

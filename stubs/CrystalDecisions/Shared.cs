@@ -18,7 +18,6 @@ namespace CrystalDecisions.Shared
 	public class TableLogOnInfo
 	{
 		public ConnectionInfo ConnectionInfo { get; set; } = new ConnectionInfo();
-		public string TableName { get; set; }
 	}
 
 	public class TableLogOnInfos : List<TableLogOnInfo> { }

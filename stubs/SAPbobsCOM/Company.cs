@@ -23,13 +23,7 @@ namespace SAPbobsCOM
 		public string Server { get; set; } = "localhost";
 		public string CompanyDB { get; set; } = "";
 		public string UserName { get; set; } = "manager";
-		public string Password { get; set; } = "";
-		public string DbUserName { get; set; } = "";
-		public string DbPassword { get; set; } = "";
-		public string LicenseServer { get; set; } = "";
-		public bool UseTrusted { get; set; }
 		public BoDataServerTypes DbServerType { get; set; } = BoDataServerTypes.dst_MSSQL2008;
-		public BoSuppLangs language { get; set; } = BoSuppLangs.ln_English;
 		public bool Connected { get { return Db != null; } }
 		public bool InTransaction { get; private set; }
 		public string CompanyName { get { return Db == null ? "" : Convert.ToString(Scalar("SELECT CompnyName FROM OADM")); } }
@@ -98,12 +92,8 @@ namespace SAPbobsCOM
 		}
 
 		public void GetLastError(out int errCode, out string errMsg) { errCode = lastErrCode; errMsg = lastErrMsg; }
-		public int GetLastErrorCode() { return lastErrCode; }
 		public string GetLastErrorDescription() { return lastErrMsg; }
 		public void GetNewObjectCode(out string objectCode) { objectCode = newObjectCode; }
-		public string GetNewObjectKey() { return newObjectCode; }
-		public string GetNewObjectType() { return newObjectType; }
-		private string newObjectType = "";
 
 		public object GetBusinessObject(BoObjectTypes objectType)
 		{
@@ -128,7 +118,7 @@ namespace SAPbobsCOM
 		internal void Clear() { lastErrCode = 0; lastErrMsg = ""; }
 		internal int Fail(int code, string msg) { lastErrCode = code; lastErrMsg = msg; return code; }
 		internal COMException Error(int code, string msg) { Fail(code, msg); return new COMException(msg, code); }
-		internal void SetNewObject(string type, string code) { newObjectType = type; newObjectCode = code; }
+		internal void SetNewObject(string code) { newObjectCode = code; }
 
 		/// <summary>A command on the company connection; args bind to @p0, @p1... (dates as yyyyMMdd text).</summary>
 		internal SqliteCommand Cmd(string sql, params object[] args)
@@ -242,34 +232,22 @@ namespace SAPbobsCOM
 			if (rows.Count == 0) throw company.Error(-2028, "No matching records found (OADM)");
 			Func<string, string> s = n => Convert.ToString(rows[0][n]);
 			Func<string, int> i = n => Convert.ToInt32(rows[0][n]);
-			CompanyName = s("CompnyName"); Address = s("CompnyAddr"); Country = s("Country"); State = s("State");
-			PrintingHeader = s("PrintHeadr"); PhoneNumber1 = s("Phone1"); PhoneNumber2 = s("Phone2"); FaxNumber = s("Fax");
-			EMail = s("E_Mail"); FederalTaxID = s("TaxIdNum"); AdditionalIdNumber = s("FreeZoneNo");
-			LocalCurrency = s("MainCurncy"); SystemCurrency = s("SysCurrncy");
+			CompanyName = s("CompnyName"); Address = s("CompnyAddr"); Country = s("Country");
+			PrintingHeader = s("PrintHeadr"); PhoneNumber1 = s("Phone1"); FederalTaxID = s("TaxIdNum"); LocalCurrency = s("MainCurncy");
 			DirectIndirectRate = s("DirectRate") == "Y" ? BoYesNoEnum.tYES : BoYesNoEnum.tNO;
-			TotalsAccuracy = i("SumDec"); PriceAccuracy = i("PriceDec"); AccuracyofQuantities = i("QtyDec");
-			RateAccuracy = i("RateDec"); PercentageAccuracy = i("PercentDec"); MeasuringAccuracy = i("MeasureDec"); QueryAccuracy = i("QueryDec");
+			TotalsAccuracy = i("SumDec"); PriceAccuracy = i("PriceDec"); AccuracyofQuantities = i("QtyDec"); RateAccuracy = i("RateDec");
 		}
 		public string CompanyName { get; private set; }
 		public string Address { get; private set; }
 		public string Country { get; private set; }
-		public string State { get; private set; }
 		public string PrintingHeader { get; private set; }
 		public string PhoneNumber1 { get; private set; }
-		public string PhoneNumber2 { get; private set; }
-		public string FaxNumber { get; private set; }
-		public string EMail { get; private set; }
 		public string FederalTaxID { get; private set; }
-		public string AdditionalIdNumber { get; private set; }
 		public string LocalCurrency { get; private set; }
-		public string SystemCurrency { get; private set; }
 		public BoYesNoEnum DirectIndirectRate { get; private set; }
 		public int TotalsAccuracy { get; private set; }
 		public int PriceAccuracy { get; private set; }
 		public int AccuracyofQuantities { get; private set; }
 		public int RateAccuracy { get; private set; }
-		public int PercentageAccuracy { get; private set; }
-		public int MeasuringAccuracy { get; private set; }
-		public int QueryAccuracy { get; private set; }
 	}
 }

@@ -24,19 +24,15 @@ namespace SAPbobsCOM
 		}
 
 		public int DocEntry { get; private set; }
-		public int DocNum { get; set; }
 		public int TransNum { get; private set; }
 		public DateTime DocDate { get; set; } = Field.NoDate;
 		public DateTime TaxDate { get; set; } = Field.NoDate;
-		public string Reference1 { get; set; } = "";
 		public string Reference2 { get; set; } = "";
 		public string Comments { get; set; } = "";
 		public string JournalMemo { get; set; } = "";
 		public string Project { get; set; } = "";
-		/// <summary>The document number when HandWritten is tYES (otherwise numbering gives it).</summary>
+		/// <summary>Taken by the client only for a hand-written document; numbering gives the number here.</summary>
 		public string ManualNumber { get; set; } = "";
-		public BoYesNoEnum HandWritten { get; set; } = BoYesNoEnum.tNO;
-		public double DocTotal { get; private set; }
 		public Document_Lines Lines { get; private set; }
 		public UserFields UserFields { get; private set; }
 
@@ -46,10 +42,9 @@ namespace SAPbobsCOM
 			List<Dictionary<string, object>> h = co.Rows("SELECT * FROM " + head + " WHERE DocEntry=@p0", DocEntry);
 			if (h.Count == 0) { co.Fail(-2028, "No matching records found (" + head + ")"); return false; }
 			Func<string, string> s = n => Convert.ToString(h[0][n]);
-			this.DocEntry = DocEntry; DocNum = Convert.ToInt32(h[0]["DocNum"]); TransNum = Convert.ToInt32(h[0]["TransId"] ?? 0);
+			this.DocEntry = DocEntry; TransNum = Convert.ToInt32(h[0]["TransId"] ?? 0);
 			DocDate = (DateTime)Field.Typed(h[0]["DocDate"], BoFieldTypes.db_Date); TaxDate = (DateTime)Field.Typed(h[0]["TaxDate"], BoFieldTypes.db_Date);
-			Reference1 = s("Ref1"); Reference2 = s("Ref2"); Comments = s("Comments"); JournalMemo = s("JrnlMemo"); Project = s("Project");
-			DocTotal = Convert.ToDouble(h[0]["DocTotal"] ?? 0.0);
+			Reference2 = s("Ref2"); Comments = s("Comments"); JournalMemo = s("JrnlMemo"); Project = s("Project");
 			UserFields.Load(h[0]);
 			Lines.Load(co.Rows("SELECT * FROM " + line + " WHERE DocEntry=@p0 ORDER BY LineNum", DocEntry));
 			return true;
@@ -65,7 +60,7 @@ namespace SAPbobsCOM
 				if (lines.Count == 0) return co.Fail(-5002, "The document has no lines");
 				bool issue = type == 60;
 				int entry = co.NextKey(head, "DocEntry"), trans = co.NextKey("OJDT", "TransId");
-				int num = HandWritten == BoYesNoEnum.tYES ? int.Parse(ManualNumber) : co.NextKey(head, "DocNum");
+				int num = co.NextKey(head, "DocNum");
 				int dec = Convert.ToInt32(co.Scalar("SELECT SumDec FROM OADM"));
 				DateTime date = DocDate > Field.NoDate ? DocDate.Date : DateTime.Today, tax = TaxDate > Field.NoDate ? TaxDate.Date : date;
 				var debit = new List<object[]>();
@@ -89,7 +84,7 @@ namespace SAPbobsCOM
 					double amount = Math.Round(l.LineTotal != 0 ? l.LineTotal : l.Quantity * (price != 0 ? price : avg), dec);
 					var cols = new List<string> { "DocEntry", "LineNum", "ItemCode", "Dscription", "Quantity", "Price", "PriceBefDi", "LineTotal", "AcctCode", "WhsCode", "OcrCode", "Project", "ObjType", "DocDate" };
 					var vals = new List<object> { entry, n, l.ItemCode, l.ItemDescription != "" ? l.ItemDescription : it[0]["ItemName"], l.Quantity, Math.Round(amount / l.Quantity, 6),
-						l.UnitPrice, amount, acct, l.WarehouseCode != "" ? l.WarehouseCode : it[0]["DfltWH"], l.CostingCode, l.ProjectCode, type.ToString(), date };
+						l.UnitPrice, amount, acct, it[0]["DfltWH"], l.CostingCode, l.ProjectCode, type.ToString(), date };
 					l.UserFields.AddTo(cols, vals);
 					co.Insert(line, cols, vals);
 					double newAvg = issue || onHand + l.Quantity == 0 ? avg : (onHand * avg + amount) / (onHand + l.Quantity);
@@ -100,7 +95,7 @@ namespace SAPbobsCOM
 				}
 				var hc = new List<string> { "DocEntry", "DocNum", "ObjType", "DocDate", "DocDueDate", "TaxDate", "Ref1", "Ref2", "Comments", "JrnlMemo", "Project", "TransId", "DocTotal", "UserSign", "CreateDate" };
 				string memo = JournalMemo != "" ? JournalMemo : issue ? "Goods Issue" : "Goods Receipt";
-				var hv = new List<object> { entry, num, type.ToString(), date, date, tax, Reference1 != "" ? Reference1 : num.ToString(), Reference2, Comments, memo, Project, trans, total, co.UserSignature, DateTime.Today };
+				var hv = new List<object> { entry, num, type.ToString(), date, date, tax, num.ToString(), Reference2, Comments, memo, Project, trans, total, co.UserSignature, DateTime.Today };
 				UserFields.AddTo(hc, hv);
 				co.Insert(head, hc, hv);
 				co.Exec("INSERT INTO OJDT (TransId, Number, TransType, BaseRef, CreatedBy, RefDate, DueDate, TaxDate, Memo, Ref1, Ref2, LocTotal, Project) VALUES (@p0,@p0,@p1,@p2,@p3,@p4,@p4,@p5,@p6,@p7,@p8,@p9,@p10)",
@@ -110,8 +105,8 @@ namespace SAPbobsCOM
 					foreach (object[] j in side)
 						co.Exec("INSERT INTO JDT1 (TransId, Line_ID, Account, ShortName, Debit, Credit, LineMemo, RefDate, TaxDate, Project, ProfitCode, TransType, BaseRef, CreatedBy) VALUES (@p0,@p1,@p2,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12)",
 							trans, lineId++, j[0], side == debit ? j[1] : 0.0, side == credit ? j[1] : 0.0, memo, date, tax, j[2], j[3], type.ToString(), num.ToString(), entry);
-				this.DocEntry = entry; DocNum = num; TransNum = trans; DocTotal = total;
-				co.SetNewObject(type.ToString(), entry.ToString());
+				this.DocEntry = entry; TransNum = trans;
+				co.SetNewObject(entry.ToString());
 				return 0;
 			});
 		}
@@ -122,9 +117,8 @@ namespace SAPbobsCOM
 	{
 		internal class Line
 		{
-			public string ItemCode = "", ItemDescription = "", AccountCode = "", WarehouseCode = "", CostingCode = "", ProjectCode = "";
+			public string ItemCode = "", ItemDescription = "", AccountCode = "", CostingCode = "", ProjectCode = "";
 			public double Quantity, Price, UnitPrice, LineTotal;
-			public int LineNum;
 			public UserFields UserFields;
 		}
 
@@ -137,21 +131,18 @@ namespace SAPbobsCOM
 
 		private Line L { get { return All[current]; } }
 		public int Count { get { return All.Count; } }
-		public int LineNum { get { return L.LineNum; } }
 		public string ItemCode { get { return L.ItemCode; } set { L.ItemCode = value ?? ""; } }
 		public string ItemDescription { get { return L.ItemDescription; } set { L.ItemDescription = value ?? ""; } }
 		public string AccountCode { get { return L.AccountCode; } set { L.AccountCode = value ?? ""; } }
-		public string WarehouseCode { get { return L.WarehouseCode; } set { L.WarehouseCode = value ?? ""; } }
 		public string CostingCode { get { return L.CostingCode; } set { L.CostingCode = value ?? ""; } }
 		public string ProjectCode { get { return L.ProjectCode; } set { L.ProjectCode = value ?? ""; } }
 		public double Quantity { get { return L.Quantity; } set { L.Quantity = value; } }
 		public double Price { get { return L.Price; } set { L.Price = value; } }
 		public double UnitPrice { get { return L.UnitPrice; } set { L.UnitPrice = value; } }
 		public double LineTotal { get { return L.LineTotal; } set { L.LineTotal = value; } }
-		public UserFields UserFields { get { return L.UserFields; } }
 
 		/// <summary>Appends a new line and makes it the current one.</summary>
-		public void Add() { All.Add(new Line { LineNum = All.Count, UserFields = new UserFields(co, table) }); current = All.Count - 1; }
+		public void Add() { All.Add(new Line { UserFields = new UserFields(co, table) }); current = All.Count - 1; }
 		public void SetCurrentLine(int LineNum) { if (LineNum < 0 || LineNum >= All.Count) throw co.Error(-1, "Invalid row " + LineNum); current = LineNum; }
 
 		internal void Load(List<Dictionary<string, object>> rows)
@@ -162,8 +153,8 @@ namespace SAPbobsCOM
 				Add();
 				Func<string, string> s = n => Convert.ToString(r[n]);
 				Func<string, double> d = n => Convert.ToDouble(r[n] ?? 0.0);
-				L.LineNum = Convert.ToInt32(r["LineNum"]); L.ItemCode = s("ItemCode"); L.ItemDescription = s("Dscription"); L.AccountCode = s("AcctCode");
-				L.WarehouseCode = s("WhsCode"); L.CostingCode = s("OcrCode"); L.ProjectCode = s("Project");
+				L.ItemCode = s("ItemCode"); L.ItemDescription = s("Dscription"); L.AccountCode = s("AcctCode");
+				L.CostingCode = s("OcrCode"); L.ProjectCode = s("Project");
 				L.Quantity = d("Quantity"); L.Price = d("Price"); L.UnitPrice = d("PriceBefDi"); L.LineTotal = d("LineTotal");
 				L.UserFields.Load(r);
 			}

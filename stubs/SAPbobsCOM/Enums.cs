@@ -17,5 +17,4 @@ namespace SAPbobsCOM
 	public enum BoUDOObjType { boud_MasterData = 1, boud_Document = 3 }
 	public enum BoUTBTableType { bott_NoObject = 0, bott_MasterData = 1, bott_MasterDataLines = 2, bott_Document = 3, bott_DocumentLines = 4, bott_NoObjectAutoIncrement = 5 }
 	public enum RoundingSysEnum { rsNoRounding = 0, rsRoundToTenHundredth = 1, rsRoundToOne = 2, rsRoundToTen = 3, rsRoundToFiveHundredth = 4 }
-	public enum BoSuppLangs { ln_Hebrew = 1, ln_Spanish_Ar = 2, ln_English = 3, ln_Polish = 5, ln_English_Gb = 8, ln_German = 9, ln_Hungarian = 14, ln_French = 22, ln_Spanish = 23, ln_Russian = 24, ln_Czech_Cz = 26, ln_Slovak_Sk = 27 }
 }

@@ -21,13 +21,8 @@ namespace SAPbobsCOM
 		internal Recordset(Company company) { co = company; Fields = new Fields(this); }
 
 		public Fields Fields { get; private set; }
-		public int RecordCount { get { return rows.Count; } }
 		public bool EoF { get { return pos >= rows.Count; } }
-		public bool BoF { get { return pos < 0 || rows.Count == 0; } }
-		public void MoveFirst() { pos = 0; }
-		public void MoveLast() { pos = rows.Count - 1; }
 		public void MoveNext() { if (pos < rows.Count) pos++; }
-		public void MovePrevious() { if (pos >= 0) pos--; }
 
 		/// <summary>Runs a T-SQL statement (or batch); a server error is thrown as a COMException.</summary>
 		public void DoQuery(string QueryStr)
@@ -71,7 +66,7 @@ namespace SAPbobsCOM
 
 		internal Field FieldAt(int i)
 		{
-			return new Field(Names[i], types[i]) { RawValue = EoF || pos < 0 ? Field.Typed(null, types[i]) : rows[pos][i] };
+			return new Field(Names[i], types[i]) { RawValue = EoF ? Field.Typed(null, types[i]) : rows[pos][i] };
 		}
 	}
 
@@ -114,13 +109,11 @@ namespace SAPbobsCOM
 		internal BoFieldTypes Store;
 		internal object RawValue;
 
-		internal Field(string name, BoFieldTypes type) { Name = name; Type = Store = type; RawValue = Typed(null, type); Description = ""; }
+		internal Field(string name, BoFieldTypes type) { Name = name; Type = Store = type; RawValue = Typed(null, type); }
 
 		public string Name { get; private set; }
-		public string Description { get; internal set; }
 		public BoFieldTypes Type { get; internal set; }
 		public BoFldSubTypes SubType { get; internal set; }
-		public int Size { get; internal set; }
 		public object Value { get { return RawValue; } set { RawValue = Typed(value, Store); } }
 
 		/// <summary>The client's type for a column's declared type, or for an expression's value.</summary>

@@ -18,17 +18,6 @@ namespace SAPbobsCOM
 		public string TableDescription { get; set; } = "";
 		public BoUTBTableType TableType { get; set; } = BoUTBTableType.bott_NoObject;
 
-		public bool GetByKey(string TableName)
-		{
-			co.Clear();
-			List<Dictionary<string, object>> r = co.Rows("SELECT * FROM OUTB WHERE TableName=@p0", TableName.TrimStart('@'));
-			if (r.Count == 0) { co.Fail(-2028, "No matching records found (OUTB)"); return false; }
-			this.TableName = (string)r[0]["TableName"];
-			TableDescription = Convert.ToString(r[0]["Descr"]);
-			TableType = (BoUTBTableType)Convert.ToInt32(r[0]["ObjectType"]);
-			return true;
-		}
-
 		public int Add()
 		{
 			return co.Atomic(() =>
@@ -63,27 +52,7 @@ namespace SAPbobsCOM
 				co.Exec("CREATE TABLE \"@" + name + "\" (" + cols + ")");
 				co.Exec("INSERT INTO OUTB (TableName, Descr, ObjectType) VALUES (@p0, @p1, @p2)", name, TableDescription ?? "", TableType);
 				co.SchemaChanged();
-				co.SetNewObject("153", name);
-				return 0;
-			});
-		}
-
-		public int Update()
-		{
-			return co.Atomic(() => co.Exec("UPDATE OUTB SET Descr=@p0 WHERE TableName=@p1", TableDescription ?? "", TableName.TrimStart('@')) == 1 ? 0
-				: co.Fail(-2028, "No matching records found (OUTB)"));
-		}
-
-		public int Remove()
-		{
-			return co.Atomic(() =>
-			{
-				string name = TableName.TrimStart('@');
-				if (co.Exec("DELETE FROM OUTB WHERE TableName=@p0", name) == 0) return co.Fail(-2028, "No matching records found (OUTB)");
-				co.Exec("DELETE FROM CUFD WHERE TableID=@p0", "@" + name);
-				co.Exec("DELETE FROM UFD1 WHERE TableID=@p0", "@" + name);
-				co.Exec("DROP TABLE IF EXISTS \"@" + name + "\"");
-				co.SchemaChanged();
+				co.SetNewObject(name);
 				return 0;
 			});
 		}
@@ -101,7 +70,6 @@ namespace SAPbobsCOM
 		public BoFieldTypes Type { get; set; } = BoFieldTypes.db_Alpha;
 		public BoFldSubTypes SubType { get; set; } = BoFldSubTypes.st_None;
 		public int EditSize { get; set; } = 10;
-		public int Size { get { return EditSize; } set { EditSize = value; } }
 		public string DefaultValue { get; set; } = "";
 		public BoYesNoEnum Mandatory { get; set; } = BoYesNoEnum.tNO;
 		public string LinkedTable { get; set; } = "";
@@ -155,7 +123,7 @@ namespace SAPbobsCOM
 					EditSize, DefaultValue ?? "", Mandatory == BoYesNoEnum.tYES ? "Y" : "N", LinkedTable ?? "");
 				SaveValidValues(table);
 				co.SchemaChanged();
-				co.SetNewObject("152", table + "\t" + FieldID);
+				co.SetNewObject(table + "\t" + FieldID);
 				return 0;
 			});
 		}
@@ -169,19 +137,6 @@ namespace SAPbobsCOM
 					Description ?? "", EditSize, DefaultValue ?? "", Mandatory == BoYesNoEnum.tYES ? "Y" : "N", LinkedTable ?? "", table, FieldID) == 0)
 					return co.Fail(-2028, "No matching records found (CUFD)");
 				SaveValidValues(table);
-				return 0;
-			});
-		}
-
-		public int Remove()
-		{
-			return co.Atomic(() =>
-			{
-				string table = TableId();
-				if (co.Exec("DELETE FROM CUFD WHERE TableID=@p0 AND FieldID=@p1", table, FieldID) == 0) return co.Fail(-2028, "No matching records found (CUFD)");
-				co.Exec("DELETE FROM UFD1 WHERE TableID=@p0 AND FieldID=@p1", table, FieldID);
-				co.Exec("ALTER TABLE \"" + table + "\" DROP COLUMN \"U_" + Name + "\"");
-				co.SchemaChanged();
 				return 0;
 			});
 		}
@@ -226,7 +181,6 @@ namespace SAPbobsCOM
 	{
 		private readonly Company co;
 		internal UserTables(Company company) { co = company; }
-		public int Count { get { return Convert.ToInt32(co.Scalar("SELECT COUNT(*) FROM OUTB")); } }
 		public UserTable Item(object Index)
 		{
 			string name = Index is string ? ((string)Index).TrimStart('@') : Convert.ToString(co.Scalar("SELECT TableName FROM OUTB ORDER BY TableName LIMIT 1 OFFSET @p0", Convert.ToInt32(Index)));
@@ -249,7 +203,7 @@ namespace SAPbobsCOM
 			{
 				string sub = Convert.ToString(r["EditType"]).Trim();
 				BoFieldTypes type = UserFieldsMD.TypeOf(Convert.ToString(r["TypeID"]));
-				var f = new Field("U_" + r["AliasID"], type) { Description = Convert.ToString(r["Descr"]), Size = Convert.ToInt32(r["EditSize"]) };
+				var f = new Field("U_" + r["AliasID"], type);
 				f.SubType = sub == "" ? BoFldSubTypes.st_None : (BoFldSubTypes)sub[0];
 				if (f.SubType == BoFldSubTypes.st_Time) f.Store = BoFieldTypes.db_Numeric;
 				string dflt = Convert.ToString(r["Dflt"]);
@@ -267,9 +221,8 @@ namespace SAPbobsCOM
 	{
 		private readonly Company co;
 		private readonly string table;
-		internal UserTable(Company company, string name) { co = company; TableName = name; table = "@" + name; UserFields = new UserFields(co, table); }
+		internal UserTable(Company company, string name) { co = company; table = "@" + name; UserFields = new UserFields(co, table); }
 
-		public string TableName { get; private set; }
 		public string Code { get; set; } = "";
 		public string Name { get; set; } = "";
 		public UserFields UserFields { get; private set; }
@@ -296,7 +249,7 @@ namespace SAPbobsCOM
 				var vals = new List<object> { Code, Name ?? "" };
 				UserFields.AddTo(cols, vals);
 				co.Insert(table, cols, vals);
-				co.SetNewObject(TableName, Code);
+				co.SetNewObject(Code);
 				return 0;
 			});
 		}

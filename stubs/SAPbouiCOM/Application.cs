@@ -2,22 +2,14 @@
 // boxes, status bar, the company, the client's events). The user's clicks are typed commands (Commands.cs).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Threading;
 
 namespace SAPbouiCOM
 {
 	public partial class SboGuiApi
 	{
-		/// <summary>Where the typed commands come from (standard input unless a host sets another reader before Connect).</summary>
-		public static TextReader CommandInput = Console.In;
-		/// <summary>Where the client prints (standard output unless set before Connect).</summary>
-		public static TextWriter Output = Console.Out;
-		/// <summary>Whether `quit` ends the process.</summary>
-		public static bool ExitOnQuit = true;
-
 		/// <summary>Connects to the client: connects the DI company, takes the calling thread as the UI thread and starts
-		/// reading commands. Any connection string is accepted.</summary>
+		/// reading commands from standard input. Any connection string is accepted.</summary>
 		public void Connect(string ConnectionString)
 		{
 			if (Application.Current != null) return;
@@ -26,14 +18,10 @@ namespace SAPbouiCOM
 			Application.Current = a;
 			a.StandardMenus();
 			System.Windows.Forms.Control ui = new System.Windows.Forms.Control();
-			IntPtr h = ui.Handle;
+			IntPtr h = ui.Handle;	// creating the handle makes this the UI thread
 			Application.Current.ui = ui;
 			Application.Current.StartPump();
-			if (CommandInput != null)
-			{
-				Thread t = new Thread(Application.Current.ReadCommands) { IsBackground = true, Name = "client commands" };
-				t.Start();
-			}
+			new Thread(Application.Current.ReadCommands) { IsBackground = true, Name = "client commands" }.Start();
 		}
 		public Application GetApplication(int ConnectionID = -1)
 		{
@@ -45,23 +33,12 @@ namespace SAPbouiCOM
 	public partial class Company
 	{
 		public string Name { get { return Application.DICompany.CompanyName; } }
-		public string DatabaseName { get { return Application.DICompany.CompanyDB; } }
-		public string ServerName { get { return Application.DICompany.Server; } }
-		public string UserName { get { return Application.DICompany.UserName; } }
 		/// <summary>The DI company the client is connected to.</summary>
 		public SAPbobsCOM.Company GetDICompany() { return Application.DICompany; }
 		/// <summary>Installation number from the client's licence data; the stand-in client runs without licence data.</summary>
 		public string InstallationId { get { return string.Empty; } }
 		/// <summary>System number (hardware key) from the client's licence data; none in the stand-in client.</summary>
 		public string SystemId { get { return string.Empty; } }
-	}
-
-	public partial class StatusBar
-	{
-		public void SetText(string Text, BoMessageTime Seconds = BoMessageTime.bmt_Short, BoStatusBarMessageType Type = BoStatusBarMessageType.smt_Error)
-		{
-			Application.Current.Status(Text, Type);
-		}
 	}
 
 	public partial class Application
@@ -72,31 +49,28 @@ namespace SAPbouiCOM
 		internal Form active;
 		internal readonly Dictionary<string, MenuItem> menuIndex = new Dictionary<string, MenuItem>();
 		internal int answer;
-		string batchResults = "<result><errors/></result>";
 		static readonly object printLock = new object();
 		static readonly bool trace = Environment.GetEnvironmentVariable("SBO_TRACE_EVENTS") == "1";
 
 		internal Application()
 		{
-			Forms = new Forms(); Menus = new Menus(null); Company = new Company(); StatusBar = new StatusBar();
+			Forms = new Forms(); Menus = new Menus(null); Company = new Company();
 			Language = BoLanguages.ln_English;
 		}
 		public Forms Forms { get; private set; }
 		public Menus Menus { get; private set; }
 		public Company Company { get; private set; }
-		public StatusBar StatusBar { get; private set; }
 		public BoLanguages Language { get; private set; }
 		public bool MetadataAutoRefresh { get; set; }
 
 		public event _IApplicationEvents_ItemEventEventHandler ItemEvent;
 		public event _IApplicationEvents_MenuEventEventHandler MenuEvent;
 		public event _IApplicationEvents_AppEventEventHandler AppEvent;
-		public event _IApplicationEvents_FormDataEventEventHandler FormDataEvent;
 		public event _IApplicationEvents_StatusBarEventEventHandler StatusBarEvent;
 
 		internal static void Print(string s)
 		{
-			lock (printLock) { SboGuiApi.Output.WriteLine(s); SboGuiApi.Output.Flush(); }
+			lock (printLock) { Console.Out.WriteLine(s); Console.Out.Flush(); }
 		}
 
 		internal void ConnectDI(SAPbobsCOM.Company c)
@@ -130,16 +104,14 @@ namespace SAPbouiCOM
 		internal void Status(string text, BoStatusBarMessageType t)
 		{
 			Print("[status" + (t == BoStatusBarMessageType.smt_None ? "" : ":" + t.ToString().Substring(4)) + "] " + text);
-			_IApplicationEvents_StatusBarEventEventHandler h = StatusBarEvent;
-			if (h != null) foreach (_IApplicationEvents_StatusBarEventEventHandler d in h.GetInvocationList())
-				try { d(text, t); } catch (Exception ex) { Error(ex); }
+			Raise(StatusBarEvent, d => { ((_IApplicationEvents_StatusBarEventEventHandler)d)(text, t); return true; });
 		}
 
 		internal static void Error(Exception ex)
 		{
 			while (ex is System.Reflection.TargetInvocationException && ex.InnerException != null) ex = ex.InnerException;
 			Print("[error] " + ex.GetType().Name + ": " + ex.Message);
-			if (Environment.GetEnvironmentVariable("SBO_TRACE_EVENTS") == "1") Print(ex.StackTrace);
+			if (trace) Print(ex.StackTrace);
 		}
 
 		/// <summary>Runs an action on the UI thread after the current work (the current command) and before the next command.</summary>
@@ -164,54 +136,31 @@ namespace SAPbouiCOM
 		{
 			ItemEvent e = new ItemEvent { FormUID = f.UniqueID, FormTypeEx = f.TypeEx, FormType = f.Type, FormTypeCount = f.TypeCount,
 				FormMode = (int)f.Mode, ItemUID = item ?? "", ColUID = col ?? "", Row = row, EventType = t, BeforeAction = before,
-				ActionSuccess = !before, ItemChanged = changed, CharPressed = ch };
+				ItemChanged = changed, CharPressed = ch };
 			if (trace) Print("[event] " + t + (before ? " before " : " after ") + f.UniqueID + (item != "" ? " " + item : "") + (col != "" ? " " + col : "") + (row >= 0 ? " row " + row : ""));
+			return Raise(ItemEvent, d => { bool b; ((_IApplicationEvents_ItemEventEventHandler)d)(f.UniqueID, ref e, out b); return b; }) || !before;
+		}
+
+		/// <summary>Calls each handler in turn (one that throws is reported, the others still run); false when one set BubbleEvent false.</summary>
+		static bool Raise(Delegate h, Func<Delegate, bool> call)
+		{
 			bool ok = true;
-			_IApplicationEvents_ItemEventEventHandler h = ItemEvent;
-			if (h != null) foreach (_IApplicationEvents_ItemEventEventHandler d in h.GetInvocationList())
-			{
-				bool b = true;
-				try { d(f.UniqueID, ref e, out b); } catch (Exception ex) { Error(ex); b = true; }
-				ok &= b;
-			}
-			return ok || !before;
+			if (h != null) foreach (Delegate d in h.GetInvocationList())
+				try { ok &= call(d); } catch (Exception ex) { Error(ex); }
+			return ok;
 		}
 
 		bool FireMenu(string uid, bool before)
 		{
 			MenuEvent e = new MenuEvent { MenuUID = uid, BeforeAction = before };
 			if (trace) Print("[event] menu " + uid + (before ? " before" : " after"));
-			bool ok = true;
-			_IApplicationEvents_MenuEventEventHandler h = MenuEvent;
-			if (h != null) foreach (_IApplicationEvents_MenuEventEventHandler d in h.GetInvocationList())
-			{
-				bool b = true;
-				try { d(ref e, out b); } catch (Exception ex) { Error(ex); b = true; }
-				ok &= b;
-			}
-			return ok || !before;
-		}
-
-		internal bool FireData(Form f, BoEventTypes t, bool before, string key)
-		{
-			BusinessObjectInfo e = new BusinessObjectInfo { FormUID = f.UniqueID, FormTypeEx = f.TypeEx, Type = f.TypeEx, EventType = t, BeforeAction = before, ActionSuccess = !before, ObjectKey = key };
-			bool ok = true;
-			_IApplicationEvents_FormDataEventEventHandler h = FormDataEvent;
-			if (h != null) foreach (_IApplicationEvents_FormDataEventEventHandler d in h.GetInvocationList())
-			{
-				bool b = true;
-				try { d(ref e, out b); } catch (Exception ex) { Error(ex); b = true; }
-				ok &= b;
-			}
-			return ok || !before;
+			return Raise(MenuEvent, d => { bool b; ((_IApplicationEvents_MenuEventEventHandler)d)(ref e, out b); return b; }) || !before;
 		}
 
 		internal void FireApp(BoAppEventTypes t)
 		{
 			if (trace) Print("[event] app " + t);
-			_IApplicationEvents_AppEventEventHandler h = AppEvent;
-			if (h != null) foreach (_IApplicationEvents_AppEventEventHandler d in h.GetInvocationList())
-				try { d(t); } catch (Exception ex) { Error(ex); }
+			Raise(AppEvent, d => { ((_IApplicationEvents_AppEventEventHandler)d)(t); return true; });
 		}
 
 		/// <summary>Makes a form the active one: FORM_DEACTIVATE on the one before, FORM_ACTIVATE on this (later when deferred).</summary>
@@ -287,8 +236,6 @@ namespace SAPbouiCOM
 			if (!string.IsNullOrEmpty(old) && f.Items.Find(old) != null) FireItem(f, BoEventTypes.et_LOST_FOCUS, false, old);
 			FireItem(f, BoEventTypes.et_GOT_FOCUS, false, uid);
 		}
-
-		public string GetLastBatchResults() { return batchResults; }
 
 		internal void StandardMenus()
 		{

@@ -9,7 +9,7 @@ namespace SAPbouiCOM
 {
 	public partial class Application
 	{
-		/// <summary>Runs the batch's form actions (add, update); problems go to GetLastBatchResults and are printed.</summary>
+		/// <summary>Runs the batch's form actions (add, update); problems are printed.</summary>
 		public void LoadBatchActions(ref string XmlStr)
 		{
 			List<string> errors = new List<string>();
@@ -25,9 +25,7 @@ namespace SAPbouiCOM
 					}
 					catch (Exception ex) { errors.Add(ex.Message); }
 				}
-			string x = "";
-			foreach (string e in errors) { Print("[batch] " + e); x += "<error code=\"-1\" descr=\"" + System.Security.SecurityElement.Escape(e) + "\"/>"; }
-			batchResults = "<result><errors>" + x + "</errors></result>";
+			foreach (string e in errors) Print("[batch] " + e);
 		}
 
 		internal Form AddForm(XmlElement fe, List<string> errors)
@@ -60,8 +58,6 @@ namespace SAPbouiCOM
 			f.Left = Int(fe, "left", f.Left); f.Top = Int(fe, "top", f.Top); f.Width = Int(fe, "width", f.Width); f.Height = Int(fe, "height", f.Height);
 			f.ClientWidth = Int(fe, "client_width", f.ClientWidth); f.ClientHeight = Int(fe, "client_height", f.ClientHeight);
 			f.PaneLevel = Int(fe, "pane", f.PaneLevel); f.SupportedModes = Int(fe, "SupportedModes", f.SupportedModes);
-			f.AutoManaged = Flag(fe, "AutoManaged", f.AutoManaged); f.BorderStyle = (BoFormBorderStyle)Int(fe, "BorderStyle", (int)f.BorderStyle);
-			if (fe.HasAttribute("default_button")) f.DefButton = fe.GetAttribute("default_button");
 			if (fe.HasAttribute("mode")) f.Mode = (BoFormMode)Int(fe, "mode", 1);
 		}
 
@@ -93,16 +89,14 @@ namespace SAPbouiCOM
 			i.Left = Int(ie, "left", i.Left); i.Top = Int(ie, "top", i.Top); i.Width = Int(ie, "width", i.Width); i.Height = Int(ie, "height", i.Height);
 			i.Visible = Flag(ie, "visible", i.Visible); i.Enabled = Flag(ie, "enabled", i.Enabled);
 			i.FromPane = Int(ie, "from_pane", i.FromPane); i.ToPane = Int(ie, "to_pane", i.ToPane);
-			i.DisplayDesc = Flag(ie, "disp_desc", i.DisplayDesc); i.RightJustified = Flag(ie, "right_just", i.RightJustified);
+			i.DisplayDesc = Flag(ie, "disp_desc", i.DisplayDesc);
 			if (ie.HasAttribute("linkto")) i.LinkTo = ie.GetAttribute("linkto");
-			if (ie.HasAttribute("description")) i.Description = ie.GetAttribute("description");
 			i.AffectsFormMode = Flag(ie, "AffectsFormMode", i.AffectsFormMode);
 			XmlElement sp = (XmlElement)ie.SelectSingleNode("specific");
 			if (sp == null) return;
 			if (sp.HasAttribute("caption")) i.caption = sp.GetAttribute("caption");
 			if (sp.HasAttribute("val_on")) i.valOn = sp.GetAttribute("val_on");
 			if (sp.HasAttribute("val_off")) i.valOff = sp.GetAttribute("val_off");
-			if (sp.HasAttribute("picture")) i.picture = sp.GetAttribute("picture");
 			if (sp.HasAttribute("AffectsFormMode")) i.AffectsFormMode = Flag(sp, "AffectsFormMode", true);
 			i.pane = Int(sp, "pane", i.pane);
 			i.linked = (BoLinkedObject)Int(sp, "LinkedObject", (int)i.linked);
@@ -111,14 +105,12 @@ namespace SAPbouiCOM
 			if (i.Type != BoFormItemTypes.it_MATRIX) return;
 			Matrix m = (Matrix)i.Specific;
 			m.SelectionMode = (BoMatrixSelect)Int(sp, "SelectionMode", (int)m.SelectionMode);
-			m.Layout = Int(sp, "layout", m.Layout);
 			foreach (XmlElement ce in sp.SelectNodes("columns/action[@type='add']/column"))
 			{
 				Column c = m.Columns.Add(ce.GetAttribute("uid"), (BoFormItemTypes)Int(ce, "type", 16));
-				c.Title = ce.GetAttribute("title"); c.Width = Int(ce, "width", 0);
+				c.Title = ce.GetAttribute("title");
 				c.Editable = Flag(ce, "editable", true); c.Visible = Flag(ce, "visible", true);
-				c.DisplayDesc = Flag(ce, "disp_desc", false); c.RightJustified = Flag(ce, "right_just", false);
-				c.AffectsFormMode = Flag(ce, "AffectsFormMode", true); c.Description = ce.GetAttribute("description");
+				c.AffectsFormMode = Flag(ce, "AffectsFormMode", true);
 				if (ce.HasAttribute("val_on")) c.ValOn = ce.GetAttribute("val_on");
 				if (ce.HasAttribute("val_off")) c.ValOff = ce.GetAttribute("val_off");
 				c.linked = (BoLinkedObject)Int(ce, "LinkedObject", 0);

@@ -48,7 +48,6 @@ namespace SAPbouiCOM
 			int o = d.Offset, n = d.Size;
 			d.Offset = uid == "1290" ? 0 : uid == "1291" ? n - 1 : uid == "1288" ? (o + 1) % n : (o - 1 + n) % n;
 			f.Mode = BoFormMode.fm_OK_MODE;
-			if (f.client) { FireData(f, BoEventTypes.et_FORM_DATA_LOAD, true, k.Value); FireData(f, BoEventTypes.et_FORM_DATA_LOAD, false, k.Value); }
 		}
 
 		internal static string ClientXml(string type)
@@ -114,7 +113,6 @@ namespace SAPbouiCOM
 				if (d.Size == 0) { Status("No matching records found", BoStatusBarMessageType.smt_Warning); d.Blank(); return; }
 			}
 			f.Mode = BoFormMode.fm_OK_MODE;
-			FireData(f, BoEventTypes.et_FORM_DATA_LOAD, true, ""); FireData(f, BoEventTypes.et_FORM_DATA_LOAD, false, "");
 		}
 	}
 }

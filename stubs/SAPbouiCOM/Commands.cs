@@ -13,7 +13,7 @@ namespace SAPbouiCOM
 		internal void ReadCommands()
 		{
 			string line;
-			try { while ((line = SboGuiApi.CommandInput.ReadLine()) != null) Queue(line); }
+			try { while ((line = Console.In.ReadLine()) != null) Queue(line); }
 			catch (Exception ex) { Print("[error] reading commands: " + ex.Message); }
 			Queue("quit");
 		}
@@ -146,7 +146,7 @@ namespace SAPbouiCOM
 					FireItem(f, BoEventTypes.et_VALIDATE, false, i.UniqueID, col, row, changed);
 					break;
 				}
-				case BoFormItemTypes.it_COMBO_BOX: case BoFormItemTypes.it_BUTTON_COMBO:
+				case BoFormItemTypes.it_COMBO_BOX:
 				{
 					ValidValue v = s.VV.Find(text) ?? s.VV.list.Find(x => x.Description == text);
 					if (v == null) throw new Exception("no value '" + text + "' in combo " + i.UniqueID);
@@ -181,7 +181,7 @@ namespace SAPbouiCOM
 			FireItem(f, BoEventTypes.et_CLICK, false, i.UniqueID);
 			switch (i.Type)
 			{
-				case BoFormItemTypes.it_BUTTON: case BoFormItemTypes.it_BUTTON_COMBO: case BoFormItemTypes.it_LINKED_BUTTON:
+				case BoFormItemTypes.it_BUTTON: case BoFormItemTypes.it_LINKED_BUTTON:
 				case BoFormItemTypes.it_FOLDER: case BoFormItemTypes.it_CHECK_BOX: case BoFormItemTypes.it_OPTION_BUTTON: break;
 				default: return;
 			}
@@ -349,7 +349,7 @@ namespace SAPbouiCOM
 			Print("[client] shutting down");
 			FireApp(BoAppEventTypes.aet_ShutDown);
 			Print("[client] ended");
-			if (SboGuiApi.ExitOnQuit) Environment.Exit(0);
+			Environment.Exit(0);
 		}
 	}
 }

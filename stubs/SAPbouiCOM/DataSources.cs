@@ -9,15 +9,14 @@ namespace SAPbouiCOM
 {
 	public partial class DataSources
 	{
-		internal DataSources(Form f) { DBDataSources = new DBDataSources(f); UserDataSources = new UserDataSources(); }
+		internal DataSources() { DBDataSources = new DBDataSources(); UserDataSources = new UserDataSources(); }
 		public DBDataSources DBDataSources { get; private set; }
 		public UserDataSources UserDataSources { get; private set; }
 	}
 
 	public partial class DBDataSources : System.Collections.IEnumerable
 	{
-		readonly Form form; internal readonly List<DBDataSource> list = new List<DBDataSource>();
-		internal DBDataSources(Form f) { form = f; }
+		internal readonly List<DBDataSource> list = new List<DBDataSource>();
 		public int Count { get { return list.Count; } }
 		public DBDataSource Add(string TableName)
 		{
@@ -45,7 +44,6 @@ namespace SAPbouiCOM
 		public string TableName { get; private set; }
 		public int Size { get { return rows.Count; } }
 		public int Offset { get { return offset; } set { if (value < 0 || (value >= rows.Count && rows.Count > 0)) throw new Exception("Offset out of range: " + value); offset = value; } }
-		public Fields Fields { get { Schema(); return new Fields(this); } }
 
 		/// <summary>Reads the table's records matching the conditions (all records when null).</summary>
 		public void Query(Conditions Conditions = null)
@@ -126,7 +124,6 @@ namespace SAPbouiCOM
 			for (int i = 0; i < r.Length; i++) r[i] = "";
 			rows.Insert(Math.Max(0, Math.Min(RecordNumber, rows.Count)), r);
 		}
-		public void RemoveRecord(int RecordNumber) { rows.RemoveAt(RecordNumber); if (offset >= rows.Count) offset = Math.Max(0, rows.Count - 1); }
 		/// <summary>Value at the current offset, empty when the source holds no record.</summary>
 		internal string Current(string alias) { return rows.Count == 0 ? "" : GetValue(alias, Math.Min(offset, rows.Count - 1)); }
 		internal void SetCurrent(string alias, string v) { if (rows.Count == 0) InsertRecord(0); SetValue(alias, Math.Min(offset, rows.Count - 1), v); }
@@ -134,29 +131,13 @@ namespace SAPbouiCOM
 		internal void Blank() { Clear(); InsertRecord(0); }
 	}
 
-	public partial class Fields
-	{
-		readonly DBDataSource ds; internal Fields(DBDataSource d) { ds = d; }
-		public int Count { get { return ds.cols.Count; } }
-		public Field Item(object Index) { return new Field(ds, ds.Col(Index)); }
-	}
-
-	public partial class Field
-	{
-		readonly DBDataSource ds; readonly int c;
-		internal Field(DBDataSource d, int col) { ds = d; c = col; }
-		public string Name { get { return ds.cols[c]; } }
-		public string GetValue(int Record) { return ds.GetValue(c, Record); }
-	}
-
 	public partial class UserDataSources : System.Collections.IEnumerable
 	{
 		internal readonly List<UserDataSource> list = new List<UserDataSource>();
-		public int Count { get { return list.Count; } }
 		public UserDataSource Add(string UID, BoDataType DataType, int Length = 10)
 		{
 			if (Find(UID) != null) throw new Exception("User data source already exists: " + UID);
-			UserDataSource u = new UserDataSource { UID = UID, DataType = DataType, Length = Length };
+			UserDataSource u = new UserDataSource { UID = UID, DataType = DataType };
 			list.Add(u); return u;
 		}
 		internal UserDataSource Find(string uid) { return list.Find(x => x.UID == uid); }
@@ -174,7 +155,6 @@ namespace SAPbouiCOM
 		string val = "";
 		public string UID { get; internal set; }
 		public BoDataType DataType { get; internal set; }
-		public int Length { get; internal set; }
 		public string Value { get { return val; } set { val = value ?? ""; } }
 		public string ValueEx { get { return val; } set { val = value ?? ""; } }
 	}
@@ -183,10 +163,7 @@ namespace SAPbouiCOM
 	public partial class Conditions
 	{
 		readonly List<Condition> list = new List<Condition>();
-		public Conditions() { }
-		public int Count { get { return list.Count; } }
 		public Condition Add() { Condition c = new Condition(); list.Add(c); return c; }
-		public Condition Item(object Index) { return list[Convert.ToInt32(Index)]; }
 
 		static string Lit(string v) { return "'" + (v ?? "").Replace("'", "''") + "'"; }
 
@@ -216,7 +193,7 @@ namespace SAPbouiCOM
 					case BoConditionOperation.co_NOT_NULL: e = a + " IS NOT NULL"; break;
 					default: e = a + " = " + Lit(v); break;
 				}
-				sb.Append(new string('(', Math.Max(0, c.BracketOpenNum))).Append(e).Append(new string(')', Math.Max(0, c.BracketCloseNum)));
+				sb.Append(e);
 				if (i < list.Count - 1) sb.Append(c.Relationship == BoConditionRelationship.cr_OR ? " OR " : " AND ");
 			}
 			return sb.ToString();
@@ -231,7 +208,5 @@ namespace SAPbouiCOM
 		public string CondVal { get; set; }
 		public string CondEndVal { get; set; }
 		public BoConditionRelationship Relationship { get; set; }
-		public int BracketOpenNum { get; set; }
-		public int BracketCloseNum { get; set; }
 	}
 }

@@ -28,9 +28,7 @@ namespace SAPbouiCOM
 		ln_Chinese = 15, ln_Dutch = 16, ln_Finnish = 17, ln_Greek = 18, ln_Portuguese = 19, ln_Swedish = 20, ln_English_Cy = 21,
 		ln_French = 22, ln_Spanish = 23, ln_Russian = 24, ln_Spanish_La = 25, ln_Czech_Cz = 26, ln_Slovak_Sk = 27 }
 	public enum BoMatrixSelect { ms_None = 0, ms_Single = 1, ms_Auto = 2 }
-	public enum BoOrderType { ot_RowOrder = 0, ot_SelectionOrder = 1 }
 	public enum BoAutoFormMode { afm_All = -1, afm_Ok = 1, afm_Add = 2, afm_Find = 4, afm_View = 8 }
-	public enum BoFormBorderStyle { fbs_Fixed = 0, fbs_Sizable = 1, fbs_Floating = 2, fbs_FixedNoTitle = 3, fbs_None = 4 }
 	public enum BoModifiersEnum { mt_None = 0, mt_SHIFT = 1, mt_CTRL = 2, mt_ALT = 4 }
 	public enum BoLinkedObject { lf_None = 0, lf_GLAccounts = 1, lf_BusinessPartner = 2, lf_Items = 4, lf_PurchaseInvoice = 18,
 		lf_GoodsReceiptPO = 20, lf_JournalPosting = 30, lf_GoodsReceipt = 59, lf_GoodsIssue = 60, lf_Employee = 171 }

@@ -13,37 +13,19 @@ namespace SAPbouiCOM
 		public int Row { get; internal set; }
 		public BoEventTypes EventType { get; internal set; }
 		public bool BeforeAction { get; internal set; }
-		public bool Before_Action { get { return BeforeAction; } }
-		public bool ActionSuccess { get; internal set; }
-		public bool Action_Success { get { return ActionSuccess; } }
 		public bool ItemChanged { get; internal set; }
-		public bool InnerEvent { get; internal set; }
 		public int CharPressed { get; internal set; }
 		public BoModifiersEnum Modifiers { get; internal set; }
-		public int PopUpIndicator { get; internal set; }
 	}
 
 	public partial class MenuEvent
 	{
 		public string MenuUID { get; internal set; }
 		public bool BeforeAction { get; internal set; }
-		public bool InnerEvent { get; internal set; }
-	}
-
-	public partial class BusinessObjectInfo
-	{
-		public string FormUID { get; internal set; }
-		public string FormTypeEx { get; internal set; }
-		public string Type { get; internal set; }
-		public BoEventTypes EventType { get; internal set; }
-		public bool BeforeAction { get; internal set; }
-		public bool ActionSuccess { get; internal set; }
-		public string ObjectKey { get; internal set; }
 	}
 
 	public delegate void _IApplicationEvents_ItemEventEventHandler(string FormUID, ref ItemEvent pVal, out bool BubbleEvent);
 	public delegate void _IApplicationEvents_MenuEventEventHandler(ref MenuEvent pVal, out bool BubbleEvent);
 	public delegate void _IApplicationEvents_AppEventEventHandler(BoAppEventTypes EventType);
-	public delegate void _IApplicationEvents_FormDataEventEventHandler(ref BusinessObjectInfo BusinessObjectInfo, out bool BubbleEvent);
 	public delegate void _IApplicationEvents_StatusBarEventEventHandler(string Text, BoStatusBarMessageType messageType);
 }

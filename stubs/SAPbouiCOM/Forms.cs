@@ -8,8 +8,6 @@ namespace SAPbouiCOM
 	{
 		internal readonly List<Form> list = new List<Form>();	// z-order: the last one is on top
 		static readonly Dictionary<string, int> types = new Dictionary<string, int>();
-		public int Count { get { return list.Count; } }
-		public Form ActiveForm { get { Form f = Application.Current.active; if (f == null) throw new Exception("No active form"); return f; } }
 		public Form Item(object Index)
 		{
 			Form f = Index is string ? list.Find(x => x.UniqueID == (string)Index) : (Convert.ToInt32(Index) < list.Count ? list[Convert.ToInt32(Index)] : null);
@@ -20,12 +18,6 @@ namespace SAPbouiCOM
 		public Form GetFormByTypeAndCount(int Type, int Count)
 		{
 			Form f = list.Find(x => x.Type == Type && x.TypeCount == Count) ?? (Count < 1 ? list.FindLast(x => x.Type == Type) : null);
-			if (f == null) throw new Exception("Form - Not found: type " + Type + ", count " + Count);
-			return f;
-		}
-		public Form GetForm(string Type, int Count)
-		{
-			Form f = list.Find(x => x.TypeEx == Type && x.TypeCount == Count) ?? (Count < 1 ? list.FindLast(x => x.TypeEx == Type) : null);
 			if (f == null) throw new Exception("Form - Not found: type " + Type + ", count " + Count);
 			return f;
 		}
@@ -65,11 +57,10 @@ namespace SAPbouiCOM
 		internal bool client, closing, open = true;
 		BoFormMode mode = BoFormMode.fm_OK_MODE;
 		bool visible;
-		int freeze;
 		internal Form(string uid, string typeEx)
 		{
 			UniqueID = uid; TypeEx = typeEx; Type = Forms.TypeOf(typeEx);
-			Items = new Items(this); DataSources = new DataSources(this);
+			Items = new Items(this); DataSources = new DataSources();
 			Settings = new FormSettings(); DataBrowser = new DataBrowser();
 			SupportedModes = -1; PaneLevel = 1; Title = ""; ActiveItem = "";
 		}
@@ -87,12 +78,8 @@ namespace SAPbouiCOM
 		public int ClientWidth { get; set; }
 		public int ClientHeight { get; set; }
 		public int SupportedModes { get; set; }
-		public bool AutoManaged { get; set; }
-		public string DefButton { get; set; }
-		public BoFormBorderStyle BorderStyle { get; set; }
 		public string ActiveItem { get; set; }
 		public bool Selected { get { return Application.Current.active == this; } }
-		public bool Frozen { get { return freeze > 0; } }
 		public FormSettings Settings { get; private set; }
 		public DataBrowser DataBrowser { get; private set; }
 		public Items Items { get; private set; }
@@ -102,17 +89,12 @@ namespace SAPbouiCOM
 			get { return visible; }
 			set { bool was = visible; visible = value; if (value && !was && open) Application.Current.Activate(this, true); }
 		}
-		public void Freeze(bool newVal) { freeze = newVal ? freeze + 1 : Math.Max(0, freeze - 1); }
-		/// <summary>The items read their data sources when read, so the display is always current.</summary>
+		/// <summary>The stand-in paints nothing, and the items read their data sources when read, so the display is always current.</summary>
+		public void Freeze(bool newVal) { }
 		public void Update() { }
 		public void Refresh() { }
 		public void Close() { Application.Current.CloseForm(this, false); }
 		public void Select() { Application.Current.Activate(this, false); }
-		public void Resize(int lWidth, int lHeight)
-		{
-			Width += lWidth; Height += lHeight; ClientWidth += lWidth; ClientHeight += lHeight;
-			Application.Current.FireItem(this, BoEventTypes.et_FORM_RESIZE, false);
-		}
 		public void EnableMenu(string MenuUID, bool EnableFlag) { menus[MenuUID] = EnableFlag; }
 		internal bool Supports(BoAutoFormMode m) { return SupportedModes == -1 || (SupportedModes & (int)m) != 0; }
 		internal bool OnPane(Item i) { return (i.FromPane == 0 && i.ToPane == 0) || (PaneLevel >= i.FromPane && PaneLevel <= i.ToPane); }
@@ -122,7 +104,6 @@ namespace SAPbouiCOM
 	{
 		readonly Form form; internal readonly List<Item> list = new List<Item>();
 		internal Items(Form f) { form = f; }
-		public int Count { get { return list.Count; } }
 		public Item Item(object Index)
 		{
 			Item i = Index is string ? Find((string)Index) : (Convert.ToInt32(Index) < list.Count ? list[Convert.ToInt32(Index)] : null);
@@ -141,7 +122,7 @@ namespace SAPbouiCOM
 	public partial class Item
 	{
 		internal readonly Form form;
-		internal string own = "", caption = "", valOn = "Y", valOff = "N", picture = "";
+		internal string own = "", caption = "", valOn = "Y", valOff = "N";
 		internal int pane;
 		internal BoLinkedObject linked;
 		internal readonly ValidValues vv = new ValidValues();
@@ -149,7 +130,7 @@ namespace SAPbouiCOM
 		internal Item(Form f, string uid, BoFormItemTypes type)
 		{
 			form = f; UniqueID = uid; Type = type; Enabled = true; Visible = true; AffectsFormMode = true;
-			DataBind = new DataBind(); LinkTo = ""; Description = "";
+			DataBind = new DataBind(); LinkTo = "";
 		}
 		public string UniqueID { get; private set; }
 		public BoFormItemTypes Type { get; private set; }
@@ -163,11 +144,8 @@ namespace SAPbouiCOM
 		public int ToPane { get; set; }
 		public bool DisplayDesc { get; set; }
 		public bool AffectsFormMode { get; set; }
-		public bool RightJustified { get; set; }
 		public int BackColor { get; set; }
-		public int ForeColor { get; set; }
 		public string LinkTo { get; set; }
-		public string Description { get; set; }
 		internal DataBind DataBind;
 		internal Matrix matrix;
 		internal List<Item> group;

@@ -13,9 +13,7 @@ namespace SAPbouiCOM
 		internal Matrix(Item i) { item = i; Columns = new Columns(this); SelectionMode = BoMatrixSelect.ms_None; }
 		public Columns Columns { get; private set; }
 		public int RowCount { get { return rows.Count; } }
-		public int VisualRowCount { get { return rows.Count; } }
 		public BoMatrixSelect SelectionMode { get; set; }
-		public int Layout { get; set; }
 		public void AutoResizeColumns() { }
 
 		internal string Cell(Column c, int row)
@@ -43,12 +41,6 @@ namespace SAPbouiCOM
 			int at = Position < 0 || Position > rows.Count ? rows.Count : Position;
 			for (int i = 0; i < RowCount; i++) rows.Insert(at + i, Empty());
 		}
-		public void DeleteRow(int lRow)
-		{
-			Check(lRow); rows.RemoveAt(lRow - 1);
-			selected.Remove(lRow);
-			for (int i = 0; i < selected.Count; i++) if (selected[i] > lRow) selected[i]--;
-		}
 		public void SelectRow(int lRow, bool bSelect, bool bMultiSelect)
 		{
 			Check(lRow);
@@ -58,15 +50,6 @@ namespace SAPbouiCOM
 		}
 		public bool IsRowSelected(int lRow) { return selected.Contains(lRow); }
 		public void ClearSelections() { selected.Clear(); }
-		/// <summary>The next selected row after StartRow (0 = from the start), -1 when none.</summary>
-		public int GetNextSelectedRow(int StartRow = 0, BoOrderType RowOrder = BoOrderType.ot_SelectionOrder)
-		{
-			List<int> l = new List<int>(selected);
-			if (RowOrder == BoOrderType.ot_RowOrder) { l.Sort(); foreach (int r in l) if (r > StartRow) return r; return -1; }
-			int k = StartRow <= 0 ? 0 : l.IndexOf(StartRow) + 1;
-			return k > 0 || StartRow <= 0 ? (k < l.Count ? l[k] : -1) : -1;
-		}
-		public object GetCellSpecific(object ColumnUID, int Row) { return Columns.Item(ColumnUID).Cells.Item(Row).Specific; }
 
 		/// <summary>Rows from the bound DB data source (its Size), each column from its alias; user-bound columns from the value.</summary>
 		public void LoadFromDataSource()
@@ -90,32 +73,6 @@ namespace SAPbouiCOM
 			if (b.TableName == "") { UserDataSource u = item.form.DataSources.UserDataSources.Find(b.Alias); return u == null ? dflt : u.Value; }
 			DBDataSource d = item.form.DataSources.DBDataSources.Find(b.TableName);
 			return d != null && r < d.Size ? d.GetValue(b.Alias, r) : dflt;
-		}
-		/// <summary>Writes the rows back to the bound DB data sources (resized to RowCount).</summary>
-		public void FlushToDataSource()
-		{
-			foreach (Column c in Columns.list)
-			{
-				DataBind b = c.DataBind;
-				if (!b.DataBound || b.TableName == "") continue;
-				DBDataSource d = item.form.DataSources.DBDataSources.Find(b.TableName);
-				if (d == null) continue;
-				while (d.Size < rows.Count) d.InsertRecord(d.Size);
-				while (d.Size > rows.Count) d.RemoveRecord(d.Size - 1);
-				for (int r = 0; r < rows.Count; r++) d.SetValue(b.Alias, r, Cell(c, r + 1));
-			}
-		}
-		/// <summary>Copies a row's user-bound cells into their user data sources.</summary>
-		public void GetLineData(int lRow)
-		{
-			foreach (Column c in Columns.list)
-				if (c.DataBind.DataBound && c.DataBind.TableName == "") item.form.DataSources.UserDataSources.Item(c.DataBind.Alias).Value = Cell(c, lRow);
-		}
-		/// <summary>Copies the user data sources into a row's user-bound cells.</summary>
-		public void SetLineData(int lRow)
-		{
-			foreach (Column c in Columns.list)
-				if (c.DataBind.DataBound && c.DataBind.TableName == "") SetCell(c, lRow, item.form.DataSources.UserDataSources.Item(c.DataBind.Alias).Value);
 		}
 	}
 
@@ -147,7 +104,7 @@ namespace SAPbouiCOM
 		internal Column(Matrix m, string uid, BoFormItemTypes type)
 		{
 			matrix = m; UniqueID = uid; Type = type; Editable = true; Visible = true; AffectsFormMode = true;
-			DataBind = new DataBind(); TitleObject = new ColumnTitle(); ValOn = "Y"; ValOff = "N"; Description = "";
+			DataBind = new DataBind(); TitleObject = new ColumnTitle(); ValOn = "Y"; ValOff = "N";
 			Cells = new Cells(this);
 		}
 		public string UniqueID { get; private set; }
@@ -158,30 +115,23 @@ namespace SAPbouiCOM
 		public string Title { get { return TitleObject.Caption; } set { TitleObject.Caption = value; } }
 		public bool Editable { get; set; }
 		public bool Visible { get; set; }
-		public int Width { get; set; }
 		public bool DisplayDesc { get; set; }
-		public bool RightJustified { get; set; }
 		public bool AffectsFormMode { get; set; }
-		public string Description { get; set; }
 		public string ValOn { get; set; }
 		public string ValOff { get; set; }
 		public DataBind DataBind { get; private set; }
-		public ValidValues ValidValues { get { return vv; } }
 		public Cells Cells { get; private set; }
-		public object ExtendedObject { get { return Specifics.Create(Type, new Slot(matrix.item, this, 0)); } }
 	}
 
 	public partial class ColumnTitle
 	{
 		public string Caption { get; set; }
-		public bool Sortable { get; set; }
 		public ColumnTitle() { Caption = ""; }
 	}
 
 	public partial class Cells
 	{
 		readonly Column c; internal Cells(Column col) { c = col; }
-		public int Count { get { return c.matrix.RowCount; } }
 		public Cell Item(object Index)
 		{
 			int r = Convert.ToInt32(Index);

@@ -29,12 +29,6 @@ namespace SAPbouiCOM
 			Application.Current.menuIndex[UniqueID] = m;
 			return m;
 		}
-		public MenuItem AddEx(MenuCreationParams oParams)
-		{
-			MenuItem m = Add(oParams.UniqueID, oParams.String, oParams.Type, oParams.Position);
-			m.Enabled = oParams.Enabled; m.Checked = oParams.Checked; m.Image = oParams.Image;
-			return m;
-		}
 		public void Remove(MenuItem oMenuItem) { RemoveEx(oMenuItem.UID); }
 		public void RemoveEx(string sUniqueID)
 		{
@@ -52,28 +46,13 @@ namespace SAPbouiCOM
 		internal readonly Menus subs; internal readonly MenuItem parent;
 		internal MenuItem(string uid, string text, BoMenuType type, MenuItem p)
 		{
-			UID = uid; String = text ?? ""; Type = type; parent = p; subs = new Menus(this); Enabled = true; Image = "";
+			UID = uid; Type = type; parent = p; subs = new Menus(this); Enabled = true; Image = "";
 		}
 		public string UID { get; private set; }
-		public string String { get; set; }
 		public BoMenuType Type { get; private set; }
 		public bool Enabled { get; set; }
-		public bool Checked { get; set; }
 		public string Image { get; set; }
 		/// <summary>The sub-menus of a pop-up; a string menu has none.</summary>
 		public Menus SubMenus { get { if (Type != BoMenuType.mt_POPUP) throw new Exception("Menu - " + UID + " has no sub-menus"); return subs; } }
-		public void Activate() { Application.Current.ActivateMenuItem(UID); }
-	}
-
-	public partial class MenuCreationParams
-	{
-		public MenuCreationParams() { Enabled = true; Position = -1; Image = ""; String = ""; }
-		public string UniqueID { get; set; }
-		public string String { get; set; }
-		public BoMenuType Type { get; set; }
-		public int Position { get; set; }
-		public bool Enabled { get; set; }
-		public bool Checked { get; set; }
-		public string Image { get; set; }
 	}
 }

@@ -18,8 +18,6 @@ namespace SAPbouiCOM
 				case BoFormItemTypes.it_FOLDER: return new Folder(s);
 				case BoFormItemTypes.it_LINKED_BUTTON: return new LinkedButton(s);
 				case BoFormItemTypes.it_OPTION_BUTTON: return new OptionBtn(s);
-				case BoFormItemTypes.it_PICTURE: return new PictureBox(s);
-				case BoFormItemTypes.it_BUTTON_COMBO: return new ButtonCombo(s);
 				case BoFormItemTypes.it_MATRIX: return s.item.matrix ?? (s.item.matrix = new Matrix(s.item));
 				default: return null;
 			}
@@ -39,7 +37,6 @@ namespace SAPbouiCOM
 			if (changed && s.item.AffectsFormMode && s.item.form.Mode == BoFormMode.fm_OK_MODE) s.item.form.Mode = BoFormMode.fm_UPDATE_MODE;
 		}
 		public DataBind DataBind { get { return s.Bind; } }
-		public bool Active { get { return s.item.form.ActiveItem == s.item.UniqueID; } set { if (value) s.item.form.ActiveItem = s.item.UniqueID; } }
 	}
 
 	public partial class ComboBox
@@ -48,15 +45,6 @@ namespace SAPbouiCOM
 		public ValidValues ValidValues { get { return s.VV; } }
 		public DataBind DataBind { get { return s.Bind; } }
 		public string Value { get { return s.Get(); } }
-		public ValidValue Selected { get { return s.VV.Find(s.Get()); } }
-		public void Select(object Index, BoSearchKey SearchKey = BoSearchKey.psk_ByValue) { s.Set(s.VV.Resolve(Index, SearchKey).Value); }
-	}
-
-	public partial class ButtonCombo
-	{
-		internal readonly Slot s; internal ButtonCombo(Slot slot) { s = slot; }
-		public ValidValues ValidValues { get { return s.VV; } }
-		public string Caption { get { return s.item.caption; } set { s.item.caption = value ?? ""; } }
 		public ValidValue Selected { get { return s.VV.Find(s.Get()); } }
 		public void Select(object Index, BoSearchKey SearchKey = BoSearchKey.psk_ByValue) { s.Set(s.VV.Resolve(Index, SearchKey).Value); }
 	}
@@ -71,7 +59,6 @@ namespace SAPbouiCOM
 			ValidValue v = new ValidValue { Value = Value ?? "", Description = Description ?? "" }; list.Add(v); return v;
 		}
 		public void Remove(object Index, BoSearchKey SearchKey = BoSearchKey.psk_Index) { list.Remove(Resolve(Index, SearchKey)); }
-		public ValidValue Item(object Index) { return Resolve(Index, Index is string ? BoSearchKey.psk_ByValue : BoSearchKey.psk_Index); }
 		internal ValidValue Find(string v) { return list.Find(x => x.Value == v); }
 		internal ValidValue Resolve(object Index, BoSearchKey k)
 		{
@@ -95,7 +82,6 @@ namespace SAPbouiCOM
 		public bool Checked { get { return s.Get() == ValOn; } set { s.Set(value ? ValOn : ValOff); } }
 		public string ValOn { get { return s.On; } set { if (s.col != null) s.col.ValOn = value; else s.item.valOn = value; } }
 		public string ValOff { get { return s.Off; } set { if (s.col != null) s.col.ValOff = value; else s.item.valOff = value; } }
-		public string Caption { get { return s.item.caption; } set { s.item.caption = value ?? ""; } }
 		public DataBind DataBind { get { return s.Bind; } }
 	}
 
@@ -104,10 +90,8 @@ namespace SAPbouiCOM
 		internal readonly Slot s; internal OptionBtn(Slot slot) { s = slot; }
 		public bool Selected { get { return s.Get() == ValOn; } }
 		public void Select() { Group.Select(s.item); }
-		public void GroupWith(string ItemUID) { Group.With(s.item, ItemUID); }
 		public string ValOn { get { return s.item.valOn; } set { s.item.valOn = value; } }
 		public string ValOff { get { return s.item.valOff; } set { s.item.valOff = value; } }
-		public string Caption { get { return s.item.caption; } set { s.item.caption = value ?? ""; } }
 		public DataBind DataBind { get { return s.Bind; } }
 	}
 
@@ -117,12 +101,6 @@ namespace SAPbouiCOM
 		public bool Selected { get { return s.Get() == s.item.valOn; } }
 		/// <summary>Selects the folder (the others of its group are cleared) and shows its pane.</summary>
 		public void Select() { Group.Select(s.item); if (s.item.pane > 0) s.item.form.PaneLevel = s.item.pane; }
-		public void GroupWith(string ItemUID) { Group.With(s.item, ItemUID); }
-		public int Pane { get { return s.item.pane; } set { s.item.pane = value; } }
-		public string ValOn { get { return s.item.valOn; } set { s.item.valOn = value; } }
-		public string ValOff { get { return s.item.valOff; } set { s.item.valOff = value; } }
-		public string Caption { get { return s.item.caption; } set { s.item.caption = value ?? ""; } }
-		public DataBind DataBind { get { return s.Bind; } }
 	}
 
 	/// <summary>Folders and option buttons grouped with GroupWith: one of them selected at a time.</summary>
@@ -146,19 +124,12 @@ namespace SAPbouiCOM
 	{
 		internal readonly Slot s; internal Button(Slot slot) { s = slot; }
 		public string Caption { get { return s.item.caption; } set { s.item.caption = value ?? ""; } }
-		public string Image { get { return s.item.picture; } set { s.item.picture = value ?? ""; } }
 	}
 
 	public partial class StaticText
 	{
 		internal readonly Slot s; internal StaticText(Slot slot) { s = slot; }
 		public string Caption { get { return s.item.caption; } set { s.item.caption = value ?? ""; } }
-	}
-
-	public partial class PictureBox
-	{
-		internal readonly Slot s; internal PictureBox(Slot slot) { s = slot; }
-		public string Picture { get { return s.item.picture; } set { s.item.picture = value ?? ""; } }
 	}
 
 	public partial class LinkedButton
@@ -169,6 +140,5 @@ namespace SAPbouiCOM
 			get { return s.col != null ? s.col.linked : s.item.linked; }
 			set { if (s.col != null) s.col.linked = value; else s.item.linked = value; }
 		}
-		public string LinkedObjectType { get { return ((int)LinkedObject).ToString(); } set { LinkedObject = (BoLinkedObject)int.Parse(value); } }
 	}
 }

@@ -8,9 +8,6 @@ namespace CALLAZA.Base.BaseForm
 	/// </summary>
 	public class CALLAZA_BaseForm : System.Windows.Forms.Form
 	{
-		public CALLAZA_BaseForm()
-		{
-		}
 	}
 }
 

@@ -61,8 +61,6 @@ namespace CALLAZA.Base.Form
 		public CALLAZA_Matrixes CALLAZA_p_Matrixes { get{ return callaza_i_clsMatrixes;}}
 		public CALLAZA_Item CALLAZA_p_PrimaryKeyItem { get{ return callaza_i_clsDefinition.CALLAZA_p_PrimaryKeyItem;}}
 		public List<CALLAZA_Item> CALLAZA_p_ForeignKeysItems { get{ return callaza_i_clsDefinition.CALLAZA_p_ForeignKeysItems;}}
-		/// <summary>The form's main table (its first DB data source, without "@").</summary>
-		public string CALLAZA_p_MainTable { get{ return callaza_i_clsDefinition.CALLAZA_p_MainTable;}}
 		public CALLAZA_Item CALLAZA_p_FocusedItem { get; set;}
 		public CALLAZA_AdditiveValues CALLAZA_p_AdditiveValues { get{ return callaza_i_clsAdditiveValues;}}
 		public CALLAZA_FormDataSupply CALLAZA_p_FormDataSupply { get{ return callaza_i_clsFormDataSupply;}}
@@ -232,12 +230,6 @@ namespace CALLAZA.Base.Form
 			}
 			BubbleEvent = false;
 		}
-
-		/// <summary>The client's data events on this form: its records are kept by the add-on, so the client's own action goes on.</summary>
-		internal void CALLAZA_m_DispatchFormDataEvent( ref BusinessObjectInfo pVal, out bool BubbleEvent)
-		{
-			BubbleEvent = true;
-		}
 		#endregion
 
 		#region Hooks
@@ -258,11 +250,7 @@ namespace CALLAZA.Base.Form
 		protected virtual void CALLAZA_m_VALIDATE_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_COMBO_SELECT_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_COMBO_SELECT_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_FORM_CLOSE_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent)
-		{
-			BubbleEvent = true;
-			base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE( ref pVal, ref BubbleEvent);
-		}
+		protected virtual void CALLAZA_m_FORM_CLOSE_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_FORM_CLOSE_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_FORM_RESIZE_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_FORM_RESIZE_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}

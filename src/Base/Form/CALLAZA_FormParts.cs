@@ -7,40 +7,39 @@ using CALLAZA.Base.Form;
 namespace CALLAZA.Base.Document
 {
 	/// <summary>
-	/// What a loaded form definition says about its record: the main table (the form's first DB data source), the
-	/// primary-key item (the item whose UID ends in "@", else the item bound to the main table's key field) and the
+	/// What a loaded form definition says about its record, read from its main table (the form's first DB data source):
+	/// the primary-key item (the item whose UID ends in "@", else the item bound to the main table's key field) and the
 	/// foreign-key items (items bound to main-table fields that are other user tables' key fields), in item order.
 	/// </summary>
 	public class CALLAZA_FormDefinition
 	{
-		private string callaza_i_sMainTable = string.Empty;
 		private CALLAZA_Item callaza_i_clsPrimaryKeyItem;
 		private List<CALLAZA_Item> callaza_i_lForeignKeysItems = new List<CALLAZA_Item>();
 
 		public CALLAZA_FormDefinition( SAPbouiCOM.Form callaza_a_SboForm, SAPbobsCOM.Company callaza_a_SboCompany, CALLAZA_Items callaza_a_Items)
 		{
+			string callaza_l_sMainTable = string.Empty;
 			if( callaza_a_SboForm.DataSources.DBDataSources.Count > 0)
-				callaza_i_sMainTable = callaza_a_SboForm.DataSources.DBDataSources.Item( 0).TableName.TrimStart( '@');
+				callaza_l_sMainTable = callaza_a_SboForm.DataSources.DBDataSources.Item( 0).TableName.TrimStart( '@');
 			foreach( CALLAZA_Item callaza_l_Item in callaza_a_Items)
 			{
 				if( callaza_l_Item.CALLAZA_p_ItemUID.EndsWith( "@")) { callaza_i_clsPrimaryKeyItem = callaza_l_Item; break;}
 			}
-			if( callaza_i_sMainTable == string.Empty || callaza_a_SboCompany == null) return;
-			string callaza_l_sKeyField = CALLAZA.Base.User.CALLAZA_UserTables.CALLAZA_m_GetKeyField( callaza_a_SboCompany, callaza_i_sMainTable);
+			if( callaza_l_sMainTable == string.Empty || callaza_a_SboCompany == null) return;
+			string callaza_l_sKeyField = CALLAZA.Base.User.CALLAZA_UserTables.CALLAZA_m_GetKeyField( callaza_a_SboCompany, callaza_l_sMainTable);
 			foreach( CALLAZA_Item callaza_l_Item in callaza_a_Items)
 			{
-				string callaza_l_sField = CALLAZA.Base.Adapter.CALLAZA_RecordAdapter.CALLAZA_m_FieldOf( callaza_a_SboCompany, callaza_l_Item, callaza_i_sMainTable);
+				string callaza_l_sField = CALLAZA.Base.Adapter.CALLAZA_RecordAdapter.CALLAZA_m_FieldOf( callaza_a_SboCompany, callaza_l_Item, callaza_l_sMainTable);
 				if( callaza_l_sField == string.Empty) continue;
 				if( string.Equals( callaza_l_sField, callaza_l_sKeyField, StringComparison.OrdinalIgnoreCase))
 				{
 					if( callaza_i_clsPrimaryKeyItem == null) callaza_i_clsPrimaryKeyItem = callaza_l_Item;
 				}
-				else if( callaza_l_Item != callaza_i_clsPrimaryKeyItem && CALLAZA.Base.User.CALLAZA_UserTables.CALLAZA_m_IsForeignKey( callaza_a_SboCompany, callaza_i_sMainTable, callaza_l_sField))
+				else if( callaza_l_Item != callaza_i_clsPrimaryKeyItem && CALLAZA.Base.User.CALLAZA_UserTables.CALLAZA_m_IsForeignKey( callaza_a_SboCompany, callaza_l_sMainTable, callaza_l_sField))
 					callaza_i_lForeignKeysItems.Add( callaza_l_Item);
 			}
 		}
 
-		public string CALLAZA_p_MainTable { get{ return callaza_i_sMainTable;}}
 		public CALLAZA_Item CALLAZA_p_PrimaryKeyItem { get{ return callaza_i_clsPrimaryKeyItem;}}
 		public List<CALLAZA_Item> CALLAZA_p_ForeignKeysItems { get{ return callaza_i_lForeignKeysItems;}}
 	}

@@ -88,29 +88,19 @@ namespace CALLAZA.Base.Record
 		}
 
 		/// <summary>Reads the stored record of CALLAZA_p_Code and writes the set fields into it.</summary>
-		public CALLAZA_RecordResult CALLAZA_m_Update()
-		{
-			try
-			{
-				SAPbobsCOM.UserTable callaza_l_Table = CALLAZA_m_Table();
-				if( !callaza_l_Table.GetByKey( callaza_i_sCode)) return CALLAZA.Base.Error.CALLAZA_DIError.CALLAZA_m_Result( callaza_i_SboCompany, -1);
-				CALLAZA_m_Fill( callaza_l_Table);
-				return CALLAZA.Base.Error.CALLAZA_DIError.CALLAZA_m_Result( callaza_i_SboCompany, callaza_l_Table.Update());
-			}
-			catch( Exception ex)
-			{
-				return new CALLAZA_RecordResult( true, ex.Message);
-			}
-		}
+		public CALLAZA_RecordResult CALLAZA_m_Update() { return CALLAZA_m_Stored( false);}
 
 		/// <summary>Removes the stored record of CALLAZA_p_Code.</summary>
-		public CALLAZA_RecordResult CALLAZA_m_Remove()
+		public CALLAZA_RecordResult CALLAZA_m_Remove() { return CALLAZA_m_Stored( true);}
+
+		private CALLAZA_RecordResult CALLAZA_m_Stored( bool callaza_a_bRemove)
 		{
 			try
 			{
 				SAPbobsCOM.UserTable callaza_l_Table = CALLAZA_m_Table();
 				if( !callaza_l_Table.GetByKey( callaza_i_sCode)) return CALLAZA.Base.Error.CALLAZA_DIError.CALLAZA_m_Result( callaza_i_SboCompany, -1);
-				return CALLAZA.Base.Error.CALLAZA_DIError.CALLAZA_m_Result( callaza_i_SboCompany, callaza_l_Table.Remove());
+				if( !callaza_a_bRemove) CALLAZA_m_Fill( callaza_l_Table);
+				return CALLAZA.Base.Error.CALLAZA_DIError.CALLAZA_m_Result( callaza_i_SboCompany, callaza_a_bRemove ? callaza_l_Table.Remove() : callaza_l_Table.Update());
 			}
 			catch( Exception ex)
 			{

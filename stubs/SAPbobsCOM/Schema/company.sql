@@ -7,12 +7,10 @@
 CREATE TABLE CINF (Version INT, LangCode INT);
 INSERT INTO CINF VALUES (880000, 27);
 
-CREATE TABLE OADM (CompnyName NVARCHAR(100), CompnyAddr NVARCHAR(254), Country NVARCHAR(3), State NVARCHAR(3),
-  PrintHeadr NVARCHAR(100), Phone1 NVARCHAR(20), Phone2 NVARCHAR(20), Fax NVARCHAR(20), E_Mail NVARCHAR(100),
-  TaxIdNum NVARCHAR(32), FreeZoneNo NVARCHAR(32), MainCurncy NVARCHAR(3), SysCurrncy NVARCHAR(3), DirectRate NVARCHAR(1),
-  SumDec INT, PriceDec INT, QtyDec INT, RateDec INT, PercentDec INT, MeasureDec INT, QueryDec INT);
-INSERT INTO OADM VALUES ('Demo Doprava s.r.o.', 'Hlavna 1, 811 01 Bratislava', 'SK', '', 'Demo Doprava s.r.o.', '+421 2 1234 5678',
-  '+421 905 123 456', '+421 2 1234 5679', 'info@demodoprava.example', 'SK2020123456', '35123456', 'EUR', 'EUR', 'Y', 2, 3, 2, 4, 2, 2, 2);
+CREATE TABLE OADM (CompnyName NVARCHAR(100), CompnyAddr NVARCHAR(254), Country NVARCHAR(3), PrintHeadr NVARCHAR(100),
+  Phone1 NVARCHAR(20), TaxIdNum NVARCHAR(32), MainCurncy NVARCHAR(3), DirectRate NVARCHAR(1), SumDec INT, PriceDec INT, QtyDec INT, RateDec INT);
+INSERT INTO OADM VALUES ('Demo Doprava s.r.o.', 'Hlavna 1, 811 01 Bratislava', 'SK', 'Demo Doprava s.r.o.', '+421 2 1234 5678',
+  'SK2020123456', 'EUR', 'Y', 2, 3, 2, 4);
 
 CREATE TABLE OUSR (USERID INTEGER PRIMARY KEY, USER_CODE NVARCHAR(25) COLLATE NOCASE, U_NAME NVARCHAR(155), E_Mail NVARCHAR(100),
   PortNum NVARCHAR(50), Fax NVARCHAR(20), Department INT, SUPERUSER NVARCHAR(1));

@@ -21,8 +21,8 @@ namespace CALLAZA.Base.AddOn
 		#region Declaration
 		private static readonly string[] callaza_c_asRecordMenus = { "1281", "1282", "1283", "1288", "1289", "1290", "1291", "1292", "1293"};
 
-		private string callaza_i_sAddOnName, callaza_i_sAddOnPrefix, callaza_i_sConnectMode, callaza_i_sAddOnStartUpPath;
-		private string callaza_i_sFormsDirectoryPath, callaza_i_sMenuDirectoryPath, callaza_i_sCodeListDirectoryPath, callaza_i_sHelpDirectoryPath;
+		private string callaza_i_sAddOnName, callaza_i_sAddOnPrefix, callaza_i_sAddOnStartUpPath;
+		private string callaza_i_sFormsDirectoryPath, callaza_i_sMenuDirectoryPath, callaza_i_sCodeListDirectoryPath;
 		private string callaza_i_sMessagesDirectoryPath, callaza_i_sReportsDirectoryPath, callaza_i_sRptDirectoryPath, callaza_i_sSchemaDirectoryPath;
 		private string callaza_i_sSqlSourceDirectoryPath, callaza_i_sImagesDirectoryPath, callaza_i_sTemplatesDirectoryPath;
 		private string callaza_i_sPrefixNamespace2, callaza_i_sAddOnCode;
@@ -54,12 +54,10 @@ namespace CALLAZA.Base.AddOn
 		{
 			callaza_i_sAddOnName = callaza_a_sAddOnName;
 			callaza_i_sAddOnPrefix = callaza_a_sAddOnPrefix;
-			callaza_i_sConnectMode = callaza_a_sConnectMode;
 			callaza_i_sAddOnStartUpPath = CALLAZA_m_DirPath( callaza_a_sApplicationStartUpPath, "");
 			callaza_i_sFormsDirectoryPath = CALLAZA_m_DirPath( callaza_i_sAddOnStartUpPath, callaza_a_sFormsDirectory);
 			callaza_i_sMenuDirectoryPath = CALLAZA_m_DirPath( callaza_i_sAddOnStartUpPath, callaza_a_sMenuDirectory);
 			callaza_i_sCodeListDirectoryPath = CALLAZA_m_DirPath( callaza_i_sAddOnStartUpPath, callaza_a_sCodeListDirectory);
-			callaza_i_sHelpDirectoryPath = CALLAZA_m_DirPath( callaza_i_sAddOnStartUpPath, callaza_a_sHelpDirectory);
 			callaza_i_sMessagesDirectoryPath = CALLAZA_m_DirPath( callaza_i_sAddOnStartUpPath, callaza_a_sMessagesDirectory);
 			callaza_i_sReportsDirectoryPath = CALLAZA_m_DirPath( callaza_i_sAddOnStartUpPath, callaza_a_sReportsDirectory);
 			callaza_i_sRptDirectoryPath = CALLAZA_m_DirPath( callaza_i_sAddOnStartUpPath, callaza_a_sRptDirectory);
@@ -92,17 +90,12 @@ namespace CALLAZA.Base.AddOn
 		/// <summary>Second prefix given by the add-on ("" for none).</summary>
 		public string CALLAZA_p_PrefixNamespace2 { get{ return callaza_i_sPrefixNamespace2;}}
 		public int CALLAZA_p_TablePrefix { get{ return callaza_i_iTablePrefix;}}
-		/// <summary>The connection string the client gave the add-on.</summary>
-		public string CALLAZA_p_ConnectMode { get{ return callaza_i_sConnectMode;}}
 		public string CALLAZA_p_ApplicationMode { get{ return callaza_i_sApplicationMode;} set{ callaza_i_sApplicationMode = value;}}
 		public string CALLAZA_p_AddOnStartUpPath { get{ return callaza_i_sAddOnStartUpPath;}}
-		public string CALLAZA_p_FormsDirectoryPath { get{ return callaza_i_sFormsDirectoryPath;}}
 		public string CALLAZA_p_MenuDirectoryPath { get{ return callaza_i_sMenuDirectoryPath;}}
 		public string CALLAZA_p_CodeListDirectoryPath { get{ return callaza_i_sCodeListDirectoryPath;}}
 		/// <summary>Code-list UDF files are kept with the code lists.</summary>
 		public string CALLAZA_p_CodeListUdfDirectoryPath { get{ return callaza_i_sCodeListDirectoryPath;}}
-		public string CALLAZA_p_HelpDirectoryPath { get{ return callaza_i_sHelpDirectoryPath;}}
-		public string CALLAZA_p_MessagesDirectoryPath { get{ return callaza_i_sMessagesDirectoryPath;}}
 		public string CALLAZA_p_ReportsDirectoryPath { get{ return callaza_i_sReportsDirectoryPath;}}
 		public string CALLAZA_p_RptDirectoryPath { get{ return callaza_i_sRptDirectoryPath;}}
 		public string CALLAZA_p_SchemaDirectoryPath { get{ return callaza_i_sSchemaDirectoryPath;}}

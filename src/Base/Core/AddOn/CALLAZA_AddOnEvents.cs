@@ -8,20 +8,18 @@ namespace CALLAZA.Base.AddOn
 	public abstract partial class CALLAZA_AddOn
 	{
 		/// <summary>
-		/// Registers (true) or releases (false) the item, menu, application and form-data events. The fifth flag
-		/// (right-click events) has no dispatch in this framework and must be false.
+		/// Registers (true) or releases (false) the item, menu and application events. Form-data and right-click events
+		/// have no dispatch in this framework: their flags must be false.
 		/// </summary>
 		public void CALLAZA_m_RegistryEvents( bool callaza_a_bItemEvent, bool callaza_a_bMenuEvent, bool callaza_a_bAppEvent, bool callaza_a_bFormDataEvent, bool callaza_a_bRightClickEvent)
 		{
-			if( callaza_a_bRightClickEvent) throw new NotSupportedException( "Right-click events are not dispatched by the add-on framework");
+			if( callaza_a_bFormDataEvent || callaza_a_bRightClickEvent) throw new NotSupportedException( "Form-data and right-click events are not dispatched by the add-on framework");
 			callaza_i_SboApplication.ItemEvent -= CALLAZA_m_SboItemEvent;
 			callaza_i_SboApplication.MenuEvent -= CALLAZA_m_SboMenuEvent;
 			callaza_i_SboApplication.AppEvent -= CALLAZA_m_SboAppEvent;
-			callaza_i_SboApplication.FormDataEvent -= CALLAZA_m_SboFormDataEvent;
 			if( callaza_a_bItemEvent) callaza_i_SboApplication.ItemEvent += CALLAZA_m_SboItemEvent;
 			if( callaza_a_bMenuEvent) callaza_i_SboApplication.MenuEvent += CALLAZA_m_SboMenuEvent;
 			if( callaza_a_bAppEvent) callaza_i_SboApplication.AppEvent += CALLAZA_m_SboAppEvent;
-			if( callaza_a_bFormDataEvent) callaza_i_SboApplication.FormDataEvent += CALLAZA_m_SboFormDataEvent;
 		}
 
 		/// <summary>Registers (true) or releases the status-bar event, whose texts go to the DEBUGDF log when it is open.</summary>
@@ -99,20 +97,6 @@ namespace CALLAZA.Base.AddOn
 			catch( Exception ex)
 			{
 				CALLAZA_m_ReportError( pVal.MenuUID, ex);
-			}
-		}
-
-		private void CALLAZA_m_SboFormDataEvent( ref SAPbouiCOM.BusinessObjectInfo BusinessObjectInfo, out bool BubbleEvent)
-		{
-			BubbleEvent = true;
-			try
-			{
-				CALLAZA_Form callaza_l_clsForm = CALLAZA_m_FindForm( BusinessObjectInfo.FormUID);
-				if( callaza_l_clsForm != null) callaza_l_clsForm.CALLAZA_m_DispatchFormDataEvent( ref BusinessObjectInfo, out BubbleEvent);
-			}
-			catch( Exception ex)
-			{
-				CALLAZA_m_ReportError( BusinessObjectInfo.FormUID, ex);
 			}
 		}
 

@@ -24,7 +24,6 @@ namespace CALLAZA.Base.Menu
 		}
 
 		public CALLAZA.Base.AddOn.CALLAZA_AddOn CALLAZA_p_AddOn { get{ return callaza_i_clsAddOn;}}
-		public string CALLAZA_p_MenuName { get{ return callaza_i_sMenuName;}}
 		/// <summary>Full path of the menu description: &lt;menu dir&gt;&lt;name&gt;.xml.</summary>
 		public string CALLAZA_p_MenuFileName { get{ return callaza_i_clsAddOn.CALLAZA_p_MenuDirectoryPath + callaza_i_sMenuName + callaza_i_clsAddOn.CALLAZA_p_MenuExtension;}}
 		/// <summary>Full path of its schema: &lt;menu dir&gt;&lt;name&gt;.xsd.</summary>
