@@ -8,14 +8,14 @@ namespace CALLAZA.Base.Data
 	/// <summary>Value conversions between the client's item text and the add-on's neutral text (invariant numbers, yyyyMMdd).</summary>
 	public static class CALLAZA_Convert
 	{
-		private static readonly string[] callaza_c_asDates = { "yyyyMMdd", "yyyy-MM-dd", "yyyy-MM-dd HH:mm:ss", "dd.MM.yyyy", "d.M.yyyy", "dd.MM.yy"};
+		private static readonly string[] callaza_c_asDates = { "yyyyMMdd", "yyyy-MM-dd", "yyyy.MM.dd", "dd.MM.yyyy", "d.M.yyyy", "dd.MM.yy", "yyyy-MM-dd HH:mm:ss", "yyyyMMdd HH:mm:ss", "MM/dd/yyyy"};
 
-		/// <summary>A number typed in the invariant or the current culture; empty or unreadable text gives false.</summary>
+		/// <summary>A number with '.' or ',' as decimal point; empty or unreadable text gives false.</summary>
 		public static bool CALLAZA_m_TryDecimal( string callaza_a_sValue, out decimal callaza_a_dValue)
 		{
 			string callaza_l_s = (callaza_a_sValue ?? string.Empty).Trim().Replace( " ", "");
-			return decimal.TryParse( callaza_l_s, NumberStyles.Float, CultureInfo.InvariantCulture, out callaza_a_dValue)
-				|| decimal.TryParse( callaza_l_s, NumberStyles.Float, CultureInfo.CurrentCulture, out callaza_a_dValue);
+			callaza_l_s = callaza_l_s.IndexOf( ',') >= 0 && callaza_l_s.IndexOf( '.') < 0 ? callaza_l_s.Replace( ',', '.') : callaza_l_s.Replace( ",", "");
+			return decimal.TryParse( callaza_l_s, NumberStyles.Float, CultureInfo.InvariantCulture, out callaza_a_dValue);
 		}
 
 		public static decimal CALLAZA_m_ParseDecimal( string callaza_a_sValue)
@@ -31,13 +31,13 @@ namespace CALLAZA.Base.Data
 			return callaza_l_d > int.MaxValue || callaza_l_d < int.MinValue ? 0 : (int)decimal.Truncate( callaza_l_d);
 		}
 
-		/// <summary>A date from yyyyMMdd (or a separated date); DateTime.MinValue when unreadable.</summary>
+		/// <summary>A date in one of the add-on's forms (yyyyMMdd, yyyy-MM-dd, dd.MM.yyyy …); DateTime.MinValue when unreadable.</summary>
 		public static DateTime CALLAZA_m_ParseDateTime( string callaza_a_sValue)
 		{
 			DateTime callaza_l_dt;
 			string callaza_l_s = (callaza_a_sValue ?? string.Empty).Trim();
 			if( DateTime.TryParseExact( callaza_l_s, callaza_c_asDates, CultureInfo.InvariantCulture, DateTimeStyles.None, out callaza_l_dt)) return callaza_l_dt;
-			return DateTime.TryParse( callaza_l_s, CultureInfo.CurrentCulture, DateTimeStyles.None, out callaza_l_dt) ? callaza_l_dt : DateTime.MinValue;
+			return DateTime.TryParse( callaza_l_s, CultureInfo.InvariantCulture, DateTimeStyles.None, out callaza_l_dt) ? callaza_l_dt : DateTime.MinValue;
 		}
 
 		/// <summary>The neutral text of a value of the given client data type.</summary>

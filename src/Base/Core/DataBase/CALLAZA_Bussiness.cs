@@ -16,7 +16,6 @@ namespace CALLAZA.Base.DataBase
 	public class CALLAZA_Bussiness
 	{
 		private static readonly CultureInfo callaza_c_Inv = CultureInfo.InvariantCulture;
-		private static readonly string[] callaza_c_asDateFormats = { "yyyyMMdd", "yyyy-MM-dd", "yyyy.MM.dd", "dd.MM.yyyy", "d.M.yyyy", "dd.MM.yy", "yyyy-MM-dd HH:mm:ss", "yyyyMMdd HH:mm:ss", "MM/dd/yyyy" };
 
 		private CALLAZA.Base.AddOn.CALLAZA_AddOn callaza_i_clsAddOn;
 		private CALLAZA.Base.Tools.CALLAZA_GlobalCrypting callaza_i_clsGlobalCrypting = new CALLAZA.Base.Tools.CALLAZA_GlobalCrypting();
@@ -245,31 +244,14 @@ namespace CALLAZA.Base.DataBase
 		#endregion
 
 		#region Conversions
-		public int CALLAZA_m_ParseInt( string callaza_a_sValue)
-		{
-			int callaza_l_i;
-			if( int.TryParse( ( callaza_a_sValue ?? "").Trim(), NumberStyles.Integer, callaza_c_Inv, out callaza_l_i)) return callaza_l_i;
-			return (int)Math.Truncate( CALLAZA_m_ParseDecimal( callaza_a_sValue));
-		}
+		/// <summary>Whole part of a number; 0 for empty or unreadable text.</summary>
+		public int CALLAZA_m_ParseInt( string callaza_a_sValue) { return CALLAZA.Base.Data.CALLAZA_Convert.CALLAZA_m_ParseInt( callaza_a_sValue);}
 
 		/// <summary>A number with '.' or ',' as decimal point; 0 when empty or not a number.</summary>
-		public decimal CALLAZA_m_ParseDecimal( string callaza_a_sValue)
-		{
-			decimal callaza_l_d;
-			string callaza_l_s = ( callaza_a_sValue ?? "").Trim().Replace( " ", "");
-			if( callaza_l_s.IndexOf( ',') >= 0 && callaza_l_s.IndexOf( '.') < 0) callaza_l_s = callaza_l_s.Replace( ',', '.');
-			else callaza_l_s = callaza_l_s.Replace( ",", "");
-			return decimal.TryParse( callaza_l_s, NumberStyles.Number, callaza_c_Inv, out callaza_l_d) ? callaza_l_d : 0m;
-		}
+		public decimal CALLAZA_m_ParseDecimal( string callaza_a_sValue) { return CALLAZA.Base.Data.CALLAZA_Convert.CALLAZA_m_ParseDecimal( callaza_a_sValue);}
 
-		/// <summary>A date in one of the add-on's forms (yyyyMMdd, yyyy-MM-dd, dd.MM.yyyy …); DateTime.MinValue when none.</summary>
-		public DateTime CALLAZA_m_ParseDateTime( string callaza_a_sValue)
-		{
-			DateTime callaza_l_dt;
-			string callaza_l_s = ( callaza_a_sValue ?? "").Trim();
-			if( DateTime.TryParseExact( callaza_l_s, callaza_c_asDateFormats, callaza_c_Inv, DateTimeStyles.None, out callaza_l_dt)) return callaza_l_dt;
-			return DateTime.TryParse( callaza_l_s, callaza_c_Inv, DateTimeStyles.None, out callaza_l_dt) ? callaza_l_dt : DateTime.MinValue;
-		}
+		/// <summary>A date in one of the add-on's forms; DateTime.MinValue when none.</summary>
+		public DateTime CALLAZA_m_ParseDateTime( string callaza_a_sValue) { return CALLAZA.Base.Data.CALLAZA_Convert.CALLAZA_m_ParseDateTime( callaza_a_sValue);}
 
 		/// <summary>Rounds half away from zero.</summary>
 		public decimal CALLAZA_m_ZaokruhliMatematicky( decimal callaza_a_dValue, int callaza_a_iDecimals)
