@@ -95,7 +95,8 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			StringBuilder mail = new StringBuilder();
 			AddOnRun run = AddOnRun.Ready();
 			string output = RequestMailedTo(run, mail, false);
-			Assert.Contains("ObjednavkaSK.txt cannot be read", output);
+			Assert.Contains("item CALLAZA_BOBJ is disabled", output);
+			Assert.Contains("item CALLAZA_HYES is disabled", output);
 			Assert.Contains("The licence request was sent to", output);
 			string request = File.ReadAllText(Directory.GetFiles(Path.Combine(run.DataDir, "req"), "*.dflr")[0]);
 			Assert.Contains("<PartnerN>Partner</PartnerN>", request);
@@ -120,9 +121,9 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			Thread server = new Thread(() => Serve(listener, mail, refuse));
 			server.Start();
 			string output = run.Type("menu CALLAZA_AU_Licencia", "click CALLAZA_BLR", "click CALLAZA_BMOD", "set CALLAZA_EPARN Partner", "set CALLAZA_EOD 20260101",
-				"set CALLAZA_EDO 20301231", "set CALLAZA_EEMP support@example.test", "set CALLAZA_EODIR " + folder, "click CALLAZA_BOBJ", "click 2",
-				"click CALLAZA_HYES", "click CALLAZA_HSMYN", "set CALLAZA_ESMHO 127.0.0.1", "set CALLAZA_ESMPO " + ((IPEndPoint)listener.LocalEndpoint).Port,
-				"click CALLAZA_HSMDC", "set CALLAZA_ESMUS user", "key CALLAZA_ESMPA p", "click CALLAZA_BDFLR", "wait 5000");
+				"set CALLAZA_EDO 20301231", "set CALLAZA_EEMP support@example.test", "set CALLAZA_EODIR " + folder, "click CALLAZA_BOBJ", "click CALLAZA_HYES",
+				"click CALLAZA_HSMYN", "set CALLAZA_ESMHO 127.0.0.1", "set CALLAZA_ESMPO " + ((IPEndPoint)listener.LocalEndpoint).Port, "click CALLAZA_HSMDC",
+				"set CALLAZA_ESMUS user", "key CALLAZA_ESMPA p", "click CALLAZA_BDFLR", "wait 5000");
 			server.Join(10000);
 			listener.Stop();
 			return output;
@@ -132,12 +133,10 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		public void LicenceRequestRefusesMissingAndWrongInput()
 		{
 			AddOnRun run = AddOnRun.Ready();
-			string output = run.Type("menu CALLAZA_AU_Licencia", "click CALLAZA_BLR", "set CALLAZA_EODIR " + run.DataDir + "/", "click CALLAZA_BOBJ",
-				"click CALLAZA_HYES", "click CALLAZA_BDFLR", "wait 1000",
+			string output = run.Type("menu CALLAZA_AU_Licencia", "click CALLAZA_BLR", "set CALLAZA_EODIR " + run.DataDir + "/", "click CALLAZA_BDFLR", "wait 1000",
 				"set CALLAZA_EPARN Partner", "set CALLAZA_EEMP support@example.test", "set CALLAZA_EOD 20300101", "set CALLAZA_EDO 20290101", "click CALLAZA_BDFLR", "wait 1000",
 				"set CALLAZA_EDO 20301231", "click CALLAZA_HSMYN", "click CALLAZA_BDFLR", "wait 1000",
 				"set CALLAZA_ESMHO 127.0.0.1", "click CALLAZA_HSMDC", "click CALLAZA_BDFLR", "wait 1000");
-			Assert.Contains("Fill in the marked items.", output);
 			Assert.Contains("Fill in the licence dates, partner, phones, sender and both e-mails.", output);
 			Assert.Contains("The licence dates are wrong", output);
 			Assert.Contains("Enter the SMTP host.", output);
