@@ -167,7 +167,10 @@ namespace CALLAZA.Base.AddOn
 			return callaza_i_sAddOnStartUpPath + callaza_i_sAddOnName + "_" + CALLAZA_p_CompanyICO + ".lic";
 		}
 
-		/// <summary>Name of the licence key file ("" when absent); whether it exists and whether its key is the one stored in the company.</summary>
+		/// <summary>
+		/// Name of the licence key file ("" when absent); whether it exists and whether its line is the licence key stored in
+		/// the company (U_CALLAZA_LICF, the keyed hash of the stored licence).
+		/// </summary>
 		public string CALLAZA_m_GetLicenceKeyFile( ref bool callaza_a_bExists, ref bool callaza_a_bSameAsDB)
 		{
 			string callaza_l_sPath = CALLAZA_m_GetLicenceKeyFilePath();
@@ -198,16 +201,28 @@ namespace CALLAZA.Base.AddOn
 			return callaza_l_sb.ToString();
 		}
 
-		/// <summary>Stores the licence of the licence file read last in the company (encrypted).</summary>
-		public void CALLAZA_m_RegistryLicenceKeyDB()
+		/// <summary>The licence key: the keyed hash of the licence's seven fields (key: add-on code letter 1, name, letter 2).</summary>
+		private string CALLAZA_m_LicenceKey( string[] callaza_a_asFields)
 		{
-			string callaza_l_sText = CALLAZA_m_LicenceText( new string[] { CALLAZA_p_Bussiness.CALLAZA_m_GetNastavenia( "U_CALLAZA_LICF"), callaza_i_sAddOnName, CALLAZA_p_SBOInstallationNumber, CALLAZA_p_SBOSystemNumber, CALLAZA_p_DFLicenceICO, CALLAZA_p_DFLicenceTo, CALLAZA_p_DFLicenceFrom});
-			CALLAZA_p_Bussiness.CALLAZA_m_UpdateLic( CALLAZA_p_Bussiness.CALLAZA_p_GlobalCrypting.CALLAZA_m_EncryptDataG( "A", callaza_l_sText), "U_CALLAZA_LIC");
+			byte[] callaza_l_abKey = Encoding.ASCII.GetBytes( callaza_i_sAddOnCode.Substring( 0, 1) + callaza_i_sAddOnName + callaza_i_sAddOnCode.Substring( 1, 1));
+			return new CALLAZA.Base.Hash.CALLAZA_Hashing( callaza_l_abKey, Encoding.ASCII).CALLAZA_m_ComputeHash( string.Concat( callaza_a_asFields));
 		}
 
 		/// <summary>
-		/// True when the company's stored licence (read through the global crypting) is for this add-on, this client
-		/// installation and company, not expired, and its keyed hash is the key stored in the company. Any failure: false.
+		/// Stores the licence of the licence file read last in the company (encrypted): checksum key (the licence file's
+		/// checksum, stored as the key just before), name, computer code, database code, company ICO, expiry date, version;
+		/// then its licence key (U_CALLAZA_LICF).
+		/// </summary>
+		public void CALLAZA_m_RegistryLicenceKeyDB()
+		{
+			string[] callaza_l_asFields = new string[] { CALLAZA_p_Bussiness.CALLAZA_m_GetNastavenia( "U_CALLAZA_LICF"), callaza_i_sAddOnName, CALLAZA_p_SBOInstallationNumber, CALLAZA_p_SBOSystemNumber, CALLAZA_p_DFLicenceICO, CALLAZA_p_DFLicenceTo, CALLAZA_p_AddOnVersion};
+			CALLAZA_p_Bussiness.CALLAZA_m_UpdateLic( CALLAZA_p_Bussiness.CALLAZA_p_GlobalCrypting.CALLAZA_m_EncryptDataG( "A", CALLAZA_m_LicenceText( callaza_l_asFields)), "U_CALLAZA_LIC");
+			CALLAZA_m_RegistryLicenceKeyDB2( CALLAZA_m_LicenceKey( callaza_l_asFields));
+		}
+
+		/// <summary>
+		/// True when the company's stored licence (read through the global crypting) is for this add-on and company, not
+		/// expired, and its licence key is the one stored in the company (U_CALLAZA_LICF). Any failure: false.
 		/// </summary>
 		public bool CALLAZA_m_VerifyLicences()
 		{
@@ -224,11 +239,9 @@ namespace CALLAZA.Base.AddOn
 					callaza_l_asFields[i] = callaza_l_sText.Substring( callaza_l_iPos + 3, callaza_l_iLen);
 					callaza_l_iPos += 3 + callaza_l_iLen;
 				}
-				byte[] callaza_l_abKey = Encoding.ASCII.GetBytes( callaza_i_sAddOnCode.Substring( 0, 1) + callaza_i_sAddOnName + callaza_i_sAddOnCode.Substring( 1, 1));
-				string callaza_l_sHash = new CALLAZA.Base.Hash.CALLAZA_Hashing( callaza_l_abKey, Encoding.ASCII).CALLAZA_m_ComputeHash( string.Concat( callaza_l_asFields));
-				return callaza_l_asFields[1] == callaza_i_sAddOnName && callaza_l_asFields[2] == CALLAZA_p_SBOInstallationNumber && callaza_l_asFields[3] == CALLAZA_p_SBOSystemNumber
-					&& callaza_l_asFields[4] == CALLAZA_p_CompanyICO && string.CompareOrdinal( callaza_l_asFields[5], DateTime.Today.ToString( "yyyyMMdd", CultureInfo.InvariantCulture)) >= 0
-					&& callaza_l_sHash == CALLAZA_p_Bussiness.CALLAZA_m_GetNastavenia( "U_CALLAZA_LICF");
+				return callaza_l_asFields[1] == callaza_i_sAddOnName && callaza_l_asFields[4] == CALLAZA_p_CompanyICO
+					&& string.CompareOrdinal( callaza_l_asFields[5], DateTime.Today.ToString( "yyyyMMdd", CultureInfo.InvariantCulture)) >= 0
+					&& CALLAZA_m_LicenceKey( callaza_l_asFields) == CALLAZA_p_Bussiness.CALLAZA_m_GetNastavenia( "U_CALLAZA_LICF");
 			}
 			catch( Exception)
 			{
