@@ -1,5 +1,7 @@
 using System;
 
+[assembly: System.Reflection.AssemblyCompany( "CALLAZA")]
+
 namespace CALLAZA.AUTOMOBILY
 {
 	/// <summary>

@@ -75,12 +75,14 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		[Fact]
 		public void LicenceFileIsHashedAndRefusedAndAMissingFileIsRefused()
 		{
+			// the general settings were never saved: registering creates their record
 			AddOnRun run = AddOnRun.Ready();
 			string dfl = Path.Combine(run.DataDir, "lic.DFL");
 			File.WriteAllText(dfl, "<dfl><licence version=\"1\" from=\"20260101\" to=\"20301231\" acod=\"AU\" ico=\"35123456\"/></dfl>");
-			string output = run.Type("menu CALLAZA_AU_NastaveniaX", "set CALLAZA_ERPTN rpt", "click 1", "click 2", "menu CALLAZA_AU_Licencia", "show",
-				"set CALLAZA_ELF " + dfl + ".x", "click 1", "set CALLAZA_ELF " + dfl, "click 1");
+			Assert.Equal(0L, run.Scalar("SELECT COUNT(*) FROM [@CALLAZA_NAS]"));
+			string output = run.Type("menu CALLAZA_AU_Licencia", "show", "set CALLAZA_ELF " + dfl + ".x", "click 1", "set CALLAZA_ELF " + dfl, "click 1");
 			Assert.Contains("CALLAZA_EVAD edit disabled = \"1.00.00\"", output);
+			Assert.Contains("CALLAZA_EPAR edit disabled = \"CALLAZA\"", output);
 			Assert.Contains("The licence file does not exist.", output);
 			Assert.Contains("The licence is not registered. The add-on stays in demo mode.", output);
 			using (HMACSHA256 hmac = new HMACSHA256(Encoding.ASCII.GetBytes("ACALLAZA AUTOMOBILYU")))

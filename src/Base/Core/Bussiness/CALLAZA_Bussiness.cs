@@ -50,12 +50,29 @@ namespace CALLAZA.Base.Bussiness
 			if( callaza_l_Table.Update() != 0) throw new Exception( CALLAZA_p_SboCompany.GetLastErrorDescription());
 		}
 
-		/// <summary>Stores a licence value in the framework's settings record.</summary>
+		/// <summary>
+		/// Stores a licence value in the framework's settings record; when there is none yet, the record is created with
+		/// the value, as the general settings form creates it on its first open (the next key, Code = the key padded).
+		/// </summary>
 		public void CALLAZA_m_UpdateLic( string callaza_a_sValue, string callaza_a_sField)
 		{
-			string callaza_l_sCode = CALLAZA_m_GetFirstValueFromRecord( "SELECT TOP 1 Code FROM [@" + CALLAZA_p_AddOn.CALLAZA_p_TableNAS + "]");
-			if( callaza_l_sCode == string.Empty) throw new Exception( "The settings record of " + CALLAZA_p_AddOn.CALLAZA_p_TableNAS + " does not exist");
-			CALLAZA_m_WriteField( CALLAZA_p_AddOn.CALLAZA_p_TableNAS, callaza_l_sCode, callaza_a_sField, callaza_a_sValue);
+			string callaza_l_sTable = CALLAZA_p_AddOn.CALLAZA_p_TableNAS;
+			string callaza_l_sCode = CALLAZA_m_GetFirstValueFromRecord( "SELECT TOP 1 Code FROM [@" + callaza_l_sTable + "]");
+			if( callaza_l_sCode != string.Empty)
+			{
+				CALLAZA_m_WriteField( callaza_l_sTable, callaza_l_sCode, callaza_a_sField, callaza_a_sValue);
+				return;
+			}
+			string callaza_l_sKeyField = CALLAZA.Base.User.CALLAZA_UserTables.CALLAZA_m_GetKeyField( CALLAZA_p_SboCompany, callaza_l_sTable);
+			string callaza_l_sKey = CALLAZA.DODB.CALLAZA_Keys.CALLAZA_m_NextKey( CALLAZA_p_SboCompany, callaza_l_sTable, callaza_l_sKeyField);
+			using( CALLAZA.Base.Record.CALLAZA_Record callaza_l_Record = new CALLAZA.Base.Record.CALLAZA_Record( CALLAZA_p_SboCompany, callaza_l_sTable))
+			{
+				callaza_l_Record.CALLAZA_p_Code = CALLAZA.DODB.CALLAZA_Keys.CALLAZA_m_Code( callaza_l_sKey);
+				callaza_l_Record.CALLAZA_m_SetUserFieldAndValue( callaza_l_sKeyField, callaza_l_sKey);
+				callaza_l_Record.CALLAZA_m_SetUserFieldAndValue( callaza_a_sField, callaza_a_sValue);
+				CALLAZA.Base.Record.CALLAZA_RecordResult callaza_l_Result = callaza_l_Record.CALLAZA_m_Add();
+				if( callaza_l_Result.CALLAZA_p_IsError) throw new Exception( callaza_l_Result.CALLAZA_p_ErrorDescription);
+			}
 		}
 
 		/// <summary>Copies the licence key file to .bak before a new licence is registered.</summary>
