@@ -2510,9 +2510,9 @@ namespace CALLAZA.AUTOMOBILY
         }
 
         /// <summary>
-        /// Rebuilds the matrix without reloading the header data supply, reselects the cursor's row
-        /// and restarts the add flags. Unlike CALLAZA_m_RefreshForm, it neither clears the matrix
-        /// nor freezes the form first.
+        /// Clears and refills the matrix without reloading the header data supply, reselects the
+        /// cursor's row and restarts the add flags. Unlike CALLAZA_m_RefreshForm, it does not freeze
+        /// the form first.
         /// </summary>
         public void CALLAZA_m_RefreshMtxHKJ()
         {

@@ -549,11 +549,11 @@ namespace CALLAZA.AUTOMOBILY
 
                 if (CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace2 != "")
                 {
-                    locCodeListSQL.CALLAZA_m_DeleteCodeListFromSQL("U_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace2 + "CALLAZA", "CALLAZA");
+                    locCodeListSQL.CALLAZA_m_DeleteCodeListFromSQL("U_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace2 + "CALLAZA", "CALLAZA", callaza_i_sCodeListPathAndNameXML);
                 }
                 else
                 {
-                    locCodeListSQL.CALLAZA_m_DeleteCodeListFromSQL("U_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + "CALLAZA", "CALLAZA");
+                    locCodeListSQL.CALLAZA_m_DeleteCodeListFromSQL("U_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + "CALLAZA", "CALLAZA", callaza_i_sCodeListPathAndNameXML);
                 }
             }
             catch (Exception ex)

@@ -23,11 +23,15 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			Assert.Contains("CALLAZA_AXDV  ..... 3", output);
 			Assert.Contains("CALLAZA_ECPZ edit disabled = \"24\"", output);
 			Assert.Contains("Could not find stored procedure 'sp_CALLAZA_AU_DefaultSetup'", output);
-			Assert.Equal(3L, run.Scalar("SELECT COUNT(*) FROM [@CALLAZA_AXDV]"));
-			Assert.Equal("1.00.00", run.Scalar("SELECT U_CALLAZA_VRCL FROM [@CALLAZA_VER]"));
-			output = run.Type("menu CALLAZA_AU_Nastavenia", "forms");
+			string wrongFile = Path.Combine(AddOnRun.ExeDir, "CodeList", "CALLAZA_ComboUdf.xml");
+			output = run.Type("menu CALLAZA_AU_Nastavenia", "forms", "menu CALLAZA_AU_ImportCL", "set CALLAZA_EC " + wrongFile, "click 3", "wait 5000", "show");
 			Assert.DoesNotContain("not imported", output);
 			Assert.Contains("CALLAZA_FDNAS_2 type=CALLAZA_FDNAS", output);
+			// a file that does not match the code-list schema is refused before the delivered rows are deleted
+			Assert.Contains("[status:Error] " + wrongFile + " : ", output);
+			Assert.Contains("CALLAZA_LPSS static \"The import of the code lists failed.\"", output);
+			Assert.Equal(3L, run.Scalar("SELECT COUNT(*) FROM [@CALLAZA_AXDV]"));
+			Assert.Equal("1.00.00", run.Scalar("SELECT U_CALLAZA_VRCL FROM [@CALLAZA_VER]"));
 		}
 
 		[Fact]
@@ -39,7 +43,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			Assert.Equal("help@example.test", run.Scalar("SELECT U_CALLAZA_SUPE FROM [@CALLAZA_ANAS]"));
 			Assert.Contains("CALLAZA_ESUPE edit = \"help@example.test\"", output);
 			Assert.Contains("type=138 count=1 \"General Settings\"", output);
-			Assert.Contains("Browse For Folder", output);
+			Assert.Contains("[window] 0: ", output.Substring(output.IndexOf("> click CALLAZA_BOUT")));
 		}
 
 		[Fact]
@@ -149,8 +153,11 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		public void CompanyChangeLanguageChangeAndShutdown()
 		{
 			AddOnRun run = AddOnRun.Ready();
-			string output = run.Type("company SBODEMOCZ", "menu CALLAZA_AU_Nastavenia", "company SBODEMOSK", "language 3", "menu CALLAZA_AU_Nastavenia", "forms");
-			Assert.Contains("the company database is not ready", output.Substring(output.IndexOf("> company SBODEMOCZ")));
+			string output = run.Type("language 27", "company SBODEMOCZ", "menu CALLAZA_AU_Nastavenia", "company SBODEMOSK", "menu CALLAZA_AU_Nastavenia", "forms");
+			// Slovak has no message file: the add-on rebuilds its menu and reads the English texts again
+			string language = output.Substring(output.IndexOf("> language 27"));
+			Assert.Contains("the menu is not built", language.Substring(0, language.IndexOf("> company")));
+			Assert.Contains("the code lists of this company are missing", output.Substring(output.IndexOf("> company SBODEMOCZ")));
 			Assert.Contains("CALLAZA_FDNAS_2 type=CALLAZA_FDNAS", output);
 			Assert.Contains("[client] ended", output);
 			Assert.DoesNotContain("Unhandled", output);

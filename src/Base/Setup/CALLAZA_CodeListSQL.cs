@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Xml;
+using System.Xml.Schema;
 using CALLAZA.Base.DBGenerSql;
 using CALLAZA.Base.ProgressBar;
 
@@ -59,10 +62,15 @@ namespace CALLAZA.Base.CodeListSql
 		}
 
 		/// <summary>
-		/// Zmaze dodane riadky (pole callaza_a_sField = callaza_a_sValue) z tabuliek kodoveho zoznamu podla XSD
+		/// Zmaze dodane riadky (pole callaza_a_sField = callaza_a_sValue) z tabuliek kodoveho zoznamu podla XSD; ak
+		/// subor callaza_a_sXmlPath nezodpoveda XSD, nezmaze nic (jeho import potom zlyha)
 		/// </summary>
-		public void CALLAZA_m_DeleteCodeListFromSQL( string callaza_a_sField, string callaza_a_sValue )
+		public void CALLAZA_m_DeleteCodeListFromSQL( string callaza_a_sField, string callaza_a_sValue, string callaza_a_sXmlPath )
 		{
+			if( CALLAZA_m_TestFile( callaza_a_sXmlPath ) != "" )
+			{
+				return;
+			}
 			foreach( DataTable callaza_l_dtTable in CALLAZA_m_ReadFile( null ).Tables )
 			{
 				if( !callaza_l_dtTable.Columns.Contains( callaza_a_sField ) )
@@ -102,6 +110,12 @@ namespace CALLAZA.Base.CodeListSql
 		public void CALLAZA_m_InsertCodeListToSQL( string callaza_a_sXmlPath )
 		{
 			CALLAZA_p_InsertCodeListOK = false;
+			string callaza_l_sFileError = CALLAZA_m_TestFile( callaza_a_sXmlPath );
+			if( callaza_l_sFileError != "" )
+			{
+				CALLAZA_m_Error( callaza_a_sXmlPath + " : " + callaza_l_sFileError );
+				return;
+			}
 			DataSet callaza_l_dsCodeList = CALLAZA_m_ReadFile( callaza_a_sXmlPath );
 			string callaza_l_sVersion = "";
 			if( callaza_l_dsCodeList.Tables["Info"].Rows.Count > 0 )
@@ -188,6 +202,38 @@ namespace CALLAZA.Base.CodeListSql
 				callaza_l_dsCodeList.ReadXml( callaza_a_sXmlPath, XmlReadMode.IgnoreSchema );
 			}
 			return callaza_l_dsCodeList;
+		}
+
+		/// <summary>
+		/// Chyba suboru voci XSD (aj prvok ci atribut, ktory XSD nepozna), prazdny text ak subor XSD zodpoveda
+		/// </summary>
+		private string CALLAZA_m_TestFile( string callaza_a_sXmlPath )
+		{
+			string callaza_l_sError = "";
+			XmlReaderSettings callaza_l_Settings = new XmlReaderSettings();
+			callaza_l_Settings.ValidationType = ValidationType.Schema;
+			callaza_l_Settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
+			callaza_l_Settings.ValidationEventHandler += delegate( object callaza_a_Sender, ValidationEventArgs callaza_a_Args )
+			{
+				if( callaza_l_sError == "" ) callaza_l_sError = callaza_a_Args.Message;
+			};
+			try
+			{
+				using( Stream callaza_l_Xsd = File.OpenRead( callaza_i_sXsdPath ) )
+				{
+					callaza_l_Settings.Schemas.Add( null, XmlReader.Create( callaza_l_Xsd ) );
+				}
+				using( Stream callaza_l_Xml = File.OpenRead( callaza_a_sXmlPath ) )
+				using( XmlReader callaza_l_Reader = XmlReader.Create( callaza_l_Xml, callaza_l_Settings ) )
+				{
+					while( callaza_l_Reader.Read() ) { }
+				}
+			}
+			catch( XmlException ex )
+			{
+				return ex.Message;
+			}
+			return callaza_l_sError;
 		}
 
 		private void CALLAZA_m_Error( string callaza_a_sMessage )
