@@ -79,9 +79,13 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			AddOnRun run = AddOnRun.Ready();
 			string output = run.Type(Cmds("menu CALLAZA_AU_UdajeVozidla", Add("BA-1", "Skoda"), "click CALLAZA_BUO", "click CALLAZA_BP",
 				"set CALLAZA_EDAT 15.03.2024", "set CALLAZA_EKM 12000", "set CALLAZA_ESUMA 99", "click 1",
-				"click CALLAZA_MUO Col2 1", "set CALLAZA_ESUMA 120", "click 1", "show", "click CALLAZA_MUO Col0 1", "answer 1", "click CALLAZA_BV"));
+				"click CALLAZA_MUO Col2 1", "set CALLAZA_ESUMA 120", "click 1",
+				"click CALLAZA_BP", "set CALLAZA_EDAT 16.03.2024", "set CALLAZA_EKM 12500", "set CALLAZA_ESUMA 340.75", "click 1",
+				"show", "click CALLAZA_MUO Col0 1", "answer 1", "click CALLAZA_BV"));
 			Assert.Contains("row 1: Col0=\"\" Col1=\"1\" Col2=\"20240315\"", output);
-			Assert.Equal("1|20240315|12000|120", run.Scalar("SELECT COUNT(*) || '|' || MAX(U_CALLAZA_DAT) || '|' || MAX(U_CALLAZA_KM) || '|' || MAX(U_CALLAZA_SUMA) FROM [@CALLAZA_AUO]"));
+			// a whole amount in the first row keeps the decimals of the next
+			Assert.Contains("row 2: Col0=\"\" Col1=\"2\" Col2=\"20240316\" Col3=\"\" Col4=\"\" Col5=\"12500\" Col6=\"340.75\"", output);
+			Assert.Equal("1|20240315|12000|120", run.Scalar("SELECT COUNT(*) || '|' || MAX(U_CALLAZA_DAT) || '|' || MAX(U_CALLAZA_KM) || '|' || MAX(U_CALLAZA_SUMA) FROM [@CALLAZA_AUO] WHERE U_CALLAZA_KM = 12000"));
 			Assert.Contains("Could not find stored procedure 'sp_CALLAZA_AU_DeleteOprava'", output);
 		}
 

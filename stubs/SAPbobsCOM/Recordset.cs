@@ -1,6 +1,7 @@
 // Stand-in for the SAP Business One DI API (SAPbobsCOM): Recordset, Fields and Field. DoQuery runs the T-SQL
 // the add-on sends (translated by SboSql) on the company's SQLite file; field values are typed as the client
-// types them: DateTime for date columns (stored as yyyyMMdd text), int, double, string.
+// types them: DateTime for date columns (stored as yyyyMMdd text), int, double, string; an expression's column
+// takes its type from its values (a fraction in any row makes it a number with decimals).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -43,15 +44,16 @@ namespace SAPbobsCOM
 					while (r.Read())
 					{
 						var row = new object[Names.Length];
-						for (int i = 0; i < row.Length; i++)
-						{
-							object v = r.GetValue(i);
-							if (rows.Count == 0) types[i] = Field.TypeOf(decl[i], v);
-							row[i] = Field.Typed(v, types[i]);
-						}
+						r.GetValues(row);
 						rows.Add(row);
 					}
-					if (rows.Count == 0) for (int i = 0; i < Names.Length; i++) types[i] = Field.TypeOf(decl[i], null);
+					for (int i = 0; i < Names.Length; i++)
+					{
+						// SQLite keeps a whole amount as an integer: a fraction in any row makes an expression's column decimal
+						types[i] = Field.TypeOf(decl[i], rows.Count > 0 ? rows[0][i] : null);
+						if (types[i] == BoFieldTypes.db_Numeric && rows.Exists(x => x[i] is double)) types[i] = BoFieldTypes.db_Float;
+						foreach (object[] row in rows) row[i] = Field.Typed(row[i], types[i]);
+					}
 				}
 			}
 			catch (SqlError ex) { throw co.Error(-ex.Code, ex.Message); }
