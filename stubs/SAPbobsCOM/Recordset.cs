@@ -8,6 +8,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using Mono.Data.Sqlite;
 
+// The client stand-in binds its query conditions as parameters (DoQuery with values).
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SAPbouiCOM")]
+
 namespace SAPbobsCOM
 {
 	/// <summary>The result of one query, read in full, with a current row.</summary>
@@ -26,7 +29,10 @@ namespace SAPbobsCOM
 		public void MoveNext() { if (pos < rows.Count) pos++; }
 
 		/// <summary>Runs a T-SQL statement (or batch); a server error is thrown as a COMException.</summary>
-		public void DoQuery(string QueryStr)
+		public void DoQuery(string QueryStr) { DoQuery(QueryStr, new object[0]); }
+
+		/// <summary>The same, with values bound to @p0, @p1... (the client stand-in's query conditions).</summary>
+		internal void DoQuery(string QueryStr, object[] args)
 		{
 			co.Clear();
 			rows.Clear();
@@ -34,7 +40,7 @@ namespace SAPbobsCOM
 			pos = 0;
 			try
 			{
-				using (SqliteCommand cmd = co.Cmd(SboSql.Translate(QueryStr, co.TextColumns)))
+				using (SqliteCommand cmd = co.Cmd(SboSql.Translate(QueryStr, co.TextColumns), args))
 				using (SqliteDataReader r = cmd.ExecuteReader())
 				{
 					Names = new string[r.FieldCount];

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text;
 
 namespace SAPbouiCOM
 {
@@ -49,17 +48,19 @@ namespace SAPbouiCOM
 		public void Query(Conditions Conditions = null)
 		{
 			string sql = "SELECT * FROM [" + TableName + "]";
-			string where = Conditions == null ? "" : Conditions.ToSql();
+			List<object> args = new List<object>();
+			string where = Conditions == null ? "" : Conditions.ToSql(args);
 			if (where.Length > 0) sql += " WHERE " + where;
 			List<string> c; List<string[]> r;
-			Run(sql, out c, out r);
+			Run(sql, out c, out r, args.ToArray());
 			cols.Clear(); cols.AddRange(c); rows.Clear(); rows.AddRange(r); offset = 0;
 		}
 
-		internal static void Run(string sql, out List<string> c, out List<string[]> r)
+		/// <summary>Reads a query through the DI stand-in, the values bound to @p0, @p1...</summary>
+		internal static void Run(string sql, out List<string> c, out List<string[]> r, params object[] args)
 		{
 			SAPbobsCOM.Recordset rs = (SAPbobsCOM.Recordset)Application.DICompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
-			rs.DoQuery(sql);
+			rs.DoQuery(sql, args);
 			c = new List<string>(); r = new List<string[]>();
 			int n = rs.Fields.Count;
 			for (int i = 0; i < n; i++) c.Add(rs.Fields.Item(i).Name);
@@ -159,54 +160,40 @@ namespace SAPbouiCOM
 		public string ValueEx { get { return val; } set { val = value ?? ""; } }
 	}
 
-	/// <summary>The client's query conditions for DBDataSource.Query.</summary>
+	/// <summary>The client's query conditions for DBDataSource.Query, joined by AND: equal, from, to and starts with.</summary>
 	public partial class Conditions
 	{
 		readonly List<Condition> list = new List<Condition>();
 		public Condition Add() { Condition c = new Condition(); list.Add(c); return c; }
 
-		static string Lit(string v) { return "'" + (v ?? "").Replace("'", "''") + "'"; }
-
-		internal string ToSql()
+		/// <summary>The WHERE text; each value is added to args and bound as a parameter.</summary>
+		internal string ToSql(List<object> args)
 		{
-			StringBuilder sb = new StringBuilder();
-			for (int i = 0; i < list.Count; i++)
+			List<string> parts = new List<string>();
+			foreach (Condition c in list)
 			{
-				Condition c = list[i];
-				string a = "[" + c.Alias + "]", v = c.CondVal ?? "";
-				string e;
+				string v = c.CondVal ?? "", op;
 				switch (c.Operation)
 				{
-					case BoConditionOperation.co_NONE: e = "1=1"; break;
-					case BoConditionOperation.co_GRATER_THAN: e = a + " > " + Lit(v); break;
-					case BoConditionOperation.co_LESS_THAN: e = a + " < " + Lit(v); break;
-					case BoConditionOperation.co_GRATER_EQUAL: e = a + " >= " + Lit(v); break;
-					case BoConditionOperation.co_LESS_EQUAL: e = a + " <= " + Lit(v); break;
-					case BoConditionOperation.co_NOT_EQUAL: e = a + " <> " + Lit(v); break;
-					case BoConditionOperation.co_CONTAIN: e = a + " LIKE " + Lit("%" + v + "%"); break;
-					case BoConditionOperation.co_NOT_CONTAIN: e = a + " NOT LIKE " + Lit("%" + v + "%"); break;
-					case BoConditionOperation.co_START: e = a + " LIKE " + Lit(v + "%"); break;
-					case BoConditionOperation.co_END: e = a + " LIKE " + Lit("%" + v); break;
-					case BoConditionOperation.co_BETWEEN: e = a + " BETWEEN " + Lit(v) + " AND " + Lit(c.CondEndVal); break;
-					case BoConditionOperation.co_NOT_BETWEEN: e = a + " NOT BETWEEN " + Lit(v) + " AND " + Lit(c.CondEndVal); break;
-					case BoConditionOperation.co_IS_NULL: e = a + " IS NULL"; break;
-					case BoConditionOperation.co_NOT_NULL: e = a + " IS NOT NULL"; break;
-					default: e = a + " = " + Lit(v); break;
+					case BoConditionOperation.co_EQUAL: op = " = "; break;
+					case BoConditionOperation.co_GRATER_EQUAL: op = " >= "; break;
+					case BoConditionOperation.co_LESS_EQUAL: op = " <= "; break;
+					case BoConditionOperation.co_START: op = " LIKE "; v += "%"; break;
+					default: throw new NotSupportedException("The client stand-in does not provide the condition " + c.Operation);
 				}
-				sb.Append(e);
-				if (i < list.Count - 1) sb.Append(c.Relationship == BoConditionRelationship.cr_OR ? " OR " : " AND ");
+				parts.Add("[" + c.Alias + "]" + op + "@p" + args.Count);
+				args.Add(v);
 			}
-			return sb.ToString();
+			return string.Join(" AND ", parts);
 		}
 	}
 
 	public partial class Condition
 	{
-		public Condition() { Operation = BoConditionOperation.co_EQUAL; CondVal = ""; CondEndVal = ""; }
+		public Condition() { Operation = BoConditionOperation.co_EQUAL; CondVal = ""; }
 		public string Alias { get; set; }
 		public BoConditionOperation Operation { get; set; }
 		public string CondVal { get; set; }
-		public string CondEndVal { get; set; }
 		public BoConditionRelationship Relationship { get; set; }
 	}
 }
