@@ -18,6 +18,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 
 		public string DataDir { get; private set; }
 		public string Output { get; private set; }
+		public int ExitCode { get; private set; }
 
 		private AddOnRun(string dataDir) { DataDir = dataDir; }
 
@@ -91,6 +92,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 					process.Kill();
 					throw new TimeoutException("the add-on did not end: " + output.Result);
 				}
+				ExitCode = process.ExitCode;
 				Output = output.Result + error.Result;
 				return Output;
 			}

@@ -152,7 +152,10 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			string output = run.Type("company SBODEMOCZ", "menu CALLAZA_AU_Nastavenia", "company SBODEMOSK", "language 3", "menu CALLAZA_AU_Nastavenia", "forms");
 			Assert.Contains("the company database is not ready", output.Substring(output.IndexOf("> company SBODEMOCZ")));
 			Assert.Contains("CALLAZA_FDNAS_2 type=CALLAZA_FDNAS", output);
+			// the add-on's own exit ended the program: the client did not have to end it
 			Assert.Contains("[client] ended", output);
+			Assert.DoesNotContain("the client ends it", output);
+			Assert.Equal(0, run.ExitCode);
 			Assert.DoesNotContain("Unhandled", output);
 		}
 

@@ -22,6 +22,7 @@ namespace SAPbouiCOM
 			Application.Current.ui = ui;
 			Application.Current.StartPump();
 			new Thread(Application.Current.ReadCommands) { IsBackground = true, Name = "client commands" }.Start();
+			AppDomain.CurrentDomain.ProcessExit += (o, e) => Application.Print("[client] ended");
 		}
 		public Application GetApplication(int ConnectionID = -1)
 		{

@@ -13,7 +13,7 @@ namespace SAPbouiCOM
 		internal void ReadCommands()
 		{
 			string line;
-			try { while ((line = Console.In.ReadLine()) != null) Queue(line); }
+			try { while (!quitting && (line = Console.In.ReadLine()) != null) Queue(line); }
 			catch (Exception ex) { Print("[error] reading commands: " + ex.Message); }
 			Queue("quit");
 		}
@@ -21,7 +21,9 @@ namespace SAPbouiCOM
 		readonly Queue<string> lines = new Queue<string>();
 		/// <summary>Set by `wait`: the next command waits until then while the UI thread goes on with its messages.</summary>
 		DateTime holdUntil = DateTime.MinValue;
-		void Queue(string line) { lock (lines) lines.Enqueue(line); }
+		/// <summary>Set by `quit`: no command is read or run any more.</summary>
+		bool quitting;
+		void Queue(string line) { lock (lines) if (!quitting) lines.Enqueue(line); }
 
 		/// <summary>A UI-thread timer hands the queued commands to the UI thread one at a time, so a modal window's own
 		/// message loop runs them too and can end between two commands.</summary>
@@ -344,12 +346,19 @@ namespace SAPbouiCOM
 			FireApp(BoAppEventTypes.aet_CompanyChanged);
 		}
 
+		/// <summary>The client shuts down: it stops taking commands and tells the add-on, whose own exit ends the program.
+		/// An add-on still running a few seconds later is ended by the client.</summary>
 		void Quit()
 		{
 			Print("[client] shutting down");
+			lock (lines) { quitting = true; lines.Clear(); }
 			FireApp(BoAppEventTypes.aet_ShutDown);
-			Print("[client] ended");
-			Environment.Exit(0);
+			new System.Threading.Thread(() =>
+			{
+				System.Threading.Thread.Sleep(5000);
+				Print("[client] the add-on has not ended after 5 seconds: the client ends it");
+				Environment.Exit(1);
+			}) { IsBackground = true }.Start();
 		}
 	}
 }
