@@ -324,7 +324,7 @@ namespace SAPbouiCOM
 			if (w == null || !ContainsForm(l, w)) w = l[l.Count - 1];
 			for (int k = l.Count - 1; k >= 0; k--) if (l[k].Modal) { w = l[k]; break; }
 			Print("[window] closing \"" + w.Text + "\"");
-			w.Close();
+			w.Invoke((Action)w.Close);	// on the thread that owns the window (the add-on shows some from a thread of its own)
 		}
 		/// <summary>The text a window shows in its text boxes, line by line.</summary>
 		void PrintTexts(System.Windows.Forms.Control c)
