@@ -1,13 +1,12 @@
 // Stand-in for the SAP Business One DI API (SAPbobsCOM): the company database server's dialect. The add-on
 // sends T-SQL; this translates to SQLite only what the project's SQL uses: [@TABLE] names (SQLite reads them
 // as they are), TOP n -> LIMIT n, N'..' -> '..', '+' next to a text operand -> '||', dbo. prefixes,
-// WITH (NOLOCK), ISNULL -> IFNULL, LEN, LEFT, RIGHT, CHARINDEX, YEAR/MONTH/DAY, GETDATE(), CONVERT and CAST to
-// dates/text (dates are yyyyMMdd text; a date literal as .NET writes it is converted), dbo.sysobjects with object_id()
-// and OBJECTPROPERTY(). EXEC of a stored procedure fails as on the server: no procedure exists in the company.
+// ISNULL -> IFNULL, CONVERT of a date to text with style 112 (dates are yyyyMMdd text; a date literal as .NET writes
+// it is converted), dbo.sysobjects with object_id() and OBJECTPROPERTY(.., 'IsProcedure'). EXEC of a stored procedure
+// fails as on the server: no procedure exists in the company.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Runtime.InteropServices;
 using System.Text;
 using Mono.Data.Sqlite;
 
@@ -19,11 +18,8 @@ namespace SAPbobsCOM
 		private struct Tok { public K Kind; public string Text; public Tok(K k, string t) { Kind = k; Text = t; } }
 		private class Piece { public string Text; public bool IsText, IsCol, IsPlus, IsWs; }
 
-		private static readonly HashSet<string> TextFunctions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
-			{ "LTRIM", "RTRIM", "TRIM", "UPPER", "LOWER", "REPLACE", "SUBSTRING", "SUBSTR", "LEFT", "RIGHT", "CHAR", "NCHAR" };
-
 		private static readonly HashSet<string> Rewritten = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
-			{ "ISNULL", "LEN", "LEFT", "RIGHT", "CHARINDEX", "YEAR", "MONTH", "DAY", "GETDATE", "OBJECT_ID", "OBJECTPROPERTY", "CONVERT", "CAST" };
+			{ "ISNULL", "OBJECT_ID", "OBJECTPROPERTY", "CONVERT" };
 
 		/// <summary>Translates a T-SQL batch for SQLite.</summary>
 		internal static string Translate(string sql, HashSet<string> textColumns)
@@ -123,7 +119,6 @@ namespace SAPbobsCOM
 					while (n + 2 < t.Count && t[n + 1].Text == ".") { n += 2; name = t[n].Text; }
 					throw new SqlError(2812, "Could not find stored procedure '" + Bare(name) + "'.");
 				}
-				if (stmtStart && Is(k, "SET")) { while (i < t.Count && t[i].Text != ";") i++; continue; }
 				var piece = new Piece { Text = k.Kind == K.Str ? DateLiteral(k.Text) : k.Text, IsWs = k.Kind == K.Ws, IsText = k.Kind == K.Str };
 				i++;
 				if (k.Kind == K.Op && k.Text == "(")
@@ -147,7 +142,6 @@ namespace SAPbobsCOM
 						continue;
 					}
 					if ((Is(k, "dbo") || Is(k, "[dbo]")) && i < t.Count && t[i].Text == ".") { i++; continue; }
-					if (Is(k, "WITH") && n < t.Count && t[n].Text == "(" && Is(t[Skip(t, n + 1)], "NOLOCK")) { i = Skip(t, Skip(t, n + 1) + 1) + 1; continue; }
 					if (n < t.Count && t[n].Text == "(" && (i == n || Rewritten.Contains(k.Text))) { i = n; Function(k.Text, t, ref i, textCols, piece); }
 					else
 					{
@@ -191,41 +185,23 @@ namespace SAPbobsCOM
 			}
 			if (args.Count == 1 && args[0] == "") args.Clear();
 			string up = name.ToUpperInvariant(), a0 = args.Count > 0 ? args[0] : "", a1 = args.Count > 1 ? args[1] : "";
-			piece.IsText = TextFunctions.Contains(name) || ((up == "ISNULL" || up == "IFNULL" || up == "COALESCE") && anyText);
+			piece.IsText = up == "ISNULL" && anyText;
 			switch (up)
 			{
 				case "ISNULL": piece.Text = "IFNULL(" + string.Join(",", args) + ")"; return;
-				case "LEN": piece.Text = "LENGTH(RTRIM(" + a0 + "))"; return;
-				case "LEFT": piece.Text = "SUBSTR(" + a0 + ",1," + a1 + ")"; return;
-				case "RIGHT": piece.Text = "SUBSTR(" + a0 + ",-(" + a1 + "))"; return;
-				case "CHARINDEX": piece.Text = "INSTR(" + a1 + "," + a0 + ")"; return;
-				case "YEAR": piece.Text = "CAST(SUBSTR(" + a0 + ",1,4) AS INTEGER)"; return;
-				case "MONTH": piece.Text = "CAST(SUBSTR(" + a0 + ",5,2) AS INTEGER)"; return;
-				case "DAY": piece.Text = "CAST(SUBSTR(" + a0 + ",7,2) AS INTEGER)"; return;
-				case "GETDATE": piece.Text = "SBO_GETDATE()"; return;
 				case "OBJECT_ID": piece.Text = "(SELECT id FROM sysobjects WHERE name=SBO_OBJNAME(" + a0 + "))"; return;
-				case "OBJECTPROPERTY":
-					piece.Text = "(SELECT CASE UPPER(" + a1 + ") WHEN 'ISPROCEDURE' THEN xtype='P' WHEN 'ISUSERTABLE' THEN xtype='U' WHEN 'ISVIEW' THEN xtype='V' WHEN 'ISTABLE' THEN xtype='U' ELSE NULL END FROM sysobjects WHERE id=" + a0 + ")";
-					return;
+				case "OBJECTPROPERTY": piece.Text = "(SELECT CASE UPPER(" + a1 + ") WHEN 'ISPROCEDURE' THEN xtype='P' END FROM sysobjects WHERE id=" + a0 + ")"; return;
 				case "CONVERT":
+					// to text, style 112: a date is stored as its style-112 text (yyyyMMdd), cut to the type's length
 					string type = TokText(raw[0]);
-					piece.IsText = IsTextType(type);
-					piece.Text = "SBO_CONVERT('" + type + "'," + a1 + "," + (args.Count > 2 ? args[2] : "NULL") + ")";
-					return;
-				case "CAST":
-					int asAt = raw[0].FindLastIndex(x => Is(x, "AS"));
-					string ctype = TokText(raw[0].GetRange(asAt + 1, raw[0].Count - asAt - 1));
-					int z = 0; bool ignore;
-					string expr = Level(raw[0].GetRange(0, asAt), ref z, false, textCols, out ignore);
-					piece.IsText = IsTextType(ctype);
-					piece.Text = IsTextType(ctype) || ctype.ToUpperInvariant().Contains("DATE") ? "SBO_CONVERT('" + ctype + "'," + expr + ",NULL)" : "CAST(" + expr + " AS " + ctype + ")";
+					piece.IsText = true;
+					piece.Text = "SUBSTR(" + a1 + ",1," + (type.Contains("(") ? type.Substring(type.IndexOf('(') + 1).TrimEnd(')') : "30") + ")";
 					return;
 			}
 			piece.Text = name + "(" + string.Join(",", args) + ")";
 		}
 
 		private static string TokText(List<Tok> l) { var sb = new StringBuilder(); foreach (Tok x in l) sb.Append(x.Text); return sb.ToString().Trim(); }
-		private static bool IsTextType(string type) { type = type.ToUpperInvariant(); return type.Contains("CHAR") || type.Contains("TEXT"); }
 
 		/// <summary>The server-style text of an SQLite error.</summary>
 		internal static string Message(SqliteException ex)
@@ -241,17 +217,9 @@ namespace SAPbobsCOM
 		{
 			if (registered) return;
 			registered = true;
-			SqliteFunction.RegisterFunction(typeof(GetDateFn));
 			SqliteFunction.RegisterFunction(typeof(ObjNameFn));
-			SqliteFunction.RegisterFunction(typeof(ConvertFn));
 		}
 		private static bool registered;
-
-		[SqliteFunction(Name = "SBO_GETDATE", Arguments = 0, FuncType = FunctionType.Scalar)]
-		private class GetDateFn : SqliteFunction
-		{
-			public override object Invoke(object[] args) { return DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture); }
-		}
 
 		[SqliteFunction(Name = "SBO_OBJNAME", Arguments = 1, FuncType = FunctionType.Scalar)]
 		private class ObjNameFn : SqliteFunction
@@ -260,45 +228,6 @@ namespace SAPbobsCOM
 			{
 				string s = Convert.ToString(args[0]);
 				return Bare(s.Substring(s.LastIndexOf('.') + 1));
-			}
-		}
-
-		/// <summary>CONVERT(type, value[, style]) and CAST to text or dates, on yyyyMMdd dates.</summary>
-		[SqliteFunction(Name = "SBO_CONVERT", Arguments = 3, FuncType = FunctionType.Scalar)]
-		private class ConvertFn : SqliteFunction
-		{
-			public override object Invoke(object[] args)
-			{
-				string type = Convert.ToString(args[0]).ToUpperInvariant();
-				object v = args[1];
-				if (v == null || v is DBNull) return DBNull.Value;
-				CultureInfo inv = CultureInfo.InvariantCulture;
-				string s = Convert.ToString(v, inv);
-				int style = args[2] is DBNull || args[2] == null ? 0 : Convert.ToInt32(args[2]);
-				DateTime d;
-				bool isDate = DateTime.TryParseExact(s, "yyyyMMdd", inv, DateTimeStyles.None, out d);
-				if (IsTextType(type))
-				{
-					if (isDate && style != 0)
-					{
-						string f = style == 104 ? "dd.MM.yyyy" : style == 103 ? "dd/MM/yyyy" : style == 101 ? "MM/dd/yyyy" : style == 102 ? "yyyy.MM.dd"
-							: style == 120 || style == 20 || style == 121 ? "yyyy-MM-dd HH:mm:ss" : style == 23 || style == 126 ? "yyyy-MM-dd" : "yyyyMMdd";
-						s = d.ToString(f, inv);
-					}
-					int open = type.IndexOf('('), len;
-					if (open > 0 && int.TryParse(type.Substring(open + 1).TrimEnd(')'), out len) && s.Length > len) s = s.Substring(0, len);
-					return s;
-				}
-				if (type.Contains("DATE"))
-				{
-					if (isDate) return s;
-					string[] f = { "yyyy-MM-dd", "yyyy-MM-dd HH:mm:ss", "dd.MM.yyyy", "d.M.yyyy", "dd/MM/yyyy", "yyyy.MM.dd", "yyyy-MM-ddTHH:mm:ss" };
-					if (DateTime.TryParseExact(s, f, inv, DateTimeStyles.None, out d) || DateTime.TryParse(s, inv, DateTimeStyles.None, out d))
-						return d.ToString("yyyyMMdd", inv);
-					throw new FormatException("Conversion failed when converting date and/or time from character string.");
-				}
-				double n = s.Trim() == "" ? 0 : double.Parse(s, NumberStyles.Float, inv);
-				return type.Contains("INT") ? (object)(long)Math.Truncate(n) : n;
 			}
 		}
 	}
