@@ -105,9 +105,8 @@ namespace SAPbobsCOM
 				case BoObjectTypes.oUserFields: return new UserFieldsMD(this);
 				case BoObjectTypes.oUserObjectsMD: return new UserObjectsMD(this);
 				case BoObjectTypes.oItems: return new Items(this);
-				case BoObjectTypes.oCurrencyCodes: return new Currencies(this);
-				case BoObjectTypes.oInventoryGenEntry:
-				case BoObjectTypes.oInventoryGenExit: return new Documents(this, (int)objectType);
+				case BoObjectTypes.oCurrencies: return new Currencies(this);
+				case BoObjectTypes.oInventoryGenExit: return new Documents(this);
 			}
 			throw Error(-1, "Object type " + objectType + " is not provided by the DI stand-in");
 		}

@@ -1,24 +1,21 @@
 // Stand-in for the SAP Business One DI API (SAPbobsCOM): the business objects the add-on posts with or reads:
-// Documents for goods receipts (OIGN/IGN1) and goods issues (OIGE/IGE1) with their journal entry (OJDT/JDT1)
-// and stock change on the item (OITM), Items (OITM) and Currencies (OCRN).
+// Documents for goods issues (OIGE/IGE1) with their journal entry (OJDT/JDT1) and stock change on the item (OITM),
+// Items (OITM) and Currencies (OCRN).
 using System;
 using System.Collections.Generic;
 
 namespace SAPbobsCOM
 {
-	/// <summary>A goods receipt (59) or goods issue (60) with its lines.</summary>
+	/// <summary>A goods issue (60) with its lines.</summary>
 	public partial class Documents
 	{
+		private const int type = 60;
+		private const string head = "OIGE", line = "IGE1";
 		private readonly Company co;
-		private readonly int type;
-		private readonly string head, line;
 
-		internal Documents(Company company, int objectType)
+		internal Documents(Company company)
 		{
 			co = company;
-			type = objectType;
-			head = type == 59 ? "OIGN" : "OIGE";
-			line = type == 59 ? "IGN1" : "IGE1";
 			Lines = new Document_Lines(co, line);
 			UserFields = new UserFields(co, head);
 		}
@@ -50,15 +47,14 @@ namespace SAPbobsCOM
 			return true;
 		}
 
-		/// <summary>Adds the document: lines, stock change, and the journal entry (stock account against the
-		/// line's account), all or nothing.</summary>
+		/// <summary>Adds the document: lines, stock issued, and the journal entry (the line's account against the
+		/// stock account), all or nothing.</summary>
 		public int Add()
 		{
 			return co.Atomic(() =>
 			{
 				List<Document_Lines.Line> lines = Lines.All.FindAll(l => !string.IsNullOrEmpty(l.ItemCode));
 				if (lines.Count == 0) return co.Fail(-5002, "The document has no lines");
-				bool issue = type == 60;
 				int entry = co.NextKey(head, "DocEntry"), trans = co.NextKey("OJDT", "TransId");
 				int num = co.NextKey(head, "DocNum");
 				int dec = Convert.ToInt32(co.Scalar("SELECT SumDec FROM OADM"));
@@ -70,13 +66,13 @@ namespace SAPbobsCOM
 				{
 					Document_Lines.Line l = lines[n];
 					string at = " [" + line + ".ItemCode][line: " + (n + 1) + "]";
-					List<Dictionary<string, object>> it = co.Rows("SELECT T0.*, T1.BalInvntAc, T1.DecresGlAc, T1.IncresGlAc FROM OITM T0 LEFT JOIN OITB T1 ON T1.ItmsGrpCod=T0.ItmsGrpCod WHERE T0.ItemCode=@p0", l.ItemCode);
+					List<Dictionary<string, object>> it = co.Rows("SELECT T0.*, T1.BalInvntAc, T1.DecresGlAc FROM OITM T0 LEFT JOIN OITB T1 ON T1.ItmsGrpCod=T0.ItmsGrpCod WHERE T0.ItemCode=@p0", l.ItemCode);
 					if (it.Count == 0) return co.Fail(-10, "Item '" + l.ItemCode + "' not found" + at);
 					if (Convert.ToString(it[0]["InvntItem"]) != "Y") return co.Fail(-10, "Item '" + l.ItemCode + "' is not an inventory item" + at);
 					if (l.Quantity <= 0) return co.Fail(-5002, "Enter a quantity greater than zero" + at);
 					double onHand = Convert.ToDouble(it[0]["OnHand"] ?? 0.0), avg = Convert.ToDouble(it[0]["AvgPrice"] ?? 0.0);
-					if (issue && onHand < l.Quantity) return co.Fail(-10, "Quantity falls into negative inventory" + at);
-					string acct = l.AccountCode != "" ? l.AccountCode : Convert.ToString(it[0][issue ? "DecresGlAc" : "IncresGlAc"]);
+					if (onHand < l.Quantity) return co.Fail(-10, "Quantity falls into negative inventory" + at);
+					string acct = l.AccountCode != "" ? l.AccountCode : Convert.ToString(it[0]["DecresGlAc"]);
 					string stock = Convert.ToString(it[0]["BalInvntAc"]);
 					foreach (string a in new[] { acct, stock })
 						if (!co.Exists("SELECT 1 FROM OACT WHERE AcctCode=@p0 AND Postable='Y'", a)) return co.Fail(-10, "Invalid G/L account '" + a + "'" + at);
@@ -87,14 +83,13 @@ namespace SAPbobsCOM
 						l.UnitPrice, amount, acct, it[0]["DfltWH"], l.CostingCode, l.ProjectCode, type.ToString(), date };
 					l.UserFields.AddTo(cols, vals);
 					co.Insert(line, cols, vals);
-					double newAvg = issue || onHand + l.Quantity == 0 ? avg : (onHand * avg + amount) / (onHand + l.Quantity);
-					co.Exec("UPDATE OITM SET OnHand=OnHand+@p0, AvgPrice=@p1 WHERE ItemCode=@p2", issue ? -l.Quantity : l.Quantity, newAvg, l.ItemCode);
-					(issue ? debit : credit).Add(new object[] { acct, amount, l.ProjectCode, l.CostingCode });
-					(issue ? credit : debit).Add(new object[] { stock, amount, l.ProjectCode, "" });
+					co.Exec("UPDATE OITM SET OnHand=OnHand-@p0 WHERE ItemCode=@p1", l.Quantity, l.ItemCode);
+					debit.Add(new object[] { acct, amount, l.ProjectCode, l.CostingCode });
+					credit.Add(new object[] { stock, amount, l.ProjectCode, "" });
 					total += amount;
 				}
 				var hc = new List<string> { "DocEntry", "DocNum", "ObjType", "DocDate", "DocDueDate", "TaxDate", "Ref1", "Ref2", "Comments", "JrnlMemo", "Project", "TransId", "DocTotal", "UserSign", "CreateDate" };
-				string memo = JournalMemo != "" ? JournalMemo : issue ? "Goods Issue" : "Goods Receipt";
+				string memo = JournalMemo != "" ? JournalMemo : "Goods Issue";
 				var hv = new List<object> { entry, num, type.ToString(), date, date, tax, num.ToString(), Reference2, Comments, memo, Project, trans, total, co.UserSignature, DateTime.Today };
 				UserFields.AddTo(hc, hv);
 				co.Insert(head, hc, hv);

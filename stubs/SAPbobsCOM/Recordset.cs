@@ -114,15 +114,13 @@ namespace SAPbobsCOM
 	{
 		internal const string DateType = "DATETEXT";
 		internal static readonly DateTime NoDate = new DateTime(1899, 12, 30);
-		internal BoFieldTypes Store;
 		internal object RawValue;
 
-		internal Field(string name, BoFieldTypes type) { Name = name; Type = Store = type; RawValue = Typed(null, type); }
+		internal Field(string name, BoFieldTypes type) { Name = name; Type = type; RawValue = Typed(null, type); }
 
 		public string Name { get; private set; }
-		public BoFieldTypes Type { get; internal set; }
-		public BoFldSubTypes SubType { get; internal set; }
-		public object Value { get { return RawValue; } set { RawValue = Typed(value, Store); } }
+		public BoFieldTypes Type { get; private set; }
+		public object Value { get { return RawValue; } set { RawValue = Typed(value, Type); } }
 
 		/// <summary>The client's type for a column's declared type, or for an expression's value.</summary>
 		internal static BoFieldTypes TypeOf(string decl, object v)

@@ -26,30 +26,7 @@ namespace SAPbobsCOM
 				if (name == "" || name.Length > 19) return co.Fail(-5002, "Invalid table name '" + name + "'");
 				if (co.Exists("SELECT 1 FROM sqlite_master WHERE name=@p0", "@" + name) || co.Exists("SELECT 1 FROM OUTB WHERE TableName=@p0", name))
 					return co.Fail(-2035, "This entry already exists in the following tables: '@" + name + "' (OUTB)");
-				const string T = " NVARCHAR(20) COLLATE NOCASE", D = " " + Field.DateType;
-				string sys = ", Object" + T + ", LogInst INT";
-				string cols;
-				switch (TableType)
-				{
-					case BoUTBTableType.bott_MasterData:
-						cols = "Code NVARCHAR(50) COLLATE NOCASE NOT NULL PRIMARY KEY, Name NVARCHAR(100) COLLATE NOCASE, DocEntry INT, Canceled NVARCHAR(1) DEFAULT 'N'" + sys
-							+ ", UserSign INT, Transfered NVARCHAR(1) DEFAULT 'N', CreateDate" + D + ", CreateTime INT, UpdateDate" + D + ", UpdateTime INT, DataSource NVARCHAR(1)";
-						break;
-					case BoUTBTableType.bott_MasterDataLines:
-						cols = "Code NVARCHAR(50) COLLATE NOCASE NOT NULL, LineId INT NOT NULL" + sys + ", PRIMARY KEY (Code, LineId)";
-						break;
-					case BoUTBTableType.bott_Document:
-						cols = "DocEntry INTEGER PRIMARY KEY, DocNum INT, Period INT, Instance INT, Series INT, Handwrtten NVARCHAR(1) DEFAULT 'N', Canceled NVARCHAR(1) DEFAULT 'N'" + sys
-							+ ", UserSign INT, Transfered NVARCHAR(1) DEFAULT 'N', Status NVARCHAR(1) DEFAULT 'O', CreateDate" + D + ", CreateTime INT, UpdateDate" + D + ", UpdateTime INT, DataSource NVARCHAR(1), Creator NVARCHAR(8), Remark NTEXT";
-						break;
-					case BoUTBTableType.bott_DocumentLines:
-						cols = "DocEntry INT NOT NULL, LineId INT NOT NULL, VisOrder INT" + sys + ", PRIMARY KEY (DocEntry, LineId)";
-						break;
-					default:
-						cols = "Code NVARCHAR(50) COLLATE NOCASE NOT NULL PRIMARY KEY, Name NVARCHAR(100) COLLATE NOCASE";
-						break;
-				}
-				co.Exec("CREATE TABLE \"@" + name + "\" (" + cols + ")");
+				co.Exec("CREATE TABLE \"@" + name + "\" (Code NVARCHAR(50) COLLATE NOCASE NOT NULL PRIMARY KEY, Name NVARCHAR(100) COLLATE NOCASE)");
 				co.Exec("INSERT INTO OUTB (TableName, Descr, ObjectType) VALUES (@p0, @p1, @p2)", name, TableDescription ?? "", TableType);
 				co.SchemaChanged();
 				co.SetNewObject(name);
@@ -155,7 +132,7 @@ namespace SAPbobsCOM
 			{
 				case BoFieldTypes.db_Memo: return "NTEXT";
 				case BoFieldTypes.db_Numeric: return "INT";
-				case BoFieldTypes.db_Date: return SubType == BoFldSubTypes.st_Time ? "INT" : Field.DateType;
+				case BoFieldTypes.db_Date: return Field.DateType;
 				case BoFieldTypes.db_Float: return "NUMERIC(19,6)";
 				default: return "NVARCHAR(" + (EditSize > 0 ? EditSize : 10) + ") COLLATE NOCASE";
 			}
@@ -201,11 +178,7 @@ namespace SAPbobsCOM
 			Fields = new Fields();
 			foreach (Dictionary<string, object> r in co.Rows("SELECT * FROM CUFD WHERE TableID=@p0 ORDER BY FieldID", tableId))
 			{
-				string sub = Convert.ToString(r["EditType"]).Trim();
-				BoFieldTypes type = UserFieldsMD.TypeOf(Convert.ToString(r["TypeID"]));
-				var f = new Field("U_" + r["AliasID"], type);
-				f.SubType = sub == "" ? BoFldSubTypes.st_None : (BoFldSubTypes)sub[0];
-				if (f.SubType == BoFldSubTypes.st_Time) f.Store = BoFieldTypes.db_Numeric;
+				var f = new Field("U_" + r["AliasID"], UserFieldsMD.TypeOf(Convert.ToString(r["TypeID"])));
 				string dflt = Convert.ToString(r["Dflt"]);
 				f.Value = dflt == "" ? null : dflt;
 				Fields.List.Add(f);
