@@ -164,19 +164,14 @@ namespace SAPbouiCOM
 			Raise(AppEvent, d => { ((_IApplicationEvents_AppEventEventHandler)d)(t); return true; });
 		}
 
-		/// <summary>Makes a form the active one: FORM_DEACTIVATE on the one before, FORM_ACTIVATE on this (later when deferred).</summary>
+		/// <summary>Makes a form the active one: FORM_ACTIVATE (later when deferred).</summary>
 		internal void Activate(Form f, bool deferred)
 		{
 			if (!f.open || !f.Visible) return;
-			Form old = active;
 			Forms.list.Remove(f); Forms.list.Add(f);
-			if (old == f) return;
+			if (active == f) return;
 			active = f;
-			Action a = () =>
-			{
-				if (old != null && old.open) FireItem(old, BoEventTypes.et_FORM_DEACTIVATE, false);
-				if (f.open) FireItem(f, BoEventTypes.et_FORM_ACTIVATE, false);
-			};
+			Action a = () => { if (f.open) FireItem(f, BoEventTypes.et_FORM_ACTIVATE, false); };
 			if (deferred) Post(a); else a();
 		}
 
@@ -232,9 +227,7 @@ namespace SAPbouiCOM
 		internal void Focus(Form f, string uid)
 		{
 			if (f.ActiveItem == uid) return;
-			string old = f.ActiveItem;
 			f.ActiveItem = uid;
-			if (!string.IsNullOrEmpty(old) && f.Items.Find(old) != null) FireItem(f, BoEventTypes.et_LOST_FOCUS, false, old);
 			FireItem(f, BoEventTypes.et_GOT_FOCUS, false, uid);
 		}
 
@@ -248,7 +241,7 @@ namespace SAPbouiCOM
 				mod.SubMenus.Add(p[0], p[1], BoMenuType.mt_POPUP, -1).SubMenus.Add(p[2], p[3], BoMenuType.mt_STRING, -1);
 			}
 			MenuItem data = Menus.Add("1280", "Data", BoMenuType.mt_POPUP, -1);
-			string[] recs = { "1281|Find", "1282|Add", "1283|Remove", "1288|Next Record", "1289|Previous Record", "1290|First Data Record", "1291|Last Data Record", "1292|Add Row", "1293|Delete Row" };
+			string[] recs = { "1281|Find", "1282|Add", "1288|Next Record", "1289|Previous Record", "1290|First Data Record", "1291|Last Data Record" };
 			foreach (string r in recs) data.SubMenus.Add(r.Split('|')[0], r.Split('|')[1], BoMenuType.mt_STRING, -1);
 		}
 	}

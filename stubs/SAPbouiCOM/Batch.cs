@@ -39,8 +39,6 @@ namespace SAPbouiCOM
 			FormAttrs(f, fe);
 			Contents(f, fe, errors);
 			Forms.list.Insert(0, f);
-			FireItem(f, BoEventTypes.et_FORM_LOAD, true);
-			FireItem(f, BoEventTypes.et_FORM_LOAD, false);
 			if (fe.GetAttribute("visible") != "0")
 			{
 				f.Visible = true;	// activates it (events deferred)

@@ -227,13 +227,7 @@ namespace SAPbouiCOM
 			if (row > 0 && m.SelectionMode != BoMatrixSelect.ms_None) m.SelectRow(row, true, false);
 			FireItem(f, BoEventTypes.et_CLICK, false, i.UniqueID, col, row);
 			if (c == null || row < 1) return;
-			if (c.Type == BoFormItemTypes.it_LINKED_BUTTON && c.linked != BoLinkedObject.lf_None)
-			{
-				if (!FireItem(f, BoEventTypes.et_MATRIX_LINK_PRESSED, true, i.UniqueID, col, row)) return;
-				OpenLinked(c.linked, m.Cell(c, row));
-				FireItem(f, BoEventTypes.et_MATRIX_LINK_PRESSED, false, i.UniqueID, col, row);
-				return;
-			}
+			if (c.Type == BoFormItemTypes.it_LINKED_BUTTON && c.linked != BoLinkedObject.lf_None) { OpenLinked(c.linked, m.Cell(c, row)); return; }
 			if (!FireItem(f, BoEventTypes.et_ITEM_PRESSED, true, i.UniqueID, col, row)) return;
 			bool changed = false;
 			if (c.Type == BoFormItemTypes.it_CHECK_BOX && c.Editable)
@@ -303,7 +297,7 @@ namespace SAPbouiCOM
 				case BoFormItemTypes.it_BUTTON: case BoFormItemTypes.it_STATIC: return " \"" + i.caption + "\"";
 				case BoFormItemTypes.it_FOLDER: return " \"" + i.caption + "\"" + (((Folder)i.Specific).Selected ? " selected" : "");
 				case BoFormItemTypes.it_MATRIX: return " rows=" + ((Matrix)i.Specific).RowCount;
-				case BoFormItemTypes.it_RECTANGLE: case BoFormItemTypes.it_PICTURE: return "";
+				case BoFormItemTypes.it_RECTANGLE: return "";
 				case BoFormItemTypes.it_CHECK_BOX: case BoFormItemTypes.it_OPTION_BUTTON: return (i.caption != "" ? " \"" + i.caption + "\"" : "") + " = " + i.Value + (i.Value == i.valOn ? " (on)" : "");
 				case BoFormItemTypes.it_LINKED_BUTTON: return " -> " + i.LinkTo + " " + i.linked;
 				default: return " = " + Shown(i.Value, i.vv);
