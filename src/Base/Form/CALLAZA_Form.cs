@@ -154,7 +154,7 @@ namespace CALLAZA.Base.Form
 					if( callaza_l_bBefore) CALLAZA_m_CLICK_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_CLICK_BeforeActionFALSE( ref pVal, out BubbleEvent);
 					break;
 				case BoEventTypes.et_DOUBLE_CLICK:
-					if( callaza_l_bBefore) CALLAZA_m_DOUBLE_CLICK_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_DOUBLE_CLICK_BeforeActionFALSE( ref pVal, out BubbleEvent);
+					if( !callaza_l_bBefore) CALLAZA_m_DOUBLE_CLICK_BeforeActionFALSE( ref pVal, out BubbleEvent);
 					break;
 				case BoEventTypes.et_VALIDATE:
 					if( callaza_l_bBefore) CALLAZA_m_VALIDATE_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_VALIDATE_BeforeActionFALSE( ref pVal, out BubbleEvent);
@@ -166,19 +166,16 @@ namespace CALLAZA.Base.Form
 					if( callaza_l_bBefore) CALLAZA_m_FORM_CLOSE_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_FORM_CLOSE_BeforeActionFALSE( ref pVal, out BubbleEvent);
 					break;
 				case BoEventTypes.et_FORM_RESIZE:
-					if( callaza_l_bBefore) CALLAZA_m_FORM_RESIZE_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_FORM_RESIZE_BeforeActionFALSE( ref pVal, out BubbleEvent);
+					if( !callaza_l_bBefore) CALLAZA_m_FORM_RESIZE_BeforeActionFALSE( ref pVal, out BubbleEvent);
 					break;
 				case BoEventTypes.et_FORM_ACTIVATE:
-					if( callaza_l_bBefore) CALLAZA_m_FORM_ACTIVATE_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE( ref pVal, out BubbleEvent);
+					if( !callaza_l_bBefore) CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE( ref pVal, out BubbleEvent);
 					break;
 				case BoEventTypes.et_GOT_FOCUS:
-					if( callaza_l_bBefore) CALLAZA_m_GOT_FOCUS_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_GOT_FOCUS_BeforeActionFALSE( ref pVal, out BubbleEvent);
-					break;
-				case BoEventTypes.et_LOST_FOCUS:
-					if( callaza_l_bBefore) CALLAZA_m_LOST_FOCUS_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_LOST_FOCUS_BeforeActionFALSE( ref pVal, out BubbleEvent);
+					if( !callaza_l_bBefore) CALLAZA_m_GOT_FOCUS_BeforeActionFALSE( ref pVal, out BubbleEvent);
 					break;
 				case BoEventTypes.et_KEY_DOWN:
-					if( callaza_l_bBefore) CALLAZA_m_KEY_DOWN_BeforeActionTRUE( ref pVal, out BubbleEvent); else CALLAZA_m_KEY_DOWN_BeforeActionFALSE( ref pVal, out BubbleEvent);
+					if( !callaza_l_bBefore) CALLAZA_m_KEY_DOWN_BeforeActionFALSE( ref pVal, out BubbleEvent);
 					break;
 				case BoEventTypes.et_FORM_UNLOAD:
 					// A closed form is no longer the caller of a picker or find form.
@@ -207,7 +204,7 @@ namespace CALLAZA.Base.Form
 					CALLAZA_m_RecordAdd_BeforeActionTRUE( ref pVal, out BubbleEvent);
 					// A hook that put the form back in OK mode without establishing a record refused the add (the demo limit).
 					if( callaza_i_bModeOkSet && !callaza_i_clsFormDataProcess.CALLAZA_p_RecordOnlyEstablished) BubbleEvent = false;
-					if( BubbleEvent) { CALLAZA_m_ModeAdd(); CALLAZA_m_RecordAdd_BeforeActionFALSE( ref pVal, out BubbleEvent);}
+					if( BubbleEvent) CALLAZA_m_ModeAdd();
 					break;
 				case "1288":
 					CALLAZA_m_RecordNext_BeforeActionTRUE( ref pVal, out BubbleEvent);
@@ -244,7 +241,6 @@ namespace CALLAZA.Base.Form
 		protected virtual void CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_CLICK_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_CLICK_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_DOUBLE_CLICK_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_DOUBLE_CLICK_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_VALIDATE_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_VALIDATE_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
@@ -252,21 +248,14 @@ namespace CALLAZA.Base.Form
 		protected virtual void CALLAZA_m_COMBO_SELECT_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_FORM_CLOSE_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_FORM_CLOSE_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_FORM_RESIZE_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_FORM_RESIZE_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_FORM_ACTIVATE_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_GOT_FOCUS_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_GOT_FOCUS_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_LOST_FOCUS_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_LOST_FOCUS_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_KEY_DOWN_BeforeActionTRUE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_KEY_DOWN_BeforeActionFALSE( ref ItemEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 
 		protected virtual void CALLAZA_m_RecordFind_BeforeActionTRUE( ref MenuEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_RecordFind_BeforeActionFALSE( ref MenuEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_RecordAdd_BeforeActionTRUE( ref MenuEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
-		protected virtual void CALLAZA_m_RecordAdd_BeforeActionFALSE( ref MenuEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_RecordFirst_BeforeActionTRUE( ref MenuEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_RecordFirst_BeforeActionFALSE( ref MenuEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
 		protected virtual void CALLAZA_m_RecordPrevious_BeforeActionTRUE( ref MenuEvent pVal, out bool BubbleEvent) { BubbleEvent = true;}
