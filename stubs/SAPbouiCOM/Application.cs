@@ -104,7 +104,7 @@ namespace SAPbouiCOM
 
 		internal void Status(string text, BoStatusBarMessageType t)
 		{
-			Print("[status" + (t == BoStatusBarMessageType.smt_None ? "" : ":" + t.ToString().Substring(4)) + "] " + text);
+			Print("[status:" + t.ToString().Substring(4) + "] " + text);
 			Raise(StatusBarEvent, d => { ((_IApplicationEvents_StatusBarEventEventHandler)d)(text, t); return true; });
 		}
 

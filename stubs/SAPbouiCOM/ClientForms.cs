@@ -15,7 +15,7 @@ namespace SAPbouiCOM
 		};
 		static readonly Dictionary<BoLinkedObject, string> linkForms = new Dictionary<BoLinkedObject, string>
 		{	// linked object → client form type (its key item: the first DB-bound edit)
-			{ BoLinkedObject.lf_Items, "150" }, { BoLinkedObject.lf_GLAccounts, "804" }, { BoLinkedObject.lf_Employee, "60100" },
+			{ BoLinkedObject.lf_Items, "150" }, { BoLinkedObject.lf_GLAccounts, "804" },
 			{ BoLinkedObject.lf_JournalPosting, "392" }, { BoLinkedObject.lf_PurchaseInvoice, "141" }, { BoLinkedObject.lf_GoodsReceiptPO, "143" },
 			{ BoLinkedObject.lf_GoodsReceipt, "721" }, { BoLinkedObject.lf_GoodsIssue, "720" },
 		};

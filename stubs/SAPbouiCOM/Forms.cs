@@ -160,8 +160,7 @@ namespace SAPbouiCOM
 		/// <summary>As a user's click: the client's events and what the client does for this item.</summary>
 		public void Click(BoCellClickType ClickType = BoCellClickType.ct_Regular)
 		{
-			if (ClickType == BoCellClickType.ct_Double) Application.Current.DoubleClick(this, "", -1);
-			else Application.Current.Click(this, "", -1, false);
+			Application.Current.Click(this, "", -1, false);
 		}
 		/// <summary>The item's value as the client shows it (a combo's value, a check box's ValOn/ValOff...).</summary>
 		internal string Value { get { return new Slot(this, null, 0).Get(); } set { new Slot(this, null, 0).Set(value); } }

@@ -63,7 +63,7 @@ namespace SAPbouiCOM
 		internal ValidValue Resolve(object Index, BoSearchKey k)
 		{
 			ValidValue v = k == BoSearchKey.psk_Index ? (Convert.ToInt32(Index) >= 0 && Convert.ToInt32(Index) < list.Count ? list[Convert.ToInt32(Index)] : null)
-				: k == BoSearchKey.psk_ByDescription ? list.Find(x => x.Description == Convert.ToString(Index)) : Find(Convert.ToString(Index));
+				: Find(Convert.ToString(Index));
 			if (v == null) throw new Exception("Valid value not found: " + Index);
 			return v;
 		}
