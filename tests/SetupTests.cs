@@ -160,7 +160,10 @@ namespace CALLAZA.AUTOMOBILY.Tests
 			Assert.Contains("the menu is not built", language.Substring(0, language.IndexOf("> company")));
 			Assert.Contains("the code lists of this company are missing", output.Substring(output.IndexOf("> company SBODEMOCZ")));
 			Assert.Contains("CALLAZA_FDNAS_2 type=CALLAZA_FDNAS", output);
+			// the add-on's own exit ended the program: the client did not have to end it
 			Assert.Contains("[client] ended", output);
+			Assert.DoesNotContain("the client ends it", output);
+			Assert.Equal(0, run.ExitCode);
 			Assert.DoesNotContain("Unhandled", output);
 		}
 

@@ -1,11 +1,15 @@
 // Stand-in for the SAP Business One DI API (SAPbobsCOM): Recordset, Fields and Field. DoQuery runs the T-SQL
 // the add-on sends (translated by SboSql) on the company's SQLite file; field values are typed as the client
-// types them: DateTime for date columns (stored as yyyyMMdd text), int, double, string.
+// types them: DateTime for date columns (stored as yyyyMMdd text), int, double, string; an expression's column
+// takes its type from its values (a fraction in any row makes it a number with decimals).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using Mono.Data.Sqlite;
+
+// The client stand-in binds its query conditions as parameters (DoQuery with values).
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SAPbouiCOM")]
 
 namespace SAPbobsCOM
 {
@@ -25,7 +29,10 @@ namespace SAPbobsCOM
 		public void MoveNext() { if (pos < rows.Count) pos++; }
 
 		/// <summary>Runs a T-SQL statement (or batch); a server error is thrown as a COMException.</summary>
-		public void DoQuery(string QueryStr)
+		public void DoQuery(string QueryStr) { DoQuery(QueryStr, new object[0]); }
+
+		/// <summary>The same, with values bound to @p0, @p1... (the client stand-in's query conditions).</summary>
+		internal void DoQuery(string QueryStr, object[] args)
 		{
 			co.Clear();
 			rows.Clear();
@@ -33,7 +40,7 @@ namespace SAPbobsCOM
 			pos = 0;
 			try
 			{
-				using (SqliteCommand cmd = co.Cmd(SboSql.Translate(QueryStr, co.TextColumns)))
+				using (SqliteCommand cmd = co.Cmd(SboSql.Translate(QueryStr, co.TextColumns), args))
 				using (SqliteDataReader r = cmd.ExecuteReader())
 				{
 					Names = new string[r.FieldCount];
@@ -43,15 +50,16 @@ namespace SAPbobsCOM
 					while (r.Read())
 					{
 						var row = new object[Names.Length];
-						for (int i = 0; i < row.Length; i++)
-						{
-							object v = r.GetValue(i);
-							if (rows.Count == 0) types[i] = Field.TypeOf(decl[i], v);
-							row[i] = Field.Typed(v, types[i]);
-						}
+						r.GetValues(row);
 						rows.Add(row);
 					}
-					if (rows.Count == 0) for (int i = 0; i < Names.Length; i++) types[i] = Field.TypeOf(decl[i], null);
+					for (int i = 0; i < Names.Length; i++)
+					{
+						// SQLite keeps a whole amount as an integer: a fraction in any row makes an expression's column decimal
+						types[i] = Field.TypeOf(decl[i], rows.Count > 0 ? rows[0][i] : null);
+						if (types[i] == BoFieldTypes.db_Numeric && rows.Exists(x => x[i] is double)) types[i] = BoFieldTypes.db_Float;
+						foreach (object[] row in rows) row[i] = Field.Typed(row[i], types[i]);
+					}
 				}
 			}
 			catch (SqlError ex) { throw co.Error(-ex.Code, ex.Message); }
@@ -106,15 +114,13 @@ namespace SAPbobsCOM
 	{
 		internal const string DateType = "DATETEXT";
 		internal static readonly DateTime NoDate = new DateTime(1899, 12, 30);
-		internal BoFieldTypes Store;
 		internal object RawValue;
 
-		internal Field(string name, BoFieldTypes type) { Name = name; Type = Store = type; RawValue = Typed(null, type); }
+		internal Field(string name, BoFieldTypes type) { Name = name; Type = type; RawValue = Typed(null, type); }
 
 		public string Name { get; private set; }
-		public BoFieldTypes Type { get; internal set; }
-		public BoFldSubTypes SubType { get; internal set; }
-		public object Value { get { return RawValue; } set { RawValue = Typed(value, Store); } }
+		public BoFieldTypes Type { get; private set; }
+		public object Value { get { return RawValue; } set { RawValue = Typed(value, Type); } }
 
 		/// <summary>The client's type for a column's declared type, or for an expression's value.</summary>
 		internal static BoFieldTypes TypeOf(string decl, object v)

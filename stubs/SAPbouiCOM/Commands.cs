@@ -13,7 +13,7 @@ namespace SAPbouiCOM
 		internal void ReadCommands()
 		{
 			string line;
-			try { while ((line = Console.In.ReadLine()) != null) Queue(line); }
+			try { while (!quitting && (line = Console.In.ReadLine()) != null) Queue(line); }
 			catch (Exception ex) { Print("[error] reading commands: " + ex.Message); }
 			Queue("quit");
 		}
@@ -21,7 +21,9 @@ namespace SAPbouiCOM
 		readonly Queue<string> lines = new Queue<string>();
 		/// <summary>Set by `wait`: the next command waits until then while the UI thread goes on with its messages.</summary>
 		DateTime holdUntil = DateTime.MinValue;
-		void Queue(string line) { lock (lines) lines.Enqueue(line); }
+		/// <summary>Set by `quit`: no command is read or run any more.</summary>
+		bool quitting;
+		void Queue(string line) { lock (lines) if (!quitting) lines.Enqueue(line); }
 
 		/// <summary>A UI-thread timer hands the queued commands to the UI thread one at a time, so a modal window's own
 		/// message loop runs them too and can end between two commands.</summary>
@@ -225,13 +227,7 @@ namespace SAPbouiCOM
 			if (row > 0 && m.SelectionMode != BoMatrixSelect.ms_None) m.SelectRow(row, true, false);
 			FireItem(f, BoEventTypes.et_CLICK, false, i.UniqueID, col, row);
 			if (c == null || row < 1) return;
-			if (c.Type == BoFormItemTypes.it_LINKED_BUTTON && c.linked != BoLinkedObject.lf_None)
-			{
-				if (!FireItem(f, BoEventTypes.et_MATRIX_LINK_PRESSED, true, i.UniqueID, col, row)) return;
-				OpenLinked(c.linked, m.Cell(c, row));
-				FireItem(f, BoEventTypes.et_MATRIX_LINK_PRESSED, false, i.UniqueID, col, row);
-				return;
-			}
+			if (c.Type == BoFormItemTypes.it_LINKED_BUTTON && c.linked != BoLinkedObject.lf_None) { OpenLinked(c.linked, m.Cell(c, row)); return; }
 			if (!FireItem(f, BoEventTypes.et_ITEM_PRESSED, true, i.UniqueID, col, row)) return;
 			bool changed = false;
 			if (c.Type == BoFormItemTypes.it_CHECK_BOX && c.Editable)
@@ -301,7 +297,7 @@ namespace SAPbouiCOM
 				case BoFormItemTypes.it_BUTTON: case BoFormItemTypes.it_STATIC: return " \"" + i.caption + "\"";
 				case BoFormItemTypes.it_FOLDER: return " \"" + i.caption + "\"" + (((Folder)i.Specific).Selected ? " selected" : "");
 				case BoFormItemTypes.it_MATRIX: return " rows=" + ((Matrix)i.Specific).RowCount;
-				case BoFormItemTypes.it_RECTANGLE: case BoFormItemTypes.it_PICTURE: return "";
+				case BoFormItemTypes.it_RECTANGLE: return "";
 				case BoFormItemTypes.it_CHECK_BOX: case BoFormItemTypes.it_OPTION_BUTTON: return (i.caption != "" ? " \"" + i.caption + "\"" : "") + " = " + i.Value + (i.Value == i.valOn ? " (on)" : "");
 				case BoFormItemTypes.it_LINKED_BUTTON: return " -> " + i.LinkTo + " " + i.linked;
 				default: return " = " + Shown(i.Value, i.vv);
@@ -322,7 +318,7 @@ namespace SAPbouiCOM
 			if (w == null || !ContainsForm(l, w)) w = l[l.Count - 1];
 			for (int k = l.Count - 1; k >= 0; k--) if (l[k].Modal) { w = l[k]; break; }
 			Print("[window] closing \"" + w.Text + "\"");
-			w.Close();
+			w.Invoke((Action)w.Close);	// on the thread that owns the window (the add-on shows some from a thread of its own)
 		}
 		/// <summary>The text a window shows in its text boxes, line by line.</summary>
 		void PrintTexts(System.Windows.Forms.Control c)
@@ -344,12 +340,19 @@ namespace SAPbouiCOM
 			FireApp(BoAppEventTypes.aet_CompanyChanged);
 		}
 
+		/// <summary>The client shuts down: it stops taking commands and tells the add-on, whose own exit ends the program.
+		/// An add-on still running a few seconds later is ended by the client.</summary>
 		void Quit()
 		{
 			Print("[client] shutting down");
+			lock (lines) { quitting = true; lines.Clear(); }
 			FireApp(BoAppEventTypes.aet_ShutDown);
-			Print("[client] ended");
-			Environment.Exit(0);
+			new System.Threading.Thread(() =>
+			{
+				System.Threading.Thread.Sleep(5000);
+				Print("[client] the add-on has not ended after 5 seconds: the client ends it");
+				Environment.Exit(1);
+			}) { IsBackground = true }.Start();
 		}
 	}
 }
