@@ -493,6 +493,7 @@ namespace CALLAZA.AUTOMOBILY
 			// becomes false.
 			this.callaza_i_bExist2007 = false;
 			this.callaza_i_bAddOnLngSpec = false;
+			this.callaza_i_sAddOnLngSpecEx = string.Empty;
 			base.CALLAZA_p_AddonVersionChanged = true;
 
 			try
