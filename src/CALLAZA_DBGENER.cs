@@ -808,7 +808,16 @@ namespace CALLAZA.AUTOMOBILY
             }
             catch( Exception callaza_a_excError )
             {
-                throw callaza_a_excError;
+                try
+                {
+                    CALLAZA_m_ProgressMessage( "\r\n" + callaza_a_excError.Message );
+                    base.CALLAZA_m_SwitchItemEnable( "1", true );
+                    base.CALLAZA_m_SwitchItemEnable( "2", true );
+                    base.CALLAZA_m_SwitchItemEnable( "CALLAZA_BST", false );
+                }
+                catch
+                {
+                }
             }
         }
 
@@ -1119,6 +1128,7 @@ namespace CALLAZA.AUTOMOBILY
         {
             CALLAZA_Record          callaza_v_clsRecord         = null;
             CALLAZA_RecordResult    callaza_v_clsRecordResult   = null;
+            bool                    callaza_v_bVer2004OK        = true;
             callaza_i_sErrMsg       = "\r\n" + "\r\n" + CALLAZA_Lang.CALLAZA_m_GetErrMsgForm( callaza_i_sFormName, "CALLAZA_m_WriteResultToCompany_01" );
             try
             {
@@ -1143,6 +1153,12 @@ namespace CALLAZA.AUTOMOBILY
                         callaza_v_clsRecord.CALLAZA_m_SetUserFieldAndValue("U_CALLAZA_ACOD", callaza_i_sAddOnCode);
 
                         callaza_v_clsRecordResult = callaza_v_clsRecord.CALLAZA_m_Add();
+                        if (callaza_v_clsRecordResult.CALLAZA_p_IsError)
+                        {
+                            callaza_v_bVer2004OK = false;
+                        }
+                        callaza_v_clsRecord.Dispose();
+                        callaza_v_clsRecord = null;
                     }
                 }
 
@@ -1174,7 +1190,7 @@ namespace CALLAZA.AUTOMOBILY
 
                 callaza_v_clsRecordResult = callaza_v_clsRecord.CALLAZA_m_Add();
 
-                if(!callaza_v_clsRecordResult.CALLAZA_p_IsError)
+                if(!callaza_v_clsRecordResult.CALLAZA_p_IsError && callaza_v_bVer2004OK)
                 {
                     CALLAZA_m_ProgressMessage( callaza_i_sErrMsg + callaza_i_sResultOK );
                     CALLAZA_p_AddOn.CALLAZA_p_CompanyTestOK             = true;
