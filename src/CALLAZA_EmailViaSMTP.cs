@@ -210,6 +210,7 @@ namespace CALLAZA.AUTOMOBILY
 
 
                 //smtp
+                smtp.Dispose();
                 smtp = new SmtpClient(callaza_i_sHost);
 
                 // Only a port other than 0 and 25 is applied. For example, 587 is set, while 25
@@ -254,6 +255,7 @@ namespace CALLAZA.AUTOMOBILY
                 {
                     data.Dispose();
                 }
+                smtp.Dispose();
                 smtp = null;
                 smtp_cred = null;
             }
