@@ -628,6 +628,7 @@ namespace CALLAZA.AUTOMOBILY
                                 if (eResult.CALLAZA_p_IsError == true)
                                 {
                                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(eResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                                    return;
                                 }
                                 else
                                 {
@@ -788,6 +789,7 @@ namespace CALLAZA.AUTOMOBILY
                                 if (eResult.CALLAZA_p_IsError == true)
                                 {
                                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(eResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                                    return;
                                 }
                                 else
                                 {
@@ -908,6 +910,7 @@ namespace CALLAZA.AUTOMOBILY
                             if (eResult.CALLAZA_p_IsError == true)
                             {
                                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(eResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                                return;
                             }
                             else
                             {
