@@ -238,8 +238,9 @@ namespace CALLAZA.AUTOMOBILY
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                this.CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel, "", "");
             }
             base.CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
@@ -264,7 +265,7 @@ namespace CALLAZA.AUTOMOBILY
             }
             if (BubbleEvent)
             {
-                base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, ref BubbleEvent);
+                base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, out BubbleEvent);
             }
         }
 
@@ -347,6 +348,7 @@ namespace CALLAZA.AUTOMOBILY
 
                     // vlozenie
                     System.Threading.Thread locThreadFillCodeList = new System.Threading.Thread(new System.Threading.ThreadStart(CALLAZA_m_FillCodeListThread));
+                    this.callaza_i_bThread = true;
                     locThreadFillCodeList.Start();
                 }
             }
@@ -361,8 +363,19 @@ namespace CALLAZA.AUTOMOBILY
         /// </summary>
         private void CALLAZA_m_FillCodeListThread()
         {
-            CALLAZA_m_DeleteCodeList();
-            CALLAZA_m_FillCodeList();
+            try
+            {
+                CALLAZA_m_DeleteCodeList();
+                CALLAZA_m_FillCodeList();
+            }
+            catch (Exception ex)
+            {
+                this.CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel, "", "");
+            }
+            finally
+            {
+                this.callaza_i_bThread = false;
+            }
         }
 
 
@@ -468,6 +481,7 @@ namespace CALLAZA.AUTOMOBILY
                 {
                     locCodeListSQL.callaza_Inserting -= new callaza_InsertingEventHandler(CALLAZA_m_OnInserting);
                 }
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MetadataAutoRefresh = true;
                 locCodeListSQL = null;
                 GC.Collect();
             }
