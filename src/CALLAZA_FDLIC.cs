@@ -137,7 +137,7 @@ namespace CALLAZA.AUTOMOBILY
                 if (this.callaza_i_bThread) BubbleEvent = false;
             }
             catch { }
-            if (BubbleEvent) base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, ref BubbleEvent);
+            if (BubbleEvent) base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, out BubbleEvent);
         }
         #endregion
 
