@@ -348,11 +348,12 @@ namespace CALLAZA.AUTOMOBILY
         {
             // Uzavretie formulara
             BubbleEvent = true;
+            bool callaza_local_Close = true;
             try
             {
                 if (callaza_i_bThread)
                 {
-                    BubbleEvent = false;
+                    callaza_local_Close = false;
                 }
             }
             catch
@@ -360,6 +361,7 @@ namespace CALLAZA.AUTOMOBILY
             }
 
             base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, out BubbleEvent);
+            if (!callaza_local_Close) { BubbleEvent = false; }
         }
 
         #endregion
