@@ -175,6 +175,7 @@ namespace CALLAZA.AUTOMOBILY
 
         protected override void CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref SAPbouiCOM.ItemEvent pVal, out bool BubbleEvent)
         {
+            bool flag = false;
             try
             {
                 string itemUID;
@@ -196,10 +197,16 @@ namespace CALLAZA.AUTOMOBILY
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                flag = true;
+                base.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE :: " + ex.Message, 1, this.CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel, "", "");
             }
             base.CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent);
+            if (flag)
+            {
+                BubbleEvent = false;
+            }
         }
 
         protected override void CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE(ref SAPbouiCOM.ItemEvent pVal, out bool BubbleEvent)
@@ -406,7 +413,7 @@ namespace CALLAZA.AUTOMOBILY
             // Activates menu item "8194", then clicks item "15" on the first open form of type
             // 138. The call expects that form to be open once the menu item runs.
             this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.ActivateMenuItem("8194");
-            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(138, 0).Items.Item("15").Click(0);
+            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(138, 1).Items.Item("15").Click(0);
         }
 
         private void CALLAZA_m_SetFolder()
