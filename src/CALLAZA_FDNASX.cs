@@ -76,7 +76,7 @@ callaza_l_sValue;break;default:break;}}private void CALLAZA_m_AktualizujHeslo(bo
 ()){bool callaza_l_bPasswordAltered=false;if(callaza_a_bAlterPassword){int callaza_l_iReturnValue=CALLAZA_p_Bussiness
 .CALLAZA_m_CreateDbUser(callaza_l_sDbUser,callaza_i_sRPT2,out callaza_i_sErrMsg);if(callaza_l_iReturnValue>=100){callaza_l_bPasswordAltered
 =true;}else if(callaza_l_iReturnValue>-1){string callaza_sSql=callaza_i_sSelectAlterPassword.Replace("callaza_parameter1"
-,callaza_l_sDbUser);callaza_sSql=callaza_sSql.Replace("callaza_parameter2",callaza_i_sRPT2);if(CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand
+,callaza_l_sDbUser.Replace("'","''").Replace("]","]]"));callaza_sSql=callaza_sSql.Replace("callaza_parameter2",callaza_i_sRPT2.Replace("'","''"));if(CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand
 (callaza_sSql,out callaza_i_sErrMsg)){callaza_l_bPasswordAltered=true;}else{callaza_i_sErrMsg=CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm
 (callaza_i_sFormName,"CALLAZA_m_AktualizujHeslo_01");callaza_l_bPasswordAltered=CALLAZA_p_AddOn.CALLAZA_p_SboApplication
 .MessageBox(callaza_i_sErrMsg,1,CALLAZA_p_Bussiness.CALLAZA_p_MessageYes,CALLAZA_p_Bussiness.CALLAZA_p_MessageNo
