@@ -951,6 +951,17 @@ namespace CALLAZA.AUTOMOBILY
                         }
                     }
                 }
+                if (callaza_loc_bSuccess == false)
+                {
+                    if (this.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.InTransaction == true)
+                    {
+                        this.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                    }
+                    if (callaza_a_sErrMessage == "")
+                    {
+                        callaza_a_sErrMessage = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.callaza_i_sFormName, "CALLAZA_m_SpracujZauctovanie_01");
+                    }
+                }
                 if (callaza_loc_bSuccess == true)
                 {
                     if (this.CALLAZA_m_NastavPriznakZauctovania() == true)
@@ -1133,6 +1144,17 @@ namespace CALLAZA.AUTOMOBILY
                             }
                             callaza_loc_bSuccess = (callaza_loc_bSuccess == true ? callaza_loc_bIsFound : false);
                         }
+                    }
+                }
+                if (callaza_loc_bSuccess == false)
+                {
+                    if (this.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.InTransaction == true)
+                    {
+                        this.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                    }
+                    if (callaza_a_sErrMessage == "")
+                    {
+                        callaza_a_sErrMessage = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.callaza_i_sFormName, "CALLAZA_m_SpracujZauctovanie_01");
                     }
                 }
                 if (callaza_loc_bSuccess == true)
