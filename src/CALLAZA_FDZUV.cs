@@ -435,6 +435,7 @@ namespace CALLAZA.AUTOMOBILY
                                     }
                                 }
                             }
+                            dsNeuctJazda.Dispose();
 
                         }
                         catch (Exception ex)
@@ -913,11 +914,18 @@ namespace CALLAZA.AUTOMOBILY
                 if (!this.CALLAZA_m_ExistVozidlo(sECV, out errMsg))
                 {
                     this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_ECVZ", this.callaza_i_sUserTableName, "U_CALLAZA_ECVZ", sECV);
-                    // After the update the data supply is refreshed and the enable state is
+                    // After a successful update the data supply is refreshed and the enable state is
                     // recomputed from the current items.
-                    this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(this.callaza_i_sUserTableName, this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, this.CALLAZA_p_Items.CALLAZA_p_ItemsChanged, this.CALLAZA_p_AdditiveValues);
-                    this.CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshDataSupply();
-                    this.CALLAZA_m_SetEnabledMode();
+                    CALLAZA_RecordResult result = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(this.callaza_i_sUserTableName, this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, this.CALLAZA_p_Items.CALLAZA_p_ItemsChanged, this.CALLAZA_p_AdditiveValues);
+                    if (result.CALLAZA_p_IsError)
+                    {
+                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(result.CALLAZA_p_ErrorDescription);
+                    }
+                    else
+                    {
+                        this.CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshDataSupply();
+                        this.CALLAZA_m_SetEnabledMode();
+                    }
                 }
                 else
                 {
@@ -960,6 +968,7 @@ namespace CALLAZA.AUTOMOBILY
                     #endregion
 
                     #region Uctovne knihy jazd
+                    dsExist.Dispose();
                     selectExist = this.callaza_i_sSelectExistUKJ.Replace("callaza_parameter", this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
                     dsExist = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(selectExist);
                     if (dsExist.CALLAZA_p_Rows.Count > 0)
@@ -972,6 +981,7 @@ namespace CALLAZA.AUTOMOBILY
                     #endregion
 
                     #region Uctovne operacie
+                    dsExist.Dispose();
                     selectExist = this.callaza_i_sSelectExistUO.Replace("callaza_parameter", this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
                     dsExist = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(selectExist);
                     if (dsExist.CALLAZA_p_Rows.Count > 0)
@@ -984,6 +994,7 @@ namespace CALLAZA.AUTOMOBILY
                     #endregion
 
                     #region Poistne obdobia
+                    dsExist.Dispose();
                     selectExist = this.callaza_i_sSelectExistPOI.Replace("callaza_parameter", this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
                     dsExist = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(selectExist);
                     if (dsExist.CALLAZA_p_Rows.Count > 0)
@@ -994,6 +1005,7 @@ namespace CALLAZA.AUTOMOBILY
                         }
                     }
                     #endregion
+                    dsExist.Dispose();
 
                 }
                 catch (Exception ex)
