@@ -1013,7 +1013,7 @@ namespace CALLAZA.AUTOMOBILY
 
             if (BubbleEvent)
             {
-                base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, ref BubbleEvent);
+                base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, out BubbleEvent);
             }
         }
 
@@ -1641,6 +1641,10 @@ namespace CALLAZA.AUTOMOBILY
                         CALLAZA_m_SwitchToolBarIcons(true, false, true, true, true, true);
                     }
                 }
+                else
+                {
+                    CALLAZA_m_SwitchToolBarIcons(true, false, true, true, true, true);
+                }
             }
             else
             {
@@ -2124,6 +2128,7 @@ namespace CALLAZA.AUTOMOBILY
                     callaza_l_bFlag = true;
                 }
             }
+            dsSettings.Dispose();
             return callaza_l_bFlag;
         }
 
@@ -2241,6 +2246,7 @@ namespace CALLAZA.AUTOMOBILY
                     // exactly one row returns message _03.
                     string callaza_l_sSelAktivitaJazdy = callaza_i_sSelectAktJazda.Replace("callaza_parameter1", CALLAZA_m_SqlText(callaza_a_sIDVozidlo));
                     callaza_l_sSelAktivitaJazdy = callaza_l_sSelAktivitaJazdy.Replace("callaza_parameter2", CALLAZA_m_SqlText(callaza_a_sIDJazda));
+                    dsPoslJazda.Dispose();
                     dsPoslJazda = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_l_sSelAktivitaJazdy);
                     if (dsPoslJazda.CALLAZA_p_Rows.Count == 1)
                     {
@@ -2948,8 +2954,8 @@ namespace CALLAZA.AUTOMOBILY
         /// <summary>
         /// Sets the link flag on one purchase document line to a_sYesNo through the UpdateNakDok
         /// template. Nothing happens if the object type, DocEntry or LineNum is empty, or if the
-        /// type is not one of the three mapped. Errors are shown, not thrown, so the caller's
-        /// transaction goes on.
+        /// type is not one of the three mapped. Errors are shown and then rethrown, so the caller
+        /// can roll back its transaction.
         /// </summary>
         private void CALLAZA_m_ModifyNakDok(string callaza_a_sYesNo, bool callaza_a_bModify)
         {
@@ -3009,6 +3015,7 @@ namespace CALLAZA.AUTOMOBILY
                     {
                         // The recordset COM object is released in finally on every path.
                         CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(e.Message,1 ,"" ,"" ,"");
+                        throw;
                     }
                     finally
                     {
@@ -3120,6 +3127,11 @@ namespace CALLAZA.AUTOMOBILY
         {
             try
             {
+                if (callaza_i_bThread)
+                {
+                    return;
+                }
+
                 callaza_i_sNameRpt = "KnihaJazd";
                 callaza_i_sLocation = "";
 
@@ -3136,10 +3148,12 @@ namespace CALLAZA.AUTOMOBILY
                 // COM and UI components.
                 Thread thrTlac = new Thread(CALLAZA_m_ThreadTlac);
                 thrTlac.SetApartmentState(ApartmentState.STA);
+                callaza_i_bThread = true;
                 thrTlac.Start();         
             }
             catch (Exception error)
             {
+                callaza_i_bThread = false;
                 throw error;
             }
             finally
