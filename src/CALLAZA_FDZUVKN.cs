@@ -1586,6 +1586,7 @@ namespace CALLAZA.AUTOMOBILY
                             if (this.CALLAZA_m_DajPoslStavy(this.callaza_i_sIDVozidlo, iPor - 1, ref htPredch))
                             {
                                 // We collect data about the following drive.
+                                this.CALLAZA_m_NastavNaPoslJazdu(this.callaza_i_sIDVozidlo);
                                 if (this.callaza_i_iPor > iPor)
                                 {
                                     // A following drive exists only when the vehicle's last order
@@ -2310,6 +2311,7 @@ namespace CALLAZA.AUTOMOBILY
                     // must come back, and only permitted item changes are accepted.
                     string sSelectAkt = this.callaza_i_sSelectAktJazda.Replace("callaza_parameter1", callaza_a_sIDVozidlo);
                     sSelectAkt = sSelectAkt.Replace("callaza_parameter2", callaza_a_sIDJazda);
+                    clsDataSupply.Dispose();
                     clsDataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(sSelectAkt);
                     if (clsDataSupply.CALLAZA_p_Rows.Count == 1)
                     {
@@ -2609,9 +2611,10 @@ namespace CALLAZA.AUTOMOBILY
                     catch (System.Exception ex)
                     {
 
-                        // Errors are shown, not rethrown, so the caller's transaction goes on to
-                        // the drive update.
+                        // Errors are shown and rethrown, so the caller's transaction is rolled
+                        // back instead of going on to the drive update.
                         this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, "", "", "");
+                        throw;
                     }
                     finally
                     {
