@@ -1113,9 +1113,15 @@ namespace CALLAZA.AUTOMOBILY
                 if (!CALLAZA_m_ExistVozidlo(sECV, out sErrorMessage))
                 {
                     CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_ECVZ", callaza_i_sUserTableName, "U_CALLAZA_ECVZ", sECV);
-                    // After the update, the data supply is reloaded and the enabled states are
+                    // After a successful update, the data supply is reloaded and the enabled states are
                     // recomputed.
-                    CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+                    CALLAZA_RecordResult oRecordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+
+                    if (oRecordResult.CALLAZA_p_IsError)
+                    {
+                        CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(oRecordResult.CALLAZA_p_ErrorDescription, 1);
+                        return;
+                    }
 
                     CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshDataSupply();
                     CALLAZA_m_SetEnabledMode();
