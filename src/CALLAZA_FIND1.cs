@@ -332,9 +332,15 @@ namespace CALLAZA.AUTOMOBILY
                 // The form is frozen while the grid is cleared and refilled, so the empty
                 // intermediate state is not drawn.
                 CALLAZA_p_SboForm.Freeze(true);
-                callaza_i_clsMatrix.CALLAZA_m_Clear();
-                callaza_i_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(callaza_i_sSelect);
-                CALLAZA_p_SboForm.Freeze(false);
+                try
+                {
+                    callaza_i_clsMatrix.CALLAZA_m_Clear();
+                    callaza_i_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(callaza_i_sSelect);
+                }
+                finally
+                {
+                    CALLAZA_p_SboForm.Freeze(false);
+                }
             }
 
             base.CALLAZA_m_COMBO_SELECT_BeforeActionFALSE(ref pVal, out BubbleEvent);
@@ -494,13 +500,17 @@ namespace CALLAZA.AUTOMOBILY
 
 
                 CALLAZA_p_SboForm.Freeze(true);
-
-                callaza_i_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(callaza_i_sSelect);
-                // Resizes the matrix named by the form settings, the same lookup the resize
-                // handler uses.
-                CALLAZA_p_Matrixes[CALLAZA_p_SboForm.Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
-
-                CALLAZA_p_SboForm.Freeze(false);
+                try
+                {
+                    callaza_i_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(callaza_i_sSelect);
+                    // Resizes the matrix named by the form settings, the same lookup the resize
+                    // handler uses.
+                    CALLAZA_p_Matrixes[CALLAZA_p_SboForm.Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
+                }
+                finally
+                {
+                    CALLAZA_p_SboForm.Freeze(false);
+                }
 
             }
             catch (Exception ex)
