@@ -16,6 +16,7 @@ namespace CALLAZA.AUTOMOBILY
         #endregion
         #region Atributy
         private bool callaza_i_bThread = false;
+        private int callaza_i_iThreads = 0;
 
         private CALLAZA_SAPMENU callaza_i_clsSAPMENU;
 
@@ -132,13 +133,13 @@ namespace CALLAZA.AUTOMOBILY
             
             try
             {
-                if (callaza_i_bThread)
+                if (callaza_i_bThread || Thread.VolatileRead(ref callaza_i_iThreads) > 0)
                     BubbleEvent = false;
             }
             catch { }
 
             if (BubbleEvent)
-                base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, ref BubbleEvent);
+                base.CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, out BubbleEvent);
         }
         #endregion
         #region FORM EVENTS
@@ -314,6 +315,7 @@ namespace CALLAZA.AUTOMOBILY
                 //3. thread
                 Thread callaza_l_thrPrint = new Thread(new ThreadStart(this.CALLAZA_m_ThreadTlac));
                 callaza_l_thrPrint.SetApartmentState(ApartmentState.STA);
+                Interlocked.Increment(ref callaza_i_iThreads);
                 callaza_l_thrPrint.Start();
             }
             catch (Exception ex)
@@ -342,6 +344,7 @@ namespace CALLAZA.AUTOMOBILY
                 //3. thread
                 Thread callaza_l_thrPrint = new Thread(new ThreadStart(this.CALLAZA_m_ThreadTlac));
                 callaza_l_thrPrint.SetApartmentState(ApartmentState.STA);
+                Interlocked.Increment(ref callaza_i_iThreads);
                 callaza_l_thrPrint.Start();
             }
             catch (Exception ex)
@@ -370,6 +373,7 @@ namespace CALLAZA.AUTOMOBILY
                 //3. thread
                 Thread callaza_l_thrPrint = new Thread(new ThreadStart(this.CALLAZA_m_ThreadTlac));
                 callaza_l_thrPrint.SetApartmentState(ApartmentState.STA);
+                Interlocked.Increment(ref callaza_i_iThreads);
                 callaza_l_thrPrint.Start();
             }
             catch (Exception ex)
@@ -399,6 +403,7 @@ namespace CALLAZA.AUTOMOBILY
                 //3. thread
                 Thread callaza_l_thrPrint = new Thread(new ThreadStart(this.CALLAZA_m_ThreadTlac));
                 callaza_l_thrPrint.SetApartmentState(ApartmentState.STA);
+                Interlocked.Increment(ref callaza_i_iThreads);
                 callaza_l_thrPrint.Start();
             }
             catch (Exception ex)
@@ -428,6 +433,7 @@ namespace CALLAZA.AUTOMOBILY
                 //3. thread
                 Thread callaza_l_thrPrint = new Thread(new ThreadStart(this.CALLAZA_m_ThreadTlac));
                 callaza_l_thrPrint.SetApartmentState(ApartmentState.STA);
+                Interlocked.Increment(ref callaza_i_iThreads);
                 callaza_l_thrPrint.Start();
             }
             catch (Exception ex)
@@ -457,11 +463,16 @@ namespace CALLAZA.AUTOMOBILY
                 //3. thread
                 Thread callaza_l_thrPrint = new Thread(new ThreadStart(this.CALLAZA_m_ThreadTlac));
                 callaza_l_thrPrint.SetApartmentState(ApartmentState.STA);
+                Interlocked.Increment(ref callaza_i_iThreads);
                 callaza_l_thrPrint.Start();
             }
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                this.CALLAZA_m_LoadingEnd();
             }
         }
 
@@ -481,7 +492,7 @@ namespace CALLAZA.AUTOMOBILY
             }
             finally
             {
-                callaza_i_bThread = false;
+                callaza_i_bThread = Interlocked.Decrement(ref callaza_i_iThreads) > 0;
             }
         }
 
