@@ -595,11 +595,13 @@ namespace CALLAZA.AUTOMOBILY
         /// </summary>
         public void CALLAZA_m_Refresh()
         {
+            var callaza_f_bFrozen = false;
             try
             {
                 var callaza_f_Mtx = this.CALLAZA_p_Matrixes[callaza_i_sMtxUID];
 
                 this.CALLAZA_p_SboForm.Freeze(true);
+                callaza_f_bFrozen = true;
 
                 callaza_f_Mtx.CALLAZA_m_Clear();
                 callaza_f_Mtx.CALLAZA_m_SetMatrixFromDataSupply(callaza_i_sSelectMatrix);
@@ -607,10 +609,17 @@ namespace CALLAZA.AUTOMOBILY
                 callaza_f_Mtx.CALLAZA_p_SboMatrix.AutoResizeColumns();
 
                 this.CALLAZA_p_SboForm.Freeze(false);
+                callaza_f_bFrozen = false;
                 callaza_f_Mtx.CALLAZA_m_Update();
             }
             catch (Exception err)
-            { throw err; }
+            {
+                if (callaza_f_bFrozen)
+                {
+                    this.CALLAZA_p_SboForm.Freeze(false);
+                }
+                throw err;
+            }
         }
 
         //Oprava: Zruseni tlacitek Add a Modify u polozek Ciselniku za strely v lista Ciselniky ukonceno
