@@ -383,6 +383,14 @@ namespace CALLAZA.AUTOMOBILY
 						CALLAZA_p_Items["CALLAZA_EZUV"].CALLAZA_p_Value = callaza_i_clsFDZUVK.CALLAZA_p_IDVozidlo;
 					}
 
+					string callaza_l_sMandatoryErrMsg = "";
+
+					if (!CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_l_sMandatoryErrMsg))
+					{
+						CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_sMandatoryErrMsg, 1, "", "", "");
+						return false;
+					}
+
 					CALLAZA.Base.Record.CALLAZA_RecordResult callaza_l_result = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out callaza_l_sNewKeyValue, CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
 								
 					if (!callaza_l_result.CALLAZA_p_IsError)
@@ -470,7 +478,13 @@ namespace CALLAZA.AUTOMOBILY
                     CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_LC", this.callaza_i_sUserTableName, "U_CALLAZA_LC", CALLAZA_p_AddOn.CALLAZA_p_LocalCurrency);
                     CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_TACH", this.callaza_i_sUserTableName, "U_CALLAZA_TACH", "N");
 
-					CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+					CALLAZA.Base.Record.CALLAZA_RecordResult callaza_l_result = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+
+					if (callaza_l_result.CALLAZA_p_IsError)
+					{
+						CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_result.CALLAZA_p_ErrorDescription, 1, "", "", "");
+						return;
+					}
 
 					callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_ADDJazdaVS_after_01");
 					CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "", "", "");
@@ -598,7 +612,14 @@ namespace CALLAZA.AUTOMOBILY
 							CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_LT2", this.callaza_i_sUserTableName, "U_CALLAZA_LT2", CALLAZA_p_Items["CALLAZA_EPL"].CALLAZA_p_ValueConverted);
 							CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_KM", this.callaza_i_sUserTableName, "U_CALLAZA_KM", "0");
 
-							CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+							CALLAZA.Base.Record.CALLAZA_RecordResult callaza_l_result = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+
+							if (callaza_l_result.CALLAZA_p_IsError)
+							{
+								CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_result.CALLAZA_p_ErrorDescription, 1, "", "", "");
+								CALLAZA_p_AdditiveValues.Clear();
+								return false;
+							}
 
 							// Reloads the data supply so that the form shows the values just
 							// stored.

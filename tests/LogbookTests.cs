@@ -66,7 +66,7 @@ namespace CALLAZA.AUTOMOBILY.Tests
 		{
 			AddOnRun run = Vehicle();
 			string output = run.Type( Cmds( Logbook, "click CALLAZA_BNJ",
-				"click CALLAZA_BVS", "set CALLAZA_EKM1 10000", "set CALLAZA_EPL 40", "set CALLAZA_EPSK 60", "click 1", "show", "click 2",
+				"click CALLAZA_BVS", "set CALLAZA_EKM1 10000", "set CALLAZA_EPL 40", "click 1", "set CALLAZA_EPSK 60", "click 1", "show", "click 2",
 				"click CALLAZA_BVS", "set CALLAZA_EPSK 80", "click 1", "click 2",
 				"click CALLAZA_BVS", "answer 1", "click 5", "forms"));
 			Assert.Contains( "Enter the opening state of the vehicle first.", output);
