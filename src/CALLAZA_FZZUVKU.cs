@@ -203,6 +203,7 @@ namespace CALLAZA.AUTOMOBILY
         #region CALLAZA_m_LoadForm
         private void CALLAZA_m_LoadForm()
         {
+            bool callaza_l_bFrozen = false;
             try
             {
                 base.CALLAZA_m_SwitchToolBarIcons(false, false, false, false, false, false);
@@ -210,6 +211,7 @@ namespace CALLAZA.AUTOMOBILY
                 this.CALLAZA_p_SboForm.Select();
 
                 this.CALLAZA_p_SboForm.Freeze(true);
+                callaza_l_bFrozen = true;
 
                 this.callaza_i_clsMatrix = this.CALLAZA_p_Matrixes["CALLAZA_MUCT"];
                 this.callaza_i_clsMatrix.CALLAZA_m_Clear();
@@ -264,11 +266,20 @@ namespace CALLAZA.AUTOMOBILY
 
                 this.CALLAZA_p_Matrixes[this.CALLAZA_p_SboForm.Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
                 this.CALLAZA_p_SboForm.Freeze(false);
+                callaza_l_bFrozen = false;
                 this.CALLAZA_p_SboForm.Update();
                 base.CALLAZA_m_ModeOk();
             }
             catch (System.Exception ex)
             {
+                if (callaza_l_bFrozen)
+                {
+                    try
+                    {
+                        this.CALLAZA_p_SboForm.Freeze(false);
+                    }
+                    catch { }
+                }
                 throw ex;
             }
         }
