@@ -295,13 +295,16 @@ namespace CALLAZA.AUTOMOBILY
                CALLAZA_p_ParentFormFDZUVU.CALLAZA_m_ModeOk();
             }
 
-            // The form closes and both parent flags are reset after any update attempt, whether or
-            // not it succeeded.
-            CALLAZA_p_SboForm.Close();
-            // Clearing both flags means the next opening from the parent starts from a neutral
-            // state and does not reuse the old add or modify choice.
-            CALLAZA_p_ParentFormFDZUVU.CALLAZA_p_PressedADD = false;
-            CALLAZA_p_ParentFormFDZUVU.CALLAZA_p_PressedMODIFY = false;
+            // The form closes and both parent flags are reset only after a successful update; on
+            // error the form stays open.
+            if (!result.CALLAZA_p_IsError)
+            {
+               CALLAZA_p_SboForm.Close();
+               // Clearing both flags means the next opening from the parent starts from a neutral
+               // state and does not reuse the old add or modify choice.
+               CALLAZA_p_ParentFormFDZUVU.CALLAZA_p_PressedADD = false;
+               CALLAZA_p_ParentFormFDZUVU.CALLAZA_p_PressedMODIFY = false;
+            }
          }
          else
          {
