@@ -108,6 +108,7 @@ namespace CALLAZA.AUTOMOBILY
         /// </summary>
         public void CALLAZA_m_ShowReport(string callaza_a_sNameRpt, string callaza_a_sLocation, Hashtable callaza_a_htParams, DataSet callaza_a_dsInputData, bool callaza_a_bSetConnectionInfo, bool callaza_a_bSetDataSourceDataSet, string callaza_a_sFilePath)
         {
+            ReportDocument oReport = null;
             try
             {
                 #region Check User and password
@@ -138,7 +139,7 @@ namespace CALLAZA.AUTOMOBILY
                         sFilePath = this.CALLAZA_p_AddOn.CALLAZA_p_RptDirectoryPath + callaza_a_sNameRpt + this.CALLAZA_p_AddOn.CALLAZA_p_RptExtension;
                     }
 
-                    ReportDocument oReport = new ReportDocument();
+                    oReport = new ReportDocument();
                     oReport.Load(sFilePath);
 
                     TableLogOnInfos crTableLogOnInfos = new TableLogOnInfos();
@@ -263,14 +264,14 @@ namespace CALLAZA.AUTOMOBILY
                                         // numbers and currency are parsed from the value's text by
                                         // the business helpers, and any other type receives the
                                         // text unchanged. Example: a NumberParameter with value
-                                        // "12" is set to the result of CALLAZA_m_ParseInt("12").
+                                        // "12.5" is set to the result of CALLAZA_m_ParseDecimal("12.5").
                                         switch (crParameterField.ParameterValueType.ToString())
                                         {
                                             case "DateParameter":
                                                 crParameterDiscreteValue.Value = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(crParameter.Value.ToString());
                                                 break;
                                             case "NumberParameter":
-                                                crParameterDiscreteValue.Value = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseInt(crParameter.Value.ToString());
+                                                crParameterDiscreteValue.Value = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDecimal(crParameter.Value.ToString());
                                                 break;
                                             case "CurrencyParameter":
                                                 crParameterDiscreteValue.Value = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDecimal(crParameter.Value.ToString());
@@ -341,6 +342,11 @@ namespace CALLAZA.AUTOMOBILY
                 {
                     this.callaza_i_crCrystalReportViewer.Dispose();
                     this.callaza_i_crCrystalReportViewer = null;
+                }
+                if (oReport != null)
+                {
+                    oReport.Close();
+                    oReport.Dispose();
                 }
             }
         }

@@ -83,6 +83,10 @@ namespace CrystalDecisions.CrystalReports.Engine
 			}
 		}
 
+		/// <summary>Releases the loaded report file.</summary>
+		public void Close() { FileName = null; }
+
+		public void Dispose() { Close(); }
 	}
 
 	public class LoadSaveReportException : Exception
