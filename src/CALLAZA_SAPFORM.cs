@@ -83,6 +83,8 @@ namespace CALLAZA.AUTOMOBILY
         /// </summary>
         protected override void CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref SAPbouiCOM.ItemEvent pVal, out bool BubbleEvent)
         {
+            bool callaza_l_bFailed = false;
+
             try
             {
                 switch (pVal.FormTypeEx)
@@ -114,12 +116,18 @@ namespace CALLAZA.AUTOMOBILY
                         break;
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                callaza_l_bFailed = true;
+                CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, "", "", "");
+            }
 
             // The base call comes after the try block, so it runs whether a handler succeeded,
-            // threw or was skipped. The base is what assigns BubbleEvent.
+            // threw or was skipped. The base assigns BubbleEvent, which is cleared when a handler threw.
             base.CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent);
+
+            if (callaza_l_bFailed)
+                BubbleEvent = false;
         }
 
         /// <summary>
