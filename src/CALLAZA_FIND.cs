@@ -460,16 +460,20 @@ namespace CALLAZA.AUTOMOBILY
                 // The form is frozen during the query and matrix load so it is not redrawn row by
                 // row, then unfrozen after the column resize.
                 CALLAZA_p_SboForm.Freeze(true);
+                try
+                {
+                    //odpalenie zapytania
+                    oDBdsTemp.Query(oConditions);
 
-                //odpalenie zapytania
-                oDBdsTemp.Query(oConditions);
+                    //załadowanie danych do Matrixu
+                    mtx.CALLAZA_p_SboMatrix.LoadFromDataSource();
 
-                //załadowanie danych do Matrixu
-                mtx.CALLAZA_p_SboMatrix.LoadFromDataSource();
-
-                ((CALLAZA.Base.Form.CALLAZA_Matrix)(this.CALLAZA_p_Matrixes[base.CALLAZA_p_SboForm.Settings.MatrixUID])).CALLAZA_p_SboMatrix.AutoResizeColumns();
-
-                CALLAZA_p_SboForm.Freeze(false);
+                    ((CALLAZA.Base.Form.CALLAZA_Matrix)(this.CALLAZA_p_Matrixes[base.CALLAZA_p_SboForm.Settings.MatrixUID])).CALLAZA_p_SboMatrix.AutoResizeColumns();
+                }
+                finally
+                {
+                    CALLAZA_p_SboForm.Freeze(false);
+                }
 
             }
             catch (Exception eError)

@@ -234,6 +234,7 @@ namespace CALLAZA.AUTOMOBILY
 		/// </summary>
 		private void CALLAZA_m_LoadForm()
 		{
+			bool callaza_l_bFrozen = false;
 			try
 			{
 				// All six toolbar switches are turned off, so only this form's own buttons drive
@@ -273,6 +274,7 @@ namespace CALLAZA.AUTOMOBILY
 				// The form is frozen while the data supply loads. Each branch below unfreezes it
 				// before switching mode.
 				CALLAZA_p_SboForm.Freeze(true);
+				callaza_l_bFrozen = true;
 				CALLAZA_p_FormDataSupply.CALLAZA_m_GetDataSupply(callaza_l_sSelectPolozky);
 				
 				if (callaza_l_bExistVS)
@@ -280,6 +282,7 @@ namespace CALLAZA.AUTOMOBILY
 					CALLAZA_p_FormDataSupply.CALLAZA_m_MoveFirst();
 					
 					CALLAZA_p_SboForm.Freeze(false);
+					callaza_l_bFrozen = false;
 					CALLAZA_p_SboForm.Update();
 
 					base.CALLAZA_m_ModeOk();
@@ -299,6 +302,7 @@ namespace CALLAZA.AUTOMOBILY
 					}
 				 
 					CALLAZA_p_SboForm.Freeze(false);
+					callaza_l_bFrozen = false;
 
 					base.CALLAZA_m_ModeAdd();
 				}
@@ -321,6 +325,10 @@ namespace CALLAZA.AUTOMOBILY
 			}
 			catch (Exception ex)
 			{
+				if (callaza_l_bFrozen)
+				{
+					CALLAZA_p_SboForm.Freeze(false);
+				}
 				throw ex;
 			}
 		}
