@@ -172,12 +172,12 @@ namespace CALLAZA.AUTOMOBILY
 
                 //naplnenie komponent
                 CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue( base.CALLAZA_p_SboForm, "CALLAZA_EAN", callaza_i_sAddOnName );
-                ((ComboBox)base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox).ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_MSSQL.ToString(), "MSSQL");
-                ((ComboBox)base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox).ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_DB_2.ToString(), "DB2");
-                ((ComboBox)base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox).ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_SYBASE.ToString(), "SYBASE");
-                ((ComboBox)base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox).ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_MSSQL2005.ToString(), "MSSQL_2005");
-                ((ComboBox)base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox).ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_MAXDB.ToString(), "MAXDB");
-                ((ComboBox)base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox).ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_MSSQL2008.ToString(), "MSSQL_2008");
+                base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox.ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_MSSQL.ToString(), "MSSQL");
+                base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox.ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_DB_2.ToString(), "DB2");
+                base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox.ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_SYBASE.ToString(), "SYBASE");
+                base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox.ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_MSSQL2005.ToString(), "MSSQL_2005");
+                base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox.ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_MAXDB.ToString(), "MAXDB");
+                base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_SboComboBox.ValidValues.Add(SAPbobsCOM.BoDataServerTypes.dst_MSSQL2008.ToString(), "MSSQL_2008");
                 base.CALLAZA_p_Items["CALLAZA_CTS"].CALLAZA_p_Value = ((SAPbobsCOM.Company)base.CALLAZA_p_SboCompany).DbServerType.ToString();
                 CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue( base.CALLAZA_p_SboForm, "CALLAZA_EAS", ((SAPbobsCOM.Company)base.CALLAZA_p_SboCompany).Server );
                 CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue( base.CALLAZA_p_SboForm, "CALLAZA_ENF", ((SAPbobsCOM.Company)base.CALLAZA_p_SboCompany).CompanyName );

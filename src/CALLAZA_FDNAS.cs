@@ -439,7 +439,7 @@ namespace CALLAZA.AUTOMOBILY
                 this.callaza_i_bThread = true;
                 // The dialog opens at the Desktop, and its description is the caption of the
                 // CALLAZA_LOUT label.
-                string text = this.CALLAZA_p_AddOn.CALLAZA_m_FolderBrowserDialog(Environment.SpecialFolder.Desktop, ((SAPbouiCOM.StaticText)base.CALLAZA_p_Items["CALLAZA_LOUT"].CALLAZA_p_SboStaticText).Caption);
+                string text = this.CALLAZA_p_AddOn.CALLAZA_m_FolderBrowserDialog(Environment.SpecialFolder.Desktop, base.CALLAZA_p_Items["CALLAZA_LOUT"].CALLAZA_p_SboStaticText.Caption);
                 // The chosen path is written into CALLAZA_EOUT.
                 this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(base.CALLAZA_p_SboForm, "CALLAZA_EOUT", text);
             }

@@ -1453,7 +1453,7 @@ namespace CALLAZA.AUTOMOBILY
                     {
                         // update
                         this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(150, 0, "5", SKU);
-                        ((Items)((Forms)this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms).GetFormByTypeAndCount(150, 0).Items)
+                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(150, 0).Items
                                                          .Item("1")                 // OK
                                                          .Click();
                     }
@@ -1483,7 +1483,7 @@ namespace CALLAZA.AUTOMOBILY
                         this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(150, 0, "13", "N");
                         if (existMesto)
                         {
-                            ((Items)((Forms)this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms).GetFormByTypeAndCount(150, 0).Items)
+                            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(150, 0).Items
                                                              .Item("26")
                                                              .Click();
                         }
@@ -1515,10 +1515,10 @@ namespace CALLAZA.AUTOMOBILY
 
             #region open the SAP window
             this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.ActivateMenuItem("1538");
-            ((Items)((Forms)this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms).GetFormByTypeAndCount(751, 0).Items)
+            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(751, 0).Items
                                             .Item("5")
                                             .Click();
-            ((Items)((Forms)this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms).GetFormByTypeAndCount(751, 0).Items)
+            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(751, 0).Items
                                           .Item("1")
                                           .Click();
             #endregion

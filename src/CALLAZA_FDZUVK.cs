@@ -864,7 +864,7 @@ namespace CALLAZA.AUTOMOBILY
                         CALLAZA_m_ToPane();
                         // The date range items are shown on pane 2 only while HBJ is checked.
                         // Switching to pane 2 re-shows them if they were hidden earlier.
-                        if (((CheckBox)CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox).Checked && !CALLAZA_p_Items["CALLAZA_LD"].CALLAZA_p_SboItem.Visible)
+                        if (CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox.Checked && !CALLAZA_p_Items["CALLAZA_LD"].CALLAZA_p_SboItem.Visible)
                         {
                             CALLAZA_p_Items["CALLAZA_LD"].CALLAZA_p_SboItem.Visible = true;
                             CALLAZA_p_Items["CALLAZA_ED1"].CALLAZA_p_SboItem.Visible = true;
@@ -962,7 +962,7 @@ namespace CALLAZA.AUTOMOBILY
                     {
                         if (CALLAZA_p_SboForm.PaneLevel == 2)
                         {
-                            if (((CheckBox)CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox).Checked)
+                            if (CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox.Checked)
                             {
                                 CALLAZA_p_Items["CALLAZA_LD"].CALLAZA_p_SboItem.Visible = true;
                                 CALLAZA_p_Items["CALLAZA_ED1"].CALLAZA_p_SboItem.Visible = true;
@@ -1246,12 +1246,12 @@ namespace CALLAZA.AUTOMOBILY
 
                 // Dynamicke zaplnenie ComboBox CALLAZA_CKS
                 #region DynamickyKomboVypln
-                int cntValidValues = ((ComboBox)CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox).ValidValues.Count;
+                int cntValidValues = CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox.ValidValues.Count;
                 // Valid values are removed from the highest index down, so removing one does not
                 // shift the indexes still to be removed.
                 for (int i = cntValidValues - 1; i >= 0; i--)
                 {
-                    ((ComboBox)CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox).ValidValues.Remove(i, BoSearchKey.psk_Index);
+                    CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox.ValidValues.Remove(i, BoSearchKey.psk_Index);
                 }
                 #endregion
 
@@ -1281,15 +1281,15 @@ namespace CALLAZA.AUTOMOBILY
 
                 if (callaza_i_clsFDZUV.CALLAZA_p_IsNormaK)
                 {
-                    ((ComboBox)CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox).ValidValues.Add("K", CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_01"));
+                    CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox.ValidValues.Add("K", CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_01"));
                     CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_Value = "K";
 
                     CALLAZA_m_SetEnabledAddMode("D");
                 }
                 else
                 {
-                    ((ComboBox)CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox).ValidValues.Add("M", CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_02"));
-                    ((ComboBox)CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox).ValidValues.Add("I", CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_03"));
+                    CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox.ValidValues.Add("M", CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_02"));
+                    CALLAZA_p_Items["CALLAZA_CKS"].CALLAZA_p_SboComboBox.ValidValues.Add("I", CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_03"));
 
                     CALLAZA_m_SetEnabledAddMode("E");
                 }
@@ -1388,7 +1388,7 @@ namespace CALLAZA.AUTOMOBILY
 
             // nevykonava sa CALLAZA_m_SetMatrixFromDataSupply, iba inicializacia matrixu
 
-            ((CheckBox)CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox).Checked = true;
+            CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox.Checked = true;
 
         }
 
@@ -1807,7 +1807,7 @@ namespace CALLAZA.AUTOMOBILY
                                         CALLAZA_m_GetNakDokParams();
 
                                         // ak sme v HBJ mode tak update matrixu
-                                        if (((CheckBox)CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox).Checked)
+                                        if (CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox.Checked)
                                         {
                                             CALLAZA_m_HandleMatrixJazdy(true);
                                         }
@@ -1980,7 +1980,7 @@ namespace CALLAZA.AUTOMOBILY
                                     // Priprav ukladanie nakladovych dokladov
                                     CALLAZA_m_GetNakDokParams();
 
-                                    if (((CheckBox)CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox).Checked)
+                                    if (CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox.Checked)
                                     {
                                         CALLAZA_m_HandleMatrixJazdy(true);
                                     }
@@ -2085,7 +2085,7 @@ namespace CALLAZA.AUTOMOBILY
                         CALLAZA_m_GetNakDokParams();
 
                         // ak sme v HBJ mode tak update matrix
-                        if (((CheckBox)CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox).Checked)
+                        if (CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox.Checked)
                         {
                             CALLAZA_m_HandleMatrixJazdy(true);
                         }
@@ -2591,7 +2591,7 @@ namespace CALLAZA.AUTOMOBILY
             if (callaza_a_bFreeze) { CALLAZA_p_SboForm.Freeze(true); }
             callaza_i_clsMatrixMBJ.CALLAZA_m_Clear();
 
-            if (((CheckBox)CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox).Checked)
+            if (CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox.Checked)
             {
                 string callaza_l_sSelect;
                 // Pane 2 uses the booked-trip query limited to the ED1–ED2 range; any other pane
@@ -2659,7 +2659,7 @@ namespace CALLAZA.AUTOMOBILY
 
             // The matrix is reloaded without another freeze, because this method already froze the
             // form.
-            if (((CheckBox)CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox).Checked)
+            if (CALLAZA_p_Items["CALLAZA_HBJ"].CALLAZA_p_SboCheckBox.Checked)
             {
                 CALLAZA_m_HandleMatrixJazdy(false);
             }
@@ -2867,12 +2867,12 @@ namespace CALLAZA.AUTOMOBILY
                 if (callaza_l_2ClassicValuePost < 0)
                 {
                     callaza_l_bFlag = false;
-                    callaza_a_sErrMessage = callaza_a_sErrMessage + ((StaticText)CALLAZA_p_Items["CALLAZA_LKM2"].CALLAZA_p_SboStaticText).Caption + ":";
+                    callaza_a_sErrMessage = callaza_a_sErrMessage + CALLAZA_p_Items["CALLAZA_LKM2"].CALLAZA_p_SboStaticText.Caption + ":";
                 }
                 if (CALLAZA_m_ParseInt(CALLAZA_p_Items["CALLAZA_EKM"].CALLAZA_p_ValueConverted) < 0)
                 {
                     callaza_l_bFlag = false;
-                    callaza_a_sErrMessage = callaza_a_sErrMessage + ((StaticText)CALLAZA_p_Items["CALLAZA_LKM"].CALLAZA_p_SboStaticText).Caption + ":";
+                    callaza_a_sErrMessage = callaza_a_sErrMessage + CALLAZA_p_Items["CALLAZA_LKM"].CALLAZA_p_SboStaticText.Caption + ":";
                 }
 
             }

@@ -407,313 +407,313 @@ namespace CALLAZA.AUTOMOBILY
                     this.CALLAZA_p_SboForm.Freeze(true);
                     bFreeze = true;
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LECV")).Top = (int)callaza_i_htResize["CALLAZA_LECV_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LECV")).Left = (int)callaza_i_htResize["CALLAZA_LECV_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LECV").Top = (int)callaza_i_htResize["CALLAZA_LECV_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LECV").Left = (int)callaza_i_htResize["CALLAZA_LECV_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EECV")).Top = (int)callaza_i_htResize["CALLAZA_EECV_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EECV")).Left = (int)callaza_i_htResize["CALLAZA_EECV_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EECV").Top = (int)callaza_i_htResize["CALLAZA_EECV_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EECV").Left = (int)callaza_i_htResize["CALLAZA_EECV_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LZPV")).Top = (int)callaza_i_htResize["CALLAZA_LZPV_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LZPV")).Left = (int)callaza_i_htResize["CALLAZA_LZPV_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LZPV").Top = (int)callaza_i_htResize["CALLAZA_LZPV_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LZPV").Left = (int)callaza_i_htResize["CALLAZA_LZPV_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EZPV")).Top = (int)callaza_i_htResize["CALLAZA_EZPV_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EZPV")).Left = (int)callaza_i_htResize["CALLAZA_EZPV_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EZPV").Top = (int)callaza_i_htResize["CALLAZA_EZPV_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EZPV").Left = (int)callaza_i_htResize["CALLAZA_EZPV_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKJ")).Top = (int)callaza_i_htResize["CALLAZA_LKJ_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKJ")).Left = (int)callaza_i_htResize["CALLAZA_LKJ_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKJ").Top = (int)callaza_i_htResize["CALLAZA_LKJ_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKJ").Left = (int)callaza_i_htResize["CALLAZA_LKJ_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKJ@")).Top = (int)callaza_i_htResize["CALLAZA_EKJ@_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKJ@")).Left = (int)callaza_i_htResize["CALLAZA_EKJ@_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKJ@").Top = (int)callaza_i_htResize["CALLAZA_EKJ@_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKJ@").Left = (int)callaza_i_htResize["CALLAZA_EKJ@_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LHKJ")).Top = (int)callaza_i_htResize["CALLAZA_LHKJ_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LHKJ")).Left = (int)callaza_i_htResize["CALLAZA_LHKJ_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LHKJ").Top = (int)callaza_i_htResize["CALLAZA_LHKJ_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LHKJ").Left = (int)callaza_i_htResize["CALLAZA_LHKJ_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EHKJ")).Top = (int)callaza_i_htResize["CALLAZA_EHKJ_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EHKJ")).Left = (int)callaza_i_htResize["CALLAZA_EHKJ_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EHKJ").Top = (int)callaza_i_htResize["CALLAZA_EHKJ_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EHKJ").Left = (int)callaza_i_htResize["CALLAZA_EHKJ_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LZUV")).Top = (int)callaza_i_htResize["CALLAZA_LZUV_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LZUV")).Left = (int)callaza_i_htResize["CALLAZA_LZUV_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LZUV").Top = (int)callaza_i_htResize["CALLAZA_LZUV_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LZUV").Left = (int)callaza_i_htResize["CALLAZA_LZUV_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EZUV")).Top = (int)callaza_i_htResize["CALLAZA_EZUV_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EZUV")).Left = (int)callaza_i_htResize["CALLAZA_EZUV_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EZUV").Top = (int)callaza_i_htResize["CALLAZA_EZUV_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EZUV").Left = (int)callaza_i_htResize["CALLAZA_EZUV_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLC")).Top = (int)callaza_i_htResize["CALLAZA_LLC_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLC")).Left = (int)callaza_i_htResize["CALLAZA_LLC_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLC").Top = (int)callaza_i_htResize["CALLAZA_LLC_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLC").Left = (int)callaza_i_htResize["CALLAZA_LLC_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELC")).Top = (int)callaza_i_htResize["CALLAZA_ELC_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELC")).Left = (int)callaza_i_htResize["CALLAZA_ELC_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELC").Top = (int)callaza_i_htResize["CALLAZA_ELC_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELC").Left = (int)callaza_i_htResize["CALLAZA_ELC_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LDJ")).Top = (int)callaza_i_htResize["CALLAZA_LDJ_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LDJ")).Left = (int)callaza_i_htResize["CALLAZA_LDJ_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LDJ").Top = (int)callaza_i_htResize["CALLAZA_LDJ_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LDJ").Left = (int)callaza_i_htResize["CALLAZA_LDJ_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EDJ")).Top = (int)callaza_i_htResize["CALLAZA_EDJ_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EDJ")).Left = (int)callaza_i_htResize["CALLAZA_EDJ_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EDJ").Top = (int)callaza_i_htResize["CALLAZA_EDJ_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EDJ").Left = (int)callaza_i_htResize["CALLAZA_EDJ_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LUJ")).Top = (int)callaza_i_htResize["CALLAZA_LUJ_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LUJ")).Left = (int)callaza_i_htResize["CALLAZA_LUJ_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LUJ").Top = (int)callaza_i_htResize["CALLAZA_LUJ_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LUJ").Left = (int)callaza_i_htResize["CALLAZA_LUJ_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CUJ")).Top = (int)callaza_i_htResize["CALLAZA_CUJ_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CUJ")).Left = (int)callaza_i_htResize["CALLAZA_CUJ_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CUJ").Top = (int)callaza_i_htResize["CALLAZA_CUJ_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CUJ").Left = (int)callaza_i_htResize["CALLAZA_CUJ_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BUJ")).Top = (int)callaza_i_htResize["CALLAZA_BUJ_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BUJ")).Left = (int)callaza_i_htResize["CALLAZA_BUJ_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BUJ").Top = (int)callaza_i_htResize["CALLAZA_BUJ_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BUJ").Left = (int)callaza_i_htResize["CALLAZA_BUJ_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LPOR")).Top = (int)callaza_i_htResize["CALLAZA_LPOR_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LPOR")).Left = (int)callaza_i_htResize["CALLAZA_LPOR_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LPOR").Top = (int)callaza_i_htResize["CALLAZA_LPOR_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LPOR").Left = (int)callaza_i_htResize["CALLAZA_LPOR_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EPOR")).Top = (int)callaza_i_htResize["CALLAZA_EPOR_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EPOR")).Left = (int)callaza_i_htResize["CALLAZA_EPOR_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EPOR").Top = (int)callaza_i_htResize["CALLAZA_EPOR_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EPOR").Left = (int)callaza_i_htResize["CALLAZA_EPOR_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LCOD")).Top = (int)callaza_i_htResize["CALLAZA_LCOD_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LCOD")).Left = (int)callaza_i_htResize["CALLAZA_LCOD_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LCOD").Top = (int)callaza_i_htResize["CALLAZA_LCOD_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LCOD").Left = (int)callaza_i_htResize["CALLAZA_LCOD_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ECOD")).Top = (int)callaza_i_htResize["CALLAZA_ECOD_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ECOD")).Left = (int)callaza_i_htResize["CALLAZA_ECOD_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ECOD").Top = (int)callaza_i_htResize["CALLAZA_ECOD_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ECOD").Left = (int)callaza_i_htResize["CALLAZA_ECOD_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LMOD")).Top = (int)callaza_i_htResize["CALLAZA_LMOD_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LMOD")).Left = (int)callaza_i_htResize["CALLAZA_LMOD_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LMOD").Top = (int)callaza_i_htResize["CALLAZA_LMOD_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LMOD").Left = (int)callaza_i_htResize["CALLAZA_LMOD_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CMOD")).Top = (int)callaza_i_htResize["CALLAZA_CMOD_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CMOD")).Left = (int)callaza_i_htResize["CALLAZA_CMOD_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CMOD").Top = (int)callaza_i_htResize["CALLAZA_CMOD_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CMOD").Left = (int)callaza_i_htResize["CALLAZA_CMOD_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BMOD")).Top = (int)callaza_i_htResize["CALLAZA_BMOD_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BMOD")).Left = (int)callaza_i_htResize["CALLAZA_BMOD_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BMOD").Top = (int)callaza_i_htResize["CALLAZA_BMOD_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BMOD").Left = (int)callaza_i_htResize["CALLAZA_BMOD_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM1")).Top = (int)callaza_i_htResize["CALLAZA_LKM1_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM1")).Left = (int)callaza_i_htResize["CALLAZA_LKM1_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM1").Top = (int)callaza_i_htResize["CALLAZA_LKM1_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM1").Left = (int)callaza_i_htResize["CALLAZA_LKM1_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM1")).Top = (int)callaza_i_htResize["CALLAZA_EKM1_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM1")).Left = (int)callaza_i_htResize["CALLAZA_EKM1_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM1").Top = (int)callaza_i_htResize["CALLAZA_EKM1_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM1").Left = (int)callaza_i_htResize["CALLAZA_EKM1_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LCDO")).Top = (int)callaza_i_htResize["CALLAZA_LCDO_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LCDO")).Left = (int)callaza_i_htResize["CALLAZA_LCDO_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LCDO").Top = (int)callaza_i_htResize["CALLAZA_LCDO_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LCDO").Left = (int)callaza_i_htResize["CALLAZA_LCDO_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ECDO")).Top = (int)callaza_i_htResize["CALLAZA_ECDO_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ECDO")).Left = (int)callaza_i_htResize["CALLAZA_ECDO_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ECDO").Top = (int)callaza_i_htResize["CALLAZA_ECDO_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ECDO").Left = (int)callaza_i_htResize["CALLAZA_ECDO_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LMDO")).Top = (int)callaza_i_htResize["CALLAZA_LMDO_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LMDO")).Left = (int)callaza_i_htResize["CALLAZA_LMDO_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LMDO").Top = (int)callaza_i_htResize["CALLAZA_LMDO_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LMDO").Left = (int)callaza_i_htResize["CALLAZA_LMDO_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CMDO")).Top = (int)callaza_i_htResize["CALLAZA_CMDO_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CMDO")).Left = (int)callaza_i_htResize["CALLAZA_CMDO_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CMDO").Top = (int)callaza_i_htResize["CALLAZA_CMDO_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CMDO").Left = (int)callaza_i_htResize["CALLAZA_CMDO_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BMDO")).Top = (int)callaza_i_htResize["CALLAZA_BMDO_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BMDO")).Left = (int)callaza_i_htResize["CALLAZA_BMDO_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BMDO").Top = (int)callaza_i_htResize["CALLAZA_BMDO_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BMDO").Left = (int)callaza_i_htResize["CALLAZA_BMDO_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM2")).Top = (int)callaza_i_htResize["CALLAZA_LKM2_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM2")).Left = (int)callaza_i_htResize["CALLAZA_LKM2_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM2").Top = (int)callaza_i_htResize["CALLAZA_LKM2_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM2").Left = (int)callaza_i_htResize["CALLAZA_LKM2_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM2")).Top = (int)callaza_i_htResize["CALLAZA_EKM2_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM2")).Left = (int)callaza_i_htResize["CALLAZA_EKM2_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM2").Top = (int)callaza_i_htResize["CALLAZA_EKM2_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM2").Left = (int)callaza_i_htResize["CALLAZA_EKM2_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM")).Top = (int)callaza_i_htResize["CALLAZA_LKM_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM")).Left = (int)callaza_i_htResize["CALLAZA_LKM_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM").Top = (int)callaza_i_htResize["CALLAZA_LKM_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM").Left = (int)callaza_i_htResize["CALLAZA_LKM_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM")).Top = (int)callaza_i_htResize["CALLAZA_EKM_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM")).Left = (int)callaza_i_htResize["CALLAZA_EKM_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM").Top = (int)callaza_i_htResize["CALLAZA_EKM_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM").Left = (int)callaza_i_htResize["CALLAZA_EKM_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LXVOD")).Top = (int)callaza_i_htResize["CALLAZA_LXVOD_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LXVOD")).Left = (int)callaza_i_htResize["CALLAZA_LXVOD_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LXVOD").Top = (int)callaza_i_htResize["CALLAZA_LXVOD_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LXVOD").Left = (int)callaza_i_htResize["CALLAZA_LXVOD_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CXVOD")).Top = (int)callaza_i_htResize["CALLAZA_CXVOD_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CXVOD")).Left = (int)callaza_i_htResize["CALLAZA_CXVOD_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CXVOD").Top = (int)callaza_i_htResize["CALLAZA_CXVOD_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CXVOD").Left = (int)callaza_i_htResize["CALLAZA_CXVOD_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKS")).Top = (int)callaza_i_htResize["CALLAZA_LKS_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKS")).Left = (int)callaza_i_htResize["CALLAZA_LKS_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKS").Top = (int)callaza_i_htResize["CALLAZA_LKS_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKS").Left = (int)callaza_i_htResize["CALLAZA_LKS_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CKS")).Top = (int)callaza_i_htResize["CALLAZA_CKS_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CKS")).Left = (int)callaza_i_htResize["CALLAZA_CKS_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CKS").Top = (int)callaza_i_htResize["CALLAZA_CKS_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CKS").Left = (int)callaza_i_htResize["CALLAZA_CKS_L"];
 
 
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BTACH")).Top = (int)callaza_i_htResize["CALLAZA_BTACH_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BTACH")).Left = (int)callaza_i_htResize["CALLAZA_BTACH_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BTACH").Top = (int)callaza_i_htResize["CALLAZA_BTACH_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BTACH").Left = (int)callaza_i_htResize["CALLAZA_BTACH_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ETACH")).Top = (int)callaza_i_htResize["CALLAZA_ETACH_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ETACH")).Left = (int)callaza_i_htResize["CALLAZA_ETACH_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ETACH").Top = (int)callaza_i_htResize["CALLAZA_ETACH_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ETACH").Left = (int)callaza_i_htResize["CALLAZA_ETACH_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT1")).Top = (int)callaza_i_htResize["CALLAZA_LLT1_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT1")).Left = (int)callaza_i_htResize["CALLAZA_LLT1_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT1").Top = (int)callaza_i_htResize["CALLAZA_LLT1_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT1").Left = (int)callaza_i_htResize["CALLAZA_LLT1_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT1")).Top = (int)callaza_i_htResize["CALLAZA_ELT1_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT1")).Left = (int)callaza_i_htResize["CALLAZA_ELT1_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT1").Top = (int)callaza_i_htResize["CALLAZA_ELT1_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT1").Left = (int)callaza_i_htResize["CALLAZA_ELT1_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BLT2")).Top = (int)callaza_i_htResize["CALLAZA_BLT2_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BLT2")).Left = (int)callaza_i_htResize["CALLAZA_BLT2_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BLT2").Top = (int)callaza_i_htResize["CALLAZA_BLT2_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BLT2").Left = (int)callaza_i_htResize["CALLAZA_BLT2_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT2")).Top = (int)callaza_i_htResize["CALLAZA_LLT2_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT2")).Left = (int)callaza_i_htResize["CALLAZA_LLT2_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT2").Top = (int)callaza_i_htResize["CALLAZA_LLT2_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT2").Left = (int)callaza_i_htResize["CALLAZA_LLT2_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT2")).Top = (int)callaza_i_htResize["CALLAZA_ELT2_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT2")).Left = (int)callaza_i_htResize["CALLAZA_ELT2_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT2").Top = (int)callaza_i_htResize["CALLAZA_ELT2_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT2").Left = (int)callaza_i_htResize["CALLAZA_ELT2_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT3")).Top = (int)callaza_i_htResize["CALLAZA_LLT3_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT3")).Left = (int)callaza_i_htResize["CALLAZA_LLT3_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT3").Top = (int)callaza_i_htResize["CALLAZA_LLT3_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT3").Left = (int)callaza_i_htResize["CALLAZA_LLT3_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT3")).Top = (int)callaza_i_htResize["CALLAZA_ELT3_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT3")).Left = (int)callaza_i_htResize["CALLAZA_ELT3_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT3").Top = (int)callaza_i_htResize["CALLAZA_ELT3_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT3").Left = (int)callaza_i_htResize["CALLAZA_ELT3_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BDOK")).Top = (int)callaza_i_htResize["CALLAZA_BDOK_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BDOK")).Left = (int)callaza_i_htResize["CALLAZA_BDOK_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BDOK").Top = (int)callaza_i_htResize["CALLAZA_BDOK_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BDOK").Left = (int)callaza_i_htResize["CALLAZA_BDOK_L"];
 
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BDEL")).Top = (int)callaza_i_htResize["CALLAZA_BDEL_T"];
-                    ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BDEL")).Left = (int)callaza_i_htResize["CALLAZA_BDEL_L"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BDEL").Top = (int)callaza_i_htResize["CALLAZA_BDEL_T"];
+                    this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BDEL").Left = (int)callaza_i_htResize["CALLAZA_BDEL_L"];
                 }
                 else
                 {
                     // Capture pass, run on the first resize only. Every UID restored above must be
                     // captured here under the same key, or its unboxing in the restore pass fails.
-                    this.callaza_i_htResize.Add("CALLAZA_LECV_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LECV")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LECV_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LECV")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LECV_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LECV").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LECV_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LECV").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EECV_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EECV")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EECV_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EECV")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EECV_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EECV").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EECV_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EECV").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LZPV_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LZPV")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LZPV_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LZPV")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LZPV_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LZPV").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LZPV_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LZPV").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EZPV_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EZPV")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EZPV_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EZPV")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EZPV_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EZPV").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EZPV_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EZPV").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LKJ_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKJ")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LKJ_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKJ")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LKJ_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKJ").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LKJ_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKJ").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EKJ@_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKJ@")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EKJ@_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKJ@")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EKJ@_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKJ@").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EKJ@_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKJ@").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LHKJ_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LHKJ")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LHKJ_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LHKJ")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LHKJ_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LHKJ").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LHKJ_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LHKJ").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EHKJ_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EHKJ")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EHKJ_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EHKJ")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EHKJ_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EHKJ").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EHKJ_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EHKJ").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LZUV_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LZUV")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LZUV_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LZUV")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LZUV_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LZUV").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LZUV_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LZUV").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EZUV_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EZUV")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EZUV_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EZUV")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EZUV_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EZUV").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EZUV_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EZUV").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LLC_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLC")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LLC_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLC")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LLC_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLC").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LLC_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLC").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_ELC_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELC")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_ELC_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELC")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_ELC_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELC").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_ELC_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELC").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LDJ_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LDJ")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LDJ_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LDJ")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LDJ_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LDJ").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LDJ_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LDJ").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EDJ_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EDJ")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EDJ_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EDJ")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EDJ_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EDJ").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EDJ_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EDJ").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LUJ_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LUJ")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LUJ_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LUJ")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LUJ_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LUJ").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LUJ_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LUJ").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_CUJ_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CUJ")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_CUJ_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CUJ")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_CUJ_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CUJ").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_CUJ_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CUJ").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_BUJ_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BUJ")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_BUJ_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BUJ")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_BUJ_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BUJ").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_BUJ_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BUJ").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LPOR_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LPOR")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LPOR_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LPOR")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LPOR_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LPOR").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LPOR_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LPOR").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EPOR_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EPOR")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EPOR_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EPOR")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EPOR_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EPOR").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EPOR_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EPOR").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LCOD_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LCOD")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LCOD_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LCOD")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LCOD_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LCOD").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LCOD_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LCOD").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_ECOD_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ECOD")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_ECOD_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ECOD")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_ECOD_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ECOD").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_ECOD_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ECOD").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LMOD_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LMOD")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LMOD_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LMOD")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LMOD_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LMOD").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LMOD_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LMOD").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_CMOD_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CMOD")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_CMOD_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CMOD")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_CMOD_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CMOD").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_CMOD_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CMOD").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_BMOD_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BMOD")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_BMOD_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BMOD")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_BMOD_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BMOD").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_BMOD_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BMOD").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LKM1_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM1")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LKM1_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM1")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LKM1_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM1").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LKM1_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM1").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EKM1_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM1")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EKM1_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM1")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EKM1_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM1").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EKM1_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM1").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LCDO_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LCDO")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LCDO_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LCDO")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LCDO_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LCDO").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LCDO_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LCDO").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_ECDO_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ECDO")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_ECDO_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ECDO")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_ECDO_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ECDO").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_ECDO_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ECDO").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LMDO_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LMDO")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LMDO_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LMDO")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LMDO_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LMDO").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LMDO_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LMDO").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_CMDO_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CMDO")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_CMDO_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CMDO")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_CMDO_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CMDO").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_CMDO_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CMDO").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_BMDO_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BMDO")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_BMDO_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BMDO")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_BMDO_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BMDO").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_BMDO_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BMDO").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LKM2_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM2")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LKM2_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM2")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LKM2_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM2").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LKM2_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM2").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EKM2_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM2")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EKM2_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM2")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EKM2_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM2").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EKM2_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM2").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LKM_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LKM_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKM")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LKM_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LKM_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKM").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_EKM_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_EKM_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_EKM")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_EKM_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_EKM_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_EKM").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LXVOD_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LXVOD")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LXVOD_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LXVOD")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LXVOD_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LXVOD").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LXVOD_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LXVOD").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_CXVOD_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CXVOD")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_CXVOD_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CXVOD")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_CXVOD_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CXVOD").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_CXVOD_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CXVOD").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LKS_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKS")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LKS_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LKS")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LKS_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKS").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LKS_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LKS").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_CKS_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CKS")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_CKS_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_CKS")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_CKS_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CKS").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_CKS_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_CKS").Left);
 
 
 
-                    this.callaza_i_htResize.Add("CALLAZA_BTACH_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BTACH")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_BTACH_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BTACH")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_BTACH_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BTACH").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_BTACH_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BTACH").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_ETACH_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ETACH")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_ETACH_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ETACH")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_ETACH_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ETACH").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_ETACH_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ETACH").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LLT1_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT1")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LLT1_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT1")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LLT1_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT1").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LLT1_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT1").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_ELT1_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT1")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_ELT1_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT1")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_ELT1_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT1").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_ELT1_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT1").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_BLT2_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BLT2")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_BLT2_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BLT2")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_BLT2_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BLT2").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_BLT2_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BLT2").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LLT2_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT2")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LLT2_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT2")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LLT2_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT2").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LLT2_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT2").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_ELT2_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT2")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_ELT2_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT2")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_ELT2_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT2").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_ELT2_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT2").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_LLT3_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT3")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_LLT3_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_LLT3")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_LLT3_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT3").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_LLT3_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_LLT3").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_ELT3_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT3")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_ELT3_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_ELT3")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_ELT3_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT3").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_ELT3_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_ELT3").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_BDOK_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BDOK")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_BDOK_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BDOK")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_BDOK_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BDOK").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_BDOK_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BDOK").Left);
 
-                    this.callaza_i_htResize.Add("CALLAZA_BDEL_T", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BDEL")).Top);
-                    this.callaza_i_htResize.Add("CALLAZA_BDEL_L", ((Item)((Items)this.CALLAZA_p_SboForm.Items).Item("CALLAZA_BDEL")).Left);
+                    this.callaza_i_htResize.Add("CALLAZA_BDEL_T", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BDEL").Top);
+                    this.callaza_i_htResize.Add("CALLAZA_BDEL_L", this.CALLAZA_p_SboForm.Items.Item("CALLAZA_BDEL").Left);
 
                     // Original positions of items are stored.
                     this.callaza_i_bResize = true;
@@ -1170,9 +1170,9 @@ namespace CALLAZA.AUTOMOBILY
                     callaza_i_clsMatrixKJ.CALLAZA_m_SetMatrixFromDataSupply(sSelectMtx);
                     // The first row is highlighted to match the first record that the data supply
                     // shows.
-                    if (((Matrix)callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix).RowCount > 0)
+                    if (callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix.RowCount > 0)
                     {
-                        ((Matrix)callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix).SelectRow(1, true, false);
+                        callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix.SelectRow(1, true, false);
                     }
 
                     string sSelectJazda = this.callaza_i_sSelectKJ.Replace("callaza_parameter1", this.callaza_i_sIDVozidlo);
@@ -2262,7 +2262,7 @@ namespace CALLAZA.AUTOMOBILY
 
             // When called from the drive list form (type CALLAZA_FZZUVKI), the drive is treated as
             // closed (Kon "Y"). Otherwise the parent's Kon value is used.
-            if (((Form)callaza_a_clsForm.CALLAZA_p_SboForm).TypeEx == "CALLAZA_FZZUVKI")
+            if (callaza_a_clsForm.CALLAZA_p_SboForm.TypeEx == "CALLAZA_FZZUVKI")
             {
                 // Close ZPV drive.
                 sKon = "Y";
@@ -2744,10 +2744,10 @@ namespace CALLAZA.AUTOMOBILY
                 this.callaza_i_clsMatrixKJ.CALLAZA_m_SetMatrixFromDataSupply(sSelectMtx);
                 // Highlights the matrix row of the current record (record n is row n + 1), but
                 // only when that row exists.
-                if (((Matrix)this.callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix).RowCount > 0 &&
-                    ((Matrix)this.callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix).RowCount >= this.CALLAZA_p_FormDataSupply.CALLAZA_p_CurrentRecord + 1)
+                if (this.callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix.RowCount > 0 &&
+                    this.callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix.RowCount >= this.CALLAZA_p_FormDataSupply.CALLAZA_p_CurrentRecord + 1)
                 {
-                    ((Matrix)this.callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix).SelectRow(this.CALLAZA_p_FormDataSupply.CALLAZA_p_CurrentRecord + 1, true, false);
+                    this.callaza_i_clsMatrixKJ.CALLAZA_p_SboMatrix.SelectRow(this.CALLAZA_p_FormDataSupply.CALLAZA_p_CurrentRecord + 1, true, false);
                 }
 
                 this.CALLAZA_p_SboForm.Freeze(false);

@@ -244,7 +244,7 @@ namespace CALLAZA.AUTOMOBILY
             {
                 // Refits the columns of the matrix named in the form settings to the new size. Any
                 // exception here is ignored, so the base resize handling still runs.
-                CALLAZA_p_Matrixes[((SAPbouiCOM.Form)CALLAZA_p_SboForm).Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
+                CALLAZA_p_Matrixes[CALLAZA_p_SboForm.Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
             }
             catch
             {
@@ -397,7 +397,7 @@ namespace CALLAZA.AUTOMOBILY
 
                 // Column resizing runs whether or not rows were loaded, and the form is then put
                 // into OK mode.
-                CALLAZA_p_Matrixes[((SAPbouiCOM.Form)CALLAZA_p_SboForm).Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
+                CALLAZA_p_Matrixes[CALLAZA_p_SboForm.Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
                 
                 CALLAZA_m_ModeOk();
             }

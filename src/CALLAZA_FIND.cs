@@ -307,7 +307,7 @@ namespace CALLAZA.AUTOMOBILY
             // set in its settings, is swallowed so the base resize handling still runs.
             try
             {
-                ((CALLAZA.Base.Form.CALLAZA_Matrix)(this.CALLAZA_p_Matrixes[base.CALLAZA_p_SboForm.Settings.MatrixUID])).CALLAZA_p_SboMatrix.AutoResizeColumns();
+                this.CALLAZA_p_Matrixes[base.CALLAZA_p_SboForm.Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
             }
             catch 
             { 
@@ -468,7 +468,7 @@ namespace CALLAZA.AUTOMOBILY
                     //załadowanie danych do Matrixu
                     mtx.CALLAZA_p_SboMatrix.LoadFromDataSource();
 
-                    ((CALLAZA.Base.Form.CALLAZA_Matrix)(this.CALLAZA_p_Matrixes[base.CALLAZA_p_SboForm.Settings.MatrixUID])).CALLAZA_p_SboMatrix.AutoResizeColumns();
+                    this.CALLAZA_p_Matrixes[base.CALLAZA_p_SboForm.Settings.MatrixUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
                 }
                 finally
                 {
@@ -837,7 +837,7 @@ namespace CALLAZA.AUTOMOBILY
 
                 // An empty search text matches every row, so each next or previous press moves by
                 // exactly one row.
-                callaza_i_sStartWith = ((SAPbouiCOM.EditText)this.CALLAZA_p_Items["CALLAZA_EFIND"].CALLAZA_p_SboEditText).String.ToUpper(); ;
+                callaza_i_sStartWith = this.CALLAZA_p_Items["CALLAZA_EFIND"].CALLAZA_p_SboEditText.String.ToUpper(); ;
                 
                 if (this.CALLAZA_p_SboForm.DataSources.DBDataSources.Count > 0)
                 {

@@ -158,10 +158,10 @@ namespace CALLAZA.AUTOMOBILY
                     this.CALLAZA_p_SboForm.Title = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_01");
                     this.CALLAZA_p_SboForm.PaneLevel = 1;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDOD1"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD1"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDOD1"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD1"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDOD1"].CALLAZA_p_Mandatory = true;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDDO1"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDDO1"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDDO1"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDDO1"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDDO1"].CALLAZA_p_Mandatory = true;
 
                     //nastavim datum vetsi nez 15. D.M. tak aktualny mesiac, menej nez 15tedy min mesiac
@@ -182,10 +182,10 @@ namespace CALLAZA.AUTOMOBILY
                     this.CALLAZA_p_SboForm.Title = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_02");
                     this.CALLAZA_p_SboForm.PaneLevel = 2;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDOD2"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD2"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDOD2"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD2"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDOD2"].CALLAZA_p_Mandatory = true;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDDO2"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDDO2"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDDO2"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDDO2"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDDO2"].CALLAZA_p_Mandatory = true;
 
                     //nastavim datum vetsi nez 15. D.M. tak aktualny mesiac, menej nez 15tedy min mesiac
@@ -206,10 +206,10 @@ namespace CALLAZA.AUTOMOBILY
                     this.CALLAZA_p_SboForm.Title = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_03");
                     this.CALLAZA_p_SboForm.PaneLevel = 3;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDOD3"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD3"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDOD3"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD3"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDOD3"].CALLAZA_p_Mandatory = true;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDDO3"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDDO3"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDDO3"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDDO3"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDDO3"].CALLAZA_p_Mandatory = true;
 
                     this.CALLAZA_p_Items["CALLAZA_EDOD3"].CALLAZA_p_ValueConverted = this.CALLAZA_p_Bussiness.CALLAZA_m_GetCurrentDateForSQL(false);
@@ -219,10 +219,10 @@ namespace CALLAZA.AUTOMOBILY
                     this.CALLAZA_p_SboForm.Title = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_04");
                     this.CALLAZA_p_SboForm.PaneLevel = 4;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDOD4"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD4"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDOD4"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD4"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDOD4"].CALLAZA_p_Mandatory = true;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDDO4"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDDO4"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDDO4"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDDO4"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDDO4"].CALLAZA_p_Mandatory = true;
 
                     //nastavim datum vetsi nez 15. D.M. tak aktualny mesiac, menej nez 15tedy min mesiac
@@ -245,10 +245,10 @@ namespace CALLAZA.AUTOMOBILY
                     this.CALLAZA_p_SboForm.Title = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_05");
                     this.CALLAZA_p_SboForm.PaneLevel = 5;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDOD5"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD5"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDOD5"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD5"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDOD5"].CALLAZA_p_Mandatory = true;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDDO5"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDDO5"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDDO5"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDDO5"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDDO5"].CALLAZA_p_Mandatory = true;
 
                     //nastavim datum vetsi nez 15. D.M. tak aktualny mesiac, menej nez 15tedy min mesiac
@@ -271,10 +271,10 @@ namespace CALLAZA.AUTOMOBILY
                     this.CALLAZA_p_SboForm.Title = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_sFormName, "CALLAZA_m_LoadForm_06");
                     this.CALLAZA_p_SboForm.PaneLevel = 6;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDOD6"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD6"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDOD6"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD6"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDOD6"].CALLAZA_p_Mandatory = true;
 
-                    this.CALLAZA_p_Items["CALLAZA_EDDO6"].CALLAZA_p_MandatoryErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDDO6"].CALLAZA_p_SboStaticText).Caption;
+                    this.CALLAZA_p_Items["CALLAZA_EDDO6"].CALLAZA_p_MandatoryErrMsg = this.CALLAZA_p_Items["CALLAZA_LDDO6"].CALLAZA_p_SboStaticText.Caption;
                     this.CALLAZA_p_Items["CALLAZA_EDDO6"].CALLAZA_p_Mandatory = true;
 
                     //nastavim datum vetsi nez 15. D.M. tak aktualny mesiac, menej nez 15tedy min mesiac
@@ -507,37 +507,37 @@ namespace CALLAZA.AUTOMOBILY
                     callaza_l_bTest = (this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDDO1"].CALLAZA_p_ValueConverted) >= this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDOD1"].CALLAZA_p_ValueConverted));
 
                     if (!callaza_l_bTest)
-                        callaza_a_sErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD1"].CALLAZA_p_SboStaticText).Caption + ": ";
+                        callaza_a_sErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD1"].CALLAZA_p_SboStaticText.Caption + ": ";
                     break;
                 case "TVSN":
                     callaza_l_bTest = (this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDDO2"].CALLAZA_p_ValueConverted) >= this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDOD2"].CALLAZA_p_ValueConverted));
 
                     if (!callaza_l_bTest)
-                        callaza_a_sErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD2"].CALLAZA_p_SboStaticText).Caption + ": ";
+                        callaza_a_sErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD2"].CALLAZA_p_SboStaticText.Caption + ": ";
                     break;
                 case "TDDN":
                     callaza_l_bTest = (this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDDO3"].CALLAZA_p_ValueConverted) >= this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDOD3"].CALLAZA_p_ValueConverted));
 
                     if (!callaza_l_bTest)
-                        callaza_a_sErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD3"].CALLAZA_p_SboStaticText).Caption + ": ";
+                        callaza_a_sErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD3"].CALLAZA_p_SboStaticText.Caption + ": ";
                     break;
                 case "TPMN":
                     callaza_l_bTest = (this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDDO4"].CALLAZA_p_ValueConverted) >= this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDOD4"].CALLAZA_p_ValueConverted));
 
                     if (!callaza_l_bTest)
-                        callaza_a_sErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD4"].CALLAZA_p_SboStaticText).Caption + ": ";
+                        callaza_a_sErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD4"].CALLAZA_p_SboStaticText.Caption + ": ";
                     break;
                 case "TNAN":
                     callaza_l_bTest = (this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDDO5"].CALLAZA_p_ValueConverted) >= this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDOD5"].CALLAZA_p_ValueConverted));
 
                     if (!callaza_l_bTest)
-                        callaza_a_sErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD5"].CALLAZA_p_SboStaticText).Caption + ": ";
+                        callaza_a_sErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD5"].CALLAZA_p_SboStaticText.Caption + ": ";
                     break;
                 case "TCPN":
                     callaza_l_bTest = (this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDDO6"].CALLAZA_p_ValueConverted) >= this.CALLAZA_m_ParseInt(this.CALLAZA_p_Items["CALLAZA_EDOD6"].CALLAZA_p_ValueConverted));
 
                     if (!callaza_l_bTest)
-                        callaza_a_sErrMsg = ((StaticText)this.CALLAZA_p_Items["CALLAZA_LDOD6"].CALLAZA_p_SboStaticText).Caption + ": ";
+                        callaza_a_sErrMsg = this.CALLAZA_p_Items["CALLAZA_LDOD6"].CALLAZA_p_SboStaticText.Caption + ": ";
                     break;
                 default:
                     break;

@@ -240,7 +240,7 @@ namespace CALLAZA.AUTOMOBILY
         {
             try
             {
-                ((SAPbouiCOM.Matrix)this.CALLAZA_p_Matrixes[this.callaza_i_sMtxUID].CALLAZA_p_SboMatrix).AutoResizeColumns();
+                this.CALLAZA_p_Matrixes[this.callaza_i_sMtxUID].CALLAZA_p_SboMatrix.AutoResizeColumns();
             }
             catch
             { }

@@ -312,13 +312,13 @@ namespace CALLAZA.AUTOMOBILY
 				string callaza_l_sCurrency = CALLAZA_p_Bussiness.CALLAZA_m_GetDocLocalCurrency("CALLAZA_AKJ", CALLAZA_p_Items["CALLAZA_EKJ@"].CALLAZA_p_ValueConverted);
 				string callaza_l_sCaption = "";
 				
-				callaza_l_sCaption = ((StaticText)CALLAZA_p_Items["CALLAZA_LPSK"].CALLAZA_p_SboStaticText).Caption;
+				callaza_l_sCaption = CALLAZA_p_Items["CALLAZA_LPSK"].CALLAZA_p_SboStaticText.Caption;
 				callaza_l_sCaption = callaza_l_sCaption.Replace("%par%", callaza_l_sCurrency);
-				((StaticText)CALLAZA_p_Items["CALLAZA_LPSK"].CALLAZA_p_SboStaticText).Caption = callaza_l_sCaption;
+				CALLAZA_p_Items["CALLAZA_LPSK"].CALLAZA_p_SboStaticText.Caption = callaza_l_sCaption;
 
-				callaza_l_sCaption = ((StaticText)CALLAZA_p_Items["CALLAZA_LJC"].CALLAZA_p_SboStaticText).Caption;
+				callaza_l_sCaption = CALLAZA_p_Items["CALLAZA_LJC"].CALLAZA_p_SboStaticText.Caption;
 				callaza_l_sCaption = callaza_l_sCaption.Replace("%par%", callaza_l_sCurrency);
-				((StaticText)CALLAZA_p_Items["CALLAZA_LJC"].CALLAZA_p_SboStaticText).Caption = callaza_l_sCaption;
+				CALLAZA_p_Items["CALLAZA_LJC"].CALLAZA_p_SboStaticText.Caption = callaza_l_sCaption;
 
 				CALLAZA_p_Items["CALLAZA_EPSK"].CALLAZA_p_MandatoryErrMsg = CALLAZA_p_Items["CALLAZA_EPSK"].CALLAZA_p_MandatoryErrMsg.Replace("€€€", callaza_l_sCurrency);
 
