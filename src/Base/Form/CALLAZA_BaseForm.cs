@@ -13,18 +13,9 @@ namespace CALLAZA.Base.BaseForm
 
 namespace CALLAZA.Base.VirtualForm
 {
-	/// <summary>
-	/// The hooks the forms call on their base with <c>ref</c> where CALLAZA_Form declares them with <c>out</c>
-	/// (C# allows no ref/out-only overloads within one class).
-	/// </summary>
+	/// <summary>The layer between the program's window and CALLAZA_Form.</summary>
 	public class CALLAZA_VirtualForm : CALLAZA.Base.BaseForm.CALLAZA_BaseForm
 	{
-		/// <summary>
-		/// The base part of a form close (before): the base refuses nothing, so BubbleEvent keeps what the form set.
-		/// </summary>
-		protected virtual void CALLAZA_m_FORM_CLOSE_BeforeActionTRUE( ref SAPbouiCOM.ItemEvent pVal, ref bool BubbleEvent)
-		{
-		}
 	}
 }
 
