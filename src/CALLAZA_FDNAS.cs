@@ -101,10 +101,9 @@ namespace CALLAZA.AUTOMOBILY
                 // The parent is recognised by its full type name as a string, so only that exact
                 // type matches, not subclasses.
                 string fullName = base.CALLAZA_p_ParentObject.GetType().FullName;
-                string text = fullName;
                 if (fullName != null)
                 {
-                    if (text == "CALLAZA.AUTOMOBILY.CALLAZA_FDZUVK")
+                    if (fullName == "CALLAZA.AUTOMOBILY.CALLAZA_FDZUVK")
                     {
                         this.callaza_i_clsFDZUVK = (CALLAZA_FDZUVK)base.CALLAZA_p_ParentObject;
                         this.callaza_i_alFDZUVK.Add("CALLAZA_CVODZ");
@@ -175,23 +174,23 @@ namespace CALLAZA.AUTOMOBILY
 
         protected override void CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref SAPbouiCOM.ItemEvent pVal, out bool BubbleEvent)
         {
-            bool flag = false;
+            bool failed = false;
             try
             {
-                string itemUID;
-                if ((itemUID = pVal.ItemUID) != null)
+                string itemUID = pVal.ItemUID;
+                if (itemUID != null)
                 {
-                    // Item "1" saves only in form mode 2. The save runs before the base handler,
+                    // Item "1" saves only in update mode. The save runs before the base handler,
                     // so the record is written even if validation fails and only a message box
                     // appears.
-                    if (!(itemUID == "1"))
+                    if (itemUID != "1")
                     {
                         if (itemUID == "CALLAZA_BSAP")
                         {
                             this.CALLAZA_m_CommonSettings();
                         }
                     }
-                    else if (pVal.FormMode == 2)
+                    else if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_UPDATE_MODE)
                     {
                         this.CALLAZA_m_AktualizujNastavenie();
                     }
@@ -199,11 +198,11 @@ namespace CALLAZA.AUTOMOBILY
             }
             catch (Exception ex)
             {
-                flag = true;
+                failed = true;
                 base.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE :: " + ex.Message, 1, this.CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel, "", "");
             }
             base.CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent);
-            if (flag)
+            if (failed)
             {
                 BubbleEvent = false;
             }
@@ -214,10 +213,9 @@ namespace CALLAZA.AUTOMOBILY
             try
             {
                 string itemUID = pVal.ItemUID;
-                string text = itemUID;
                 if (itemUID != null)
                 {
-                    if (text == "CALLAZA_BOUT")
+                    if (itemUID == "CALLAZA_BOUT")
                     {
                         // Runs after the action rather than before it, and starts the dialog
                         // thread without waiting for it.
@@ -288,17 +286,17 @@ namespace CALLAZA.AUTOMOBILY
                 base.CALLAZA_p_FormDataSupply.CALLAZA_m_GetDataSupply(this.callaza_i_sSelectNastavenia);
                 if (base.CALLAZA_p_FormDataSupply.CALLAZA_p_RecordCount == 0)
                 {
-                    string text = "";
+                    string newKey = "";
                     // The new key comes back through the out parameter. If creation fails, the
                     // primary key item keeps its previous value and only an error box is shown.
-                    CALLAZA_RecordResult callaZa_RecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, out text, null, null);
-                    if (!callaZa_RecordResult.CALLAZA_p_IsError)
+                    CALLAZA_RecordResult recordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, out newKey, null, null);
+                    if (!recordResult.CALLAZA_p_IsError)
                     {
-                        base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = text;
+                        base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = newKey;
                     }
                     else
                     {
-                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaZa_RecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(recordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                     }
                 }
                 else
@@ -328,15 +326,15 @@ namespace CALLAZA.AUTOMOBILY
             // The steps run in a fixed order: mandatory items, length rule, update, flag and
             // report handling, then reload. Any failed step stops the ones after it, except the
             // reload.
-            string text = "";
-            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out text))
+            string errorMessage = "";
+            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out errorMessage))
             {
                 if (this.CALLAZA_m_ValidateNastavenie())
                 {
-                    CALLAZA_RecordResult callaZa_RecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(this.callaza_i_sUserTableName, base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, base.CALLAZA_p_ItemsChanged, null);
-                    if (callaZa_RecordResult.CALLAZA_p_IsError)
+                    CALLAZA_RecordResult recordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(this.callaza_i_sUserTableName, base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, base.CALLAZA_p_ItemsChanged, null);
+                    if (recordResult.CALLAZA_p_IsError)
                     {
-                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaZa_RecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(recordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                     }
                     else
                     {
@@ -362,7 +360,7 @@ namespace CALLAZA.AUTOMOBILY
             }
             else
             {
-                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(text, 1, "", "", "");
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(errorMessage, 1, "", "", "");
             }
         }
 
@@ -374,18 +372,18 @@ namespace CALLAZA.AUTOMOBILY
         private bool CALLAZA_m_ValidateNastavenie()
         {
             bool result = false;
-            int num = 20;
+            int maxLength = 20;
             this.callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.callaza_i_sFormName, "CALLAZA_m_ValidateNastavenie_01");
             try
             {
-                CALLAZA_DataSupply callaZa_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(this.callaza_i_sSelectDlzkyUF);
+                CALLAZA_DataSupply dataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(this.callaza_i_sSelectDlzkyUF);
                 // If the length query returns no rows, result stays false and validation fails.
-                if (callaZa_DataSupply.CALLAZA_p_Rows.Count > 0)
+                if (dataSupply.CALLAZA_p_Rows.Count > 0)
                 {
-                    int num2 = base.CALLAZA_m_ParseInt(callaZa_DataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value);
-                    int length = base.CALLAZA_p_Items["CALLAZA_ESK1"].CALLAZA_p_Value.Length;
-                    int length2 = base.CALLAZA_p_Items["CALLAZA_ESK2"].CALLAZA_p_Value.Length;
-                    if (length + num2 + length2 <= num)
+                    int numberLength = base.CALLAZA_m_ParseInt(dataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value);
+                    int prefixLength = base.CALLAZA_p_Items["CALLAZA_ESK1"].CALLAZA_p_Value.Length;
+                    int suffixLength = base.CALLAZA_p_Items["CALLAZA_ESK2"].CALLAZA_p_Value.Length;
+                    if (prefixLength + numberLength + suffixLength <= maxLength)
                     {
                         result = true;
                     }
@@ -393,7 +391,7 @@ namespace CALLAZA.AUTOMOBILY
                     {
                         // Puts the limit of 20 into the %par1% placeholder of the language
                         // message.
-                        this.callaza_i_sErrMsg = this.callaza_i_sErrMsg.Replace("%par1%", num.ToString());
+                        this.callaza_i_sErrMsg = this.callaza_i_sErrMsg.Replace("%par1%", maxLength.ToString());
                     }
                 }
             }
@@ -439,9 +437,9 @@ namespace CALLAZA.AUTOMOBILY
                 this.callaza_i_bThread = true;
                 // The dialog opens at the Desktop, and its description is the caption of the
                 // CALLAZA_LOUT label.
-                string text = this.CALLAZA_p_AddOn.CALLAZA_m_FolderBrowserDialog(Environment.SpecialFolder.Desktop, base.CALLAZA_p_Items["CALLAZA_LOUT"].CALLAZA_p_SboStaticText.Caption);
+                string folderPath = this.CALLAZA_p_AddOn.CALLAZA_m_FolderBrowserDialog(Environment.SpecialFolder.Desktop, base.CALLAZA_p_Items["CALLAZA_LOUT"].CALLAZA_p_SboStaticText.Caption);
                 // The chosen path is written into CALLAZA_EOUT.
-                this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(base.CALLAZA_p_SboForm, "CALLAZA_EOUT", text);
+                this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(base.CALLAZA_p_SboForm, "CALLAZA_EOUT", folderPath);
             }
             catch (Exception ex)
             {
