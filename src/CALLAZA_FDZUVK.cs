@@ -666,7 +666,7 @@ namespace CALLAZA.AUTOMOBILY
 
             try
             {
-                if ((pVal.FormMode == 2) && (CALLAZA_m_ExistPrimaryKey(out callaza_i_sErrMsg) == false))
+                if ((pVal.FormMode == (int)BoFormMode.fm_UPDATE_MODE) && (CALLAZA_m_ExistPrimaryKey(out callaza_i_sErrMsg) == false))
                 {
                     BubbleEvent = false;
 

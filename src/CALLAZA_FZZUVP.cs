@@ -78,8 +78,8 @@ namespace CALLAZA.AUTOMOBILY
             switch (pVal.ItemUID)
             {
                 case "1":
-                    // A press in mode 1 does nothing here.
-                    if (pVal.FormMode != 1)
+                    // A press in OK mode does nothing here.
+                    if (pVal.FormMode != (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                     {
                         CALLAZA_m_ADD_MODIFYPoist();
                     }

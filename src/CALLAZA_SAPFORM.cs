@@ -194,9 +194,9 @@ namespace CALLAZA.AUTOMOBILY
                 { 
                     case "1":                     
 
-                        // Only form modes 1 and 3 are handled. In other modes the caller and its
+                        // Only OK and add modes are handled. In other modes the caller and its
                         // flag stay set, so a later qualifying press can still deliver the value.
-                        if (pVal.FormMode == 1 || pVal.FormMode == 3)
+                        if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE || pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_ADD_MODE)
                         {
                             switch (CALLAZA_p_CallerForm.CALLAZA_p_FormName)
                             { 
@@ -266,7 +266,7 @@ namespace CALLAZA.AUTOMOBILY
                 {
                     case "1":
 
-                        if (pVal.FormMode == 1)
+                        if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                         {
                             string callaza_l_sVal;
                             string callaza_l_sKeyItemUID = "";
@@ -396,9 +396,9 @@ namespace CALLAZA.AUTOMOBILY
                 {
                     case "2":
 
-                        // Only modes 1 and 3 are handled; in other modes CALLAZA_p_CallerForm
+                        // Only OK and add modes are handled; in other modes CALLAZA_p_CallerForm
                         // stays set.
-                        if (pVal.FormMode == 1 || pVal.FormMode == 3)
+                        if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE || pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_ADD_MODE)
                         {
                             if (CALLAZA_p_CallerForm.CALLAZA_p_FormName == "CALLAZA_FDCIS")
                             {
