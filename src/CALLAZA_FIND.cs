@@ -837,7 +837,7 @@ namespace CALLAZA.AUTOMOBILY
 
                 // An empty search text matches every row, so each next or previous press moves by
                 // exactly one row.
-                callaza_i_sStartWith = this.CALLAZA_p_Items["CALLAZA_EFIND"].CALLAZA_p_SboEditText.String.ToUpper(); ;
+                callaza_i_sStartWith = this.CALLAZA_p_Items["CALLAZA_EFIND"].CALLAZA_p_SboEditText.String.ToUpper();
                 
                 if (this.CALLAZA_p_SboForm.DataSources.DBDataSources.Count > 0)
                 {
