@@ -274,11 +274,7 @@ namespace CALLAZA.AUTOMOBILY
             {
                 if (callaza_l_bFrozen)
                 {
-                    try
-                    {
-                        this.CALLAZA_p_SboForm.Freeze(false);
-                    }
-                    catch { }
+                    this.CALLAZA_p_SboForm.Freeze(false);
                 }
                 throw ex;
             }
